@@ -1,0 +1,26 @@
+using UnityEngine;
+
+namespace BeautifyEffect
+{
+	public enum BEAUTIFY_PRESET
+	{
+		Soft = 10, 
+		Medium = 20,
+		Strong = 30,
+		Exaggerated = 40, 
+		Custom = 999
+	}
+	
+	public enum BEAUTIFY_QUALITY
+	{
+		BestQuality = 0, 
+		BestPerformance = 1,
+		Basic = 2
+	}
+	
+	public enum BEAUTIFY_TMO
+	{
+		Linear = 0,
+		ACES = 10
+	}
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+namespace CallaBex
+{
+	public class Troop : MonoBehaviour 
+	{
+		protected static GameObject heroPrefab;
+		protected static GameObject enermyPrefab;
+		
+		public static int rightMost = 200;
+		[HideInInspector]public lsHero[] fiveHeroes;
+		public Transform[] fivePoses;
+
+		public static void LoadResources()
+		{
+			heroPrefab = Resources.Load("lsTemplate/hero") as GameObject;
+			enermyPrefab = Resources.Load("lsTemplate/enermy") as GameObject;
+		}
+	}
+}

@@ -1,0 +1,34 @@
+using System.IO;
+
+namespace GameNetwork
+{
+    public class CMCardRegist : CMPlayerMessage
+    {
+        byte quality, row, index;
+        int[] cardUids;
+
+        public CMCardRegist(int quality, int row, int index, int[] arg)
+        {
+            this.quality = (byte)quality;
+            this.row = (byte)row;
+            this.index = (byte)index;
+            cardUids = arg;
+            msgId = CM_PROTOCOL.CM_CARDREGIST;
+        }
+
+        public override void writeToStream(Stream stream)
+        {
+            base.writeToStream(stream);
+            BinaryWriter writer = new BinaryWriter(stream);
+
+            writer.Write(quality);
+            writer.Write(row);
+            writer.Write(index);
+            writer.Write((short)cardUids.Length);
+            for (int i = 0; i < cardUids.Length; i++)
+            {
+                writer.Write(cardUids[i]);
+            }
+        }
+    }
+} 

@@ -1,0 +1,80 @@
+using System;
+using System.IO;
+
+namespace GameNetwork.Login
+{
+	public class CMLoginRequest : TCPMessage
+	{
+		int type;
+		
+		public int    sessionId;
+		string deviceId;
+		string username;
+		string password;
+		long id;
+
+		public int serverVersionCode;
+		public int clientVersionCode;
+		public byte includeZero;
+
+		public CMLoginRequest(int sid, string devid)
+		{
+			msgId = 33;
+			type = 0;
+			sessionId = sid;
+			deviceId = devid;
+		}
+		
+		public CMLoginRequest(int sid, string un, string pwd)
+		{
+			msgId = 33;
+			type = 1;
+			sessionId = sid;
+			username = un;
+			password = pwd;
+		}
+
+		public CMLoginRequest(int sid, long id, int type)
+		{
+			msgId = 33;
+			this.type = type;
+			sessionId = sid;
+			this.id = id;
+		}
+
+		public override void writeToStream(Stream stream)
+		{
+			var writer = new BinaryWriter(stream);
+			writer.Write(sessionId);
+			writer.Write((byte)type);
+			if (type == 0) {
+				int len = deviceId.Length;
+				if (len > 127) { len = 127; }
+				writer.Write((byte)len);
+				char[] chars = new char[len];
+				for (int i = 0 ; i < len ; i ++) {
+					chars[i] = deviceId[i];
+				}
+				writer.Write(chars);
+			}
+			else if (type == 1) {
+				char[] chars = new char[16];
+				for (int i = 0 ; i < 16 && i < username.Length ; i ++) {
+					chars[i] = username[i];
+				}
+				writer.Write(chars);
+				Array.Clear(chars, 0, chars.Length);
+				for (int i = 0 ; i < 16 && i < password.Length ; i ++) {
+					chars[i] = password[i];
+				}
+				writer.Write(chars);
+			}
+			else {
+				writer.Write(id);
+			}
+			writer.Write(serverVersionCode);
+			writer.Write(clientVersionCode);
+			writer.Write(includeZero);
+		}
+	}
+}

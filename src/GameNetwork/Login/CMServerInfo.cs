@@ -1,0 +1,10 @@
+namespace GameNetwork.Login
+{
+	public class CMServerInfo : TCPMessage
+	{
+		public CMServerInfo()
+		{
+			msgId = 32;
+		}
+	}
+}

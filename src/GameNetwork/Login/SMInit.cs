@@ -1,0 +1,22 @@
+using System.IO;
+
+namespace GameNetwork.Login
+{
+	public class SMInit : TCPMessage
+	{
+		public int sessionId;
+		public int protocolVersion;
+		
+		public SMInit()
+		{
+			msgId = 0;
+		}
+		
+		public override void readFromStream(Stream stream)
+		{
+			var reader = new BinaryReader(stream);
+			sessionId = reader.ReadInt32();
+			protocolVersion = reader.ReadInt32();
+		}
+	}
+}

@@ -1,0 +1,24 @@
+using System.IO;
+
+namespace GameNetwork.Login
+{
+	public class SMLoginFail : TCPMessage
+	{
+		public const int AUTHED = 0;
+		public const int SYSTEM_ERROR = 1;
+		
+		public int   errCode;
+		
+		public SMLoginFail()
+		{
+			msgId = 1;
+		}
+		
+		public override void readFromStream(Stream stream)
+		{
+			var reader = new BinaryReader(stream);
+			errCode = reader.ReadByte();
+		}
+
+	}
+}

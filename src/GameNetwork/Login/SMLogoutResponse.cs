@@ -1,0 +1,20 @@
+using System.IO;
+
+namespace GameNetwork.Login
+{
+	public class SMLogoutResponse: TCPMessage
+	{
+		public byte         retCode;
+		
+		public SMLogoutResponse()
+		{
+			msgId = 18;
+		}
+		
+		public override void readFromStream(Stream stream)
+		{
+			var reader = new BinaryReader(stream);
+			retCode = reader.ReadByte();
+		}
+	}
+}

@@ -1,0 +1,34 @@
+using System.IO;
+
+namespace GameNetwork.Login
+{
+	public class SMQueueCheck : TCPMessage
+	{
+		public const int OK = 0;
+		public const int SERVER_DOWN = 8;
+		public const int SERVER_FULL = 15;
+		public const int NOT_IN_QUEUE = 23;
+		public int errCode;
+		public int queueNo;
+		public int gsId;
+		public int sessionId;
+		
+		public SMQueueCheck()
+		{
+			msgId = 22;
+		}
+		
+		public override void readFromStream(Stream stream)
+		{
+			var reader = new BinaryReader(stream);
+			errCode = reader.ReadByte();
+			if (errCode == SERVER_FULL) {
+				queueNo = reader.ReadInt32();
+				return;
+			}
+			if (errCode != OK) { return; }
+			gsId = reader.ReadByte();
+			sessionId = reader.ReadInt32();
+		}
+	}
+}

@@ -1,0 +1,104 @@
+using UnityEngine;
+using GameNetwork.Login;
+
+namespace GameNetwork
+{
+	public class LoginMsgCommunicator: MsgCommunicator
+	{
+		int sessionId;
+
+		public LoginMsgCommunicator()
+		{
+		}
+
+		protected override void onReceiveMessage(TCPMessage msg)
+		{
+			if (_state == State.CONNECTING) {
+				// Wait SMInit
+				if (!(msg is SMInit)) {
+					_state = State.REQUESTFAIL;
+					return;
+				}
+				sessionId = (msg as SMInit).sessionId;
+				_state = State.REQUESTING;
+				
+				// Send request msg
+				if (_requestMsg is CMLoginRequest) {
+					(_requestMsg as CMLoginRequest).sessionId = sessionId;
+					(_requestMsg as CMLoginRequest).serverVersionCode = Server.versionCode;
+					(_requestMsg as CMLoginRequest).clientVersionCode = Server.clientVersionCode;
+					(_requestMsg as CMLoginRequest).includeZero = (byte)(Server.includeZeroClientVersionCode ? 1 : 0);
+					Log_QL.Debug(string.Format("CMLoginRequest {0}, {1}, {2}, {3}",
+					                           (_requestMsg as CMLoginRequest).sessionId,
+					                           (_requestMsg as CMLoginRequest).serverVersionCode,
+					                           (_requestMsg as CMLoginRequest).clientVersionCode,
+					                           (_requestMsg as CMLoginRequest).includeZero
+					                           ));
+				}
+				else if (_requestMsg is CMServerList) {
+					(_requestMsg as CMServerList).sessionId = sessionId;
+					(_requestMsg as CMServerList).serverVersionCode = Server.versionCode;
+					(_requestMsg as CMServerList).clientVersionCode = Server.clientVersionCode;
+					(_requestMsg as CMServerList).includeZero = (byte)(Server.includeZeroClientVersionCode ? 1 : 0);
+					Log_QL.Debug(string.Format("CMServerList {0}, {1}, {2}, {3}",
+					                           (_requestMsg as CMServerList).sessionId,
+					                           (_requestMsg as CMServerList).serverVersionCode,
+					                           (_requestMsg as CMServerList).clientVersionCode,
+					                           (_requestMsg as CMServerList).includeZero
+					                           ));
+				}
+				else if (_requestMsg is CMEnterGame) {
+					(_requestMsg as CMEnterGame).sessionId = sessionId;
+				}
+				else if (_requestMsg is CMQueueCheck) {
+					(_requestMsg as CMQueueCheck).sessionId = sessionId;
+				}
+				else if (_requestMsg is CMQueueCancel) {
+					(_requestMsg as CMQueueCancel).sessionId = sessionId;
+				}
+				else if (_requestMsg is CMLogoutRequest) {
+					(_requestMsg as CMLogoutRequest).sessionId = sessionId;
+				}
+				else if (_requestMsg is CMSignin) {
+					(_requestMsg as CMSignin).sessionId = sessionId;
+				}
+				else if (_requestMsg is CMThirdPartyBindRequest) {
+					(_requestMsg as CMThirdPartyBindRequest).sessionId = sessionId;
+				}
+				else if (_requestMsg is CMActivateState) {
+					(_requestMsg as CMActivateState).sessionId = sessionId;
+				}
+				else if (_requestMsg is CMActivateDevice) {
+					(_requestMsg as CMActivateDevice).sessionId = sessionId;
+				}
+
+				SendMsg(_requestMsg);
+			}
+			else if (_state == State.REQUESTING) {
+				// Login server close connection after send out rsponse msg.
+				_state = State.RESPONSED;
+				_responseMsg = msg;
+				_client.Close();
+			}
+		}
+
+		protected override TCPMessage createMessage(ushort ptcl) 
+		{
+			// Loginserver message factory
+			if (ptcl == 0) { return new SMInit(); }
+			else if (ptcl == 1) { return new SMLoginFail(); }
+			else if (ptcl == 4) { return new SMServerList(); }
+			else if (ptcl == 16) { return new SMServerInfo(); }
+			else if (ptcl == 17) { return new SMLoginResponse(); }
+			else if (ptcl == 18) { return new SMLogoutResponse(); }
+			else if (ptcl == 19) { return new SMSignin(); }
+			else if (ptcl == 20) { return new SMThirdPartyBindResponse(); }
+			else if (ptcl == 21) { return new SMEnterGame(); }
+			else if (ptcl == 22) { return new SMQueueCheck(); }
+			else if (ptcl == 23) { return new SMQueueCancel(); }
+			else if (ptcl == 24) { return new SMActivateState(); }
+			else if (ptcl == 25) { return new SMActivateDevice(); }
+			return null;
+		}
+	}
+}

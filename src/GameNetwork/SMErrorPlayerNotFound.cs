@@ -1,0 +1,35 @@
+using System.IO;
+
+namespace GameNetwork
+{
+	public class SMErrorPlayerNotFound : SMMessage
+	{
+		
+		private int _accountId;
+		
+		public SMErrorPlayerNotFound()
+		{
+			this.msgId = 34;
+		}
+		
+		public int accountId { get{return _accountId;} }
+		
+		override public void readFromStream(Stream stream)
+		{
+			BinaryReader br = new BinaryReader(stream);
+			
+			this._accountId = br.ReadInt32();
+		}
+		
+		override public void run(EventReceiver eventReceiver)
+		{		
+			if(eventReceiver != null)
+			{
+				eventReceiver.Send();
+			}
+		}	
+		
+	}
+
+
+}

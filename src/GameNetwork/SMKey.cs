@@ -1,0 +1,24 @@
+using System.IO;
+
+namespace GameNetwork
+{
+	public class SMKey : TCPMessage
+	{
+		private int _serverVersionCode;
+
+		public int serverVersionCode{
+			get{
+				return _serverVersionCode;
+			}
+		}
+
+		public SMKey(){
+			msgId = (short)MessageID.SM_KEY;
+		}
+
+		public override void readFromStream(Stream stream){
+			BinaryReader br = new BinaryReader(stream);
+			_serverVersionCode = br.ReadInt32();
+		}
+	}
+}

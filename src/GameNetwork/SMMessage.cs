@@ -1,0 +1,7 @@
+	namespace GameNetwork
+	{
+		public abstract class SMMessage : TCPMessage
+		{
+			public abstract void run (EventReceiver eventReceiver);
+		}
+	}

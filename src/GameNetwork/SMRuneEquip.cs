@@ -1,0 +1,59 @@
+using System.IO;
+
+namespace GameNetwork{
+public class SMRuneEquip : SMMessage{
+	private int errCode;
+	private int[] _runeUIds;
+	private int _cardUid;
+	private int _count;
+
+	public SMRuneEquip(){
+		msgId = (short)MessageID.SM_RUNE_EQUIP;
+	}
+
+	public override void readFromStream(Stream stream){
+		BinaryReader br = new BinaryReader(stream);
+		errCode = br.ReadSByte();
+
+		if(errCode != 0) return;
+
+		_count = br.ReadInt16();
+		_runeUIds = new int[_count];
+		for(int i = 0; i < _count; ++i){
+			_runeUIds[i] = br.ReadInt32();
+		}
+
+		_cardUid = br.ReadInt32();
+		
+		Log_QL.Debug("_runeUIds._count=" + _count);
+	}
+	
+	public override void run(EventReceiver eventReceiver){
+		HeroInfo heroInfo = GameManager.instance.heroManager.GetHeroInfo(_cardUid);
+		if(heroInfo == null){
+			Log_QL.Debug("heroInfo not find uid=" + _cardUid);
+			return;
+		}
+
+		for(int i = 0; i < 6; ++i){
+			int ruleUId = heroInfo.heroData.runes[i];
+			if (ruleUId != 0) {
+				heroInfo.heroData.runes [i] = 0;
+				global::Data.RuneData runeData = GameManager.instance.runeManager.GetRuneData (ruleUId);
+				runeData.bagPostion = 0;
+			}
+		}
+
+		for(int kinx = 0; kinx < _count; ++ kinx){
+			global::Data.RuneData runeData = GameManager.instance.runeManager.GetRuneData(_runeUIds[kinx]);
+			heroInfo.heroData.runes[kinx] = runeData.uid;
+			runeData.bagPostion = 1;
+		}
+
+		heroInfo.RecalcProperties ();
+
+		if(eventReceiver != null)
+			eventReceiver.Send();
+	}
+}
+}

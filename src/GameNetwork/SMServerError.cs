@@ -1,0 +1,21 @@
+using System.IO;
+
+namespace GameNetwork
+{
+	public class SMServerError : SMMessage
+	{
+
+		public SMServerError(){
+			msgId = (short)MessageID.SM_SERVER_ERROR;
+		}
+
+		public override void readFromStream(Stream stream){
+			
+		}
+		
+		public override void run(EventReceiver eventReceiver){
+			if(eventReceiver != null)
+				eventReceiver.Send();
+		}
+	}
+}

@@ -1,0 +1,49 @@
+using System.IO;
+using UnityEngine;
+
+namespace GameNetwork
+{
+	public class SMStoneAdjust : SMMessage
+	{
+		public const int ERR_OK = 0;
+		public const int ERR_NO_DRAW_YET = 1;
+		public const int ERR_GOLD_NOT_ENOUGH = 2;
+		
+		public int errCode;
+
+		public int drawTime;
+		public int index;
+		public int adjTime;
+		public int gold;
+
+		public SMStoneAdjust()
+		{
+			msgId = 58;
+		}
+
+		public override void readFromStream(Stream stream)
+		{
+			var reader = new BinaryReader(stream);
+
+			errCode = (int) reader.ReadSByte();
+			if (errCode != ERR_OK) {
+				return;
+			}
+
+			drawTime = (int)reader.ReadByte();
+			index = (int)reader.ReadByte();
+			adjTime = (int)reader.ReadByte();
+			gold = (int)reader.ReadInt32();
+		}
+
+		public override void run(EventReceiver eventReceiver)
+		{
+			if (errCode == ERR_OK) {
+				GameManager.instance.playerManager.gold = gold;
+			}
+			if (eventReceiver != null) {
+				eventReceiver.Send();
+			}
+		}
+	}
+}

@@ -1,0 +1,44 @@
+using System.IO;
+using UnityEngine;
+
+namespace GameNetwork
+{
+	public class SMStoneDraw : SMMessage
+	{
+		public const int ERR_OK = 0;
+		public const int ERR_ALREADY_DRAW = 1;
+		public const int ERR_CANNOT_DRAW_MORE = 2;
+
+		public int errCode;
+
+		public int drawTime;
+		public int index;
+		public int adjTime;
+
+		public SMStoneDraw()
+		{
+			msgId = 57;
+		}
+
+		public override void readFromStream(Stream stream)
+		{
+			var reader = new BinaryReader(stream);
+			
+			errCode = (int) reader.ReadSByte();
+			if (errCode != ERR_OK) {
+				return;
+			}
+
+			drawTime = (int)reader.ReadByte();
+			index = (int)reader.ReadByte();
+			adjTime = (int)reader.ReadByte();
+		}
+
+		public override void run(EventReceiver eventReceiver)
+		{
+			if (eventReceiver != null) {
+				eventReceiver.Send();
+			}
+		}
+	}
+}

@@ -1,0 +1,36 @@
+using System.IO;
+using UnityEngine;
+
+namespace GameNetwork
+{
+	public class SMStoneDrawState : SMMessage
+	{
+		public int maxDrawTime;
+		public int maxAdjTime;
+		
+		public int drawTime;
+		public int index;
+		public int adjTime;
+		
+		public SMStoneDrawState() {
+			msgId = 62;
+		}
+
+		public override void readFromStream(Stream stream) {
+			var reader = new BinaryReader(stream);
+
+			maxDrawTime = (int) reader.ReadByte();
+			maxAdjTime = (int)reader.ReadByte();
+			
+			drawTime = (int)reader.ReadByte();
+			index = (int)reader.ReadByte();
+			adjTime = (int)reader.ReadByte();
+		}
+
+		public override void run(EventReceiver eventReceiver) {
+			if (eventReceiver != null) {
+				eventReceiver.Send();
+			}
+		}
+	}
+}

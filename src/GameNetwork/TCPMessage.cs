@@ -1,0 +1,60 @@
+using System;
+using System.IO;
+using System.Text;
+
+namespace GameNetwork
+{
+    [Serializable]
+    public abstract class TCPMessage
+    {
+        private ushort _msgId;
+
+        public ushort msgId
+        {
+            get { return _msgId; }
+            set { _msgId = value; }
+        }
+
+        public virtual void readFromStream(Stream stream)
+        {
+        }
+
+        public virtual void writeToStream(Stream stream)
+        {
+        }
+
+        // 0으로 끝나는 문자열 읽기
+        public static string readS(BinaryReader reader)
+        {
+            StringBuilder sb = new StringBuilder();
+
+            while (true)
+            {
+                char ch = reader.ReadChar();
+                if (ch == 0)
+                    break;
+
+                sb.Append(ch);
+            }
+
+            return sb.ToString();
+        }
+
+        // 0으로 끝나는 문자열 쓰기
+        public static void writeS(BinaryWriter writer, string str)
+        {
+            if (string.IsNullOrEmpty(str))
+            {
+                writer.Write('\0');
+                return;
+            }
+
+            foreach (char ch in str)
+            {
+                writer.Write(ch);
+            }
+
+            writer.Write('\0');
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class LoadScene : MonoBehaviour {
+
+	public string sceneName;
+	
+	void Start () {
+		Application.LoadLevel (sceneName);
+	}
+	
+}

@@ -1,0 +1,9 @@
+using GameNetwork;
+using LitJson;
+using UnityEngine;
+
+public class MessageManager : MonoBehaviour {
+	public void Send(TCPMessage msg, EventReceiver eventReceiver) {
+		Server.instance.Send(msg, eventReceiver);
+	}
+}

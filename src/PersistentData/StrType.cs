@@ -1,0 +1,9 @@
+namespace PersistentData
+{
+    public enum StrType
+    {
+        Atk = 0,
+        Def = 1,
+        Hp = 2,
+    }
+}

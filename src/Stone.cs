@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Stone : MonoBehaviour
+{
+    public Stone()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class StoneManager : MonoBehaviour
+{
+    public StoneManager()
+    {
+    }
+}
