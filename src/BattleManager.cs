@@ -1,4 +1,4 @@
-using System.Collections; using System.Collections.Generic; using System; using System.Linq; using System.Reflection; using UnityEngine; using System.Linq.Expressions; using GameEnum; using System.IO; using GameNetwork; using Newtonsoft.Json; using Newtonsoft.Json.Linq; using Newtonsoft.Json.Serialization; using Data; using System.Text.RegularExpressions; using System.Text; using LitJson; namespace CallaBex{
+using System.Collections; using System.Collections.Generic; using System; using System.Linq; using System.Reflection; using UnityEngine; using System.Linq.Expressions; using System.IO; using GameNetwork; using Newtonsoft.Json; using Newtonsoft.Json.Linq; using Newtonsoft.Json.Serialization; using Data; using System.Text.RegularExpressions; using System.Text; namespace CallaBex{
 /// <summary>
 /// 战斗管理器.在战斗场景
 /// </summary>
@@ -793,7 +793,7 @@ public class BattleManager:Page{
                 }
                 else if(message.errCode==22)
                 {
-                    Server.instance.Send(new CMFightEnd(),new EventReceiver(gameObject,"GetRewardMsg"));
+                    Server.instance.Send(new CMFightEnd(),new EventReceiver(FightingPage.instanceOfThisType.gameObject,"GetRewardMsg"));
                 }
 
                 return;

@@ -15,8 +15,8 @@ public class BottomBtns : MonoBehaviour
 
     void Start()
     {
-        trans = GetComponent<Transform>();
-        steadyPosX2 = trans.localPosition.x;
+        this.trans = GetComponent<Transform>();
+        steadyPosX2 = this.trans.localPosition.x;
         UIButtonMessage uiBtnMsg = gameObject.AddComponent<UIButtonMessage>();
         uiBtnMsg.target = GameGUI.instance.gameObject;
         uiBtnMsg.trigger = UIButtonMessage.Trigger.OnPress;

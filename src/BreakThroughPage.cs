@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using GameNetwork;
-using LitJson;
 
 public class BreakThroughPage : Page
 {

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using MiniJSON;
-using PrefabNS;
 using GameNetwork;
 using Data;
 

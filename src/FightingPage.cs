@@ -640,6 +640,8 @@ public class FightingPage : Page
 	public override float ShowPageInfo()
 	{
 		lsHero.name2Spell.Clear();
+		CallaBex.Troop.LoadResources();
+		Spells.LoadResources();
 
 		if(CallaBex.BattleOverChecker.lastBattleIsOver)
 		{

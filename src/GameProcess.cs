@@ -1,24 +1,12 @@
 using System;
 using UnityEngine;
-using LitJson;
-using QL;
-using QL.EventSystem;
 using UnityEngine.SceneManagement;
 using LordeVia;
 using LordeVia.Common;
 using GameNetwork;
 using Data;
-using AssetBundles;
 using PersistentData;
-using QL.Table;
 using Random = UnityEngine.Random;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
-using Watermark;
-using Table;
-using Config;
-using DataUtility;
-using EClient;
 
 public struct OnlineConfig
 {

@@ -17,7 +17,7 @@ public class HeroBreakThroughSelectPage : ScrollPage {
 
 	protected override void GetData()
 	{
-        this.noOfItemsPerScreen = 5;
+        noOfItemsPerScreen = 5;
 		heroesInfo = GlobalInfo.heroesInfo;
 		int heroesLength = heroesInfo.Length;
 		grossItems.Clear();

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Network;
 using Data;
 using GameNetwork;
 public class HeroInfoPage : Page

@@ -1,7 +1,5 @@
 using UnityEngine;
-using GameCommon;
 using Data;
-using LS_Item;
 
 //武将强化页面
 public class HeroStrengthenPage : Page

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Data;
 using PersistentData;
-using Language;
 using GameNetwork;
 
 public class HeroesSalePage : ScrollPage {

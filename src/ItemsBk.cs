@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameCommon;
 using Data;
 
 public class ItemsBk : MonoBehaviour

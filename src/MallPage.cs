@@ -1,7 +1,7 @@
 using Data;
 using DAO;
 using GameNetwork;
-using OtherPage;
+using ItemInfo = OtherPage.ItemInfo;
 using PersistentData;
 using LordeVia.SDK;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using GameNetwork;
-using LitJson;
 using UnityEngine;
 
 public class MessageManager : MonoBehaviour {

@@ -12,7 +12,7 @@ public class NEWER : MonoBehaviour {
         {
             if (_guideStep == value) return;
             _guideStep = value;
-            Server.instance.Send(new CMNewerGuideUpdate(_guideStep));
+            Server.instance.Send(new CMNewerGuideUpdate(_guideStep), null, false);
             Log_QL.Warn("guiding step is:" + value);
         }
     }

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using Data;
-using FightData;
+using static FightData;
 using CallaBex;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-using System.Collections.Generic;using GameEnum;
+using System.Collections.Generic;
 namespace CallaBex{public class BattleOverChecker
 {
     private static int levelId2;

@@ -7,6 +7,7 @@ namespace CallaBex
 		protected static GameObject heroPrefab;
 		protected static GameObject enermyPrefab;
 		
+		public const int MAX_POS = 10;
 		public static int rightMost = 200;
 		[HideInInspector]public lsHero[] fiveHeroes;
 		public Transform[] fivePoses;

@@ -47,8 +47,8 @@ namespace GameNetwork
 					                           (_requestMsg as CMServerList).includeZero
 					                           ));
 				}
-				else if (_requestMsg is CMEnterGame) {
-					(_requestMsg as CMEnterGame).sessionId = sessionId;
+				else if (_requestMsg is GameNetwork.Login.CMEnterGame) {
+					(_requestMsg as GameNetwork.Login.CMEnterGame).sessionId = sessionId;
 				}
 				else if (_requestMsg is CMQueueCheck) {
 					(_requestMsg as CMQueueCheck).sessionId = sessionId;
@@ -93,7 +93,7 @@ namespace GameNetwork
 			else if (ptcl == 18) { return new SMLogoutResponse(); }
 			else if (ptcl == 19) { return new SMSignin(); }
 			else if (ptcl == 20) { return new SMThirdPartyBindResponse(); }
-			else if (ptcl == 21) { return new SMEnterGame(); }
+			else if (ptcl == 21) { return new GameNetwork.Login.SMEnterGame(); }
 			else if (ptcl == 22) { return new SMQueueCheck(); }
 			else if (ptcl == 23) { return new SMQueueCancel(); }
 			else if (ptcl == 24) { return new SMActivateState(); }

@@ -14,7 +14,7 @@ namespace GameNetwork
 		public int friendId;
 
 		public SMFriendAddRefuse(){
-			msgId = (short)MessageID.SM_FRIEND_ADD_REFUSE;
+			msgId = (ushort)MSGID_GAMESVR.SM_FRIEND_ADD_REFUSE;
 		}
 
 		public override void readFromStream(Stream stream){

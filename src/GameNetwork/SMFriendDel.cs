@@ -12,7 +12,7 @@ namespace GameNetwork
 		public int friendId;
 
 		public SMFriendDel(){
-			msgId = (short)MessageID.SM_FRIEND_DEL;
+			msgId = (ushort)MSGID_GAMESVR.SM_FRIEND_DEL;
 		}
 
 		public override void readFromStream(Stream stream){

@@ -8,7 +8,7 @@ namespace GameNetwork
 		public FriendInfo[] friends;
 		
 		public SMFriendList(){
-			msgId = (short)MessageID.SM_FRIEND_LIST;
+			msgId = (ushort)MSGID_GAMESVR.SM_FRIEND_LIST;
 		}
 		
 		public override void readFromStream(Stream stream){

@@ -20,7 +20,7 @@ public class SMGoldCardDraw : SMMessage
 	public bool canDraw;
 
 	public SMGoldCardDraw(){
-		msgId = (short)MessageID.SM_GOLD_CARD_DRAW;
+		msgId = (ushort)MSGID_GAMESVR.SM_GOLD_CARD_DRAW;
 	}
 	
 	public override void readFromStream (Stream stream)

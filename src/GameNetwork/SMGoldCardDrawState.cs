@@ -15,7 +15,7 @@ namespace GameNetwork
 		public bool canDraw;
 
 		public SMGoldCardDrawState(){
-			msgId = (short)MessageID.SM_GOLD_CARD_DRAW;
+			msgId = (ushort)MSGID_GAMESVR.SM_GOLD_CARD_DRAW_STATE;
 		}
 
 		public override void readFromStream (Stream stream)

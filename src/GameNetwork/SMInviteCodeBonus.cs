@@ -14,7 +14,7 @@ namespace GameNetwork
 		public int errCode;
 
 		public SMInviteCodeBonus(){
-			msgId = (short)MessageID.SM_INVITE_CODE_BONUS;
+			msgId = (ushort)MSGID_GAMESVR.SM_INVITE_CODE_BONUS;
 		}
 		
 		public override void readFromStream(Stream stream){

@@ -13,7 +13,7 @@ namespace GameNetwork
 		}
 
 		public SMKey(){
-			msgId = (short)MessageID.SM_KEY;
+			msgId = (ushort)MSGID_GAMESVR.SM_KEY;
 		}
 
 		public override void readFromStream(Stream stream){

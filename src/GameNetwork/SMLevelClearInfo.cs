@@ -7,7 +7,7 @@ namespace GameNetwork
 		public LevelClearData[] datas;
 
 		public SMLevelClearInfo(){
-			msgId = (short)MessageID.SM_LEVEL_CLEAR_INFO;
+			msgId = (ushort)MSGID_GAMESVR.SM_LEVEL_CLEAR_INFO;
 		}
 		
 		public override void readFromStream(Stream stream){

@@ -8,7 +8,7 @@ namespace GameNetwork
 		public MailInfo[] mailList;
 		
 		public SMMailBox(){
-			msgId = (short)MessageID.SM_MAIL_BOX;
+			msgId = (ushort)MSGID_GAMESVR.SM_MAILBOX;
 		}
 		
 		public override void readFromStream(Stream stream){

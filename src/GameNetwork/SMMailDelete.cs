@@ -11,7 +11,7 @@ namespace GameNetwork
 		public int mailId;
 		
 		public SMMailDelete(){
-			msgId = (short)MessageID.SM_MAIL_DELETE;
+			msgId = (ushort)MSGID_GAMESVR.SM_MAIL_DELETE;
 		}
 		
 		public override void readFromStream(Stream stream){

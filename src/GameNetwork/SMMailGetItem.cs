@@ -16,7 +16,7 @@ namespace GameNetwork
 		public ItemInfo item;
 		
 		public SMMailGetItem(){
-			msgId = (short)MessageID.SM_MAIL_GET_ITEM;
+			msgId = (ushort)MSGID_GAMESVR.SM_MAIL_GET_ITEM;
 		}
 		
 		public override void readFromStream(Stream stream){

@@ -11,7 +11,7 @@ namespace GameNetwork
 		private int remainSeconds;
 		
 		public SMMailRead(){
-			msgId = (short)MessageID.SM_MAIL_READ;
+			msgId = (ushort)MSGID_GAMESVR.SM_MAIL_READ;
 		}
 		
 		public override void readFromStream(Stream stream){

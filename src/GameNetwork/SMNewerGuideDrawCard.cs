@@ -15,7 +15,7 @@ public class SMNewerGuideDrawCard : SMMessage
 	public ItemInfo item;
 
 	public SMNewerGuideDrawCard(){
-		msgId = (short)MessageID.SM_NEWER_GUIDE_DRAW_CARD;
+		msgId = (ushort)MSGID_GAMESVR.SM_NEWER_GUIDE_DRAW_CARD;
 	}
 	
 	public override void readFromStream (Stream stream)

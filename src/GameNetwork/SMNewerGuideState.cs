@@ -8,7 +8,7 @@ namespace GameNetwork
 
 		public SMNewerGuideState()
 		{
-			msgId = (short)MessageID.SM_NEWER_GUIDE_STATE;
+			msgId = (ushort)MSGID_GAMESVR.SM_NEWER_GUIDE_STATE;
 		}
 
 		public override void readFromStream (Stream stream)

@@ -6,7 +6,7 @@ namespace GameNetwork
 	{
 		public SMNewerGuideUpdate()
 		{
-			msgId = (short)MessageID.SM_NEWER_GUIDE_UPDATE;
+			msgId = (ushort)MSGID_GAMESVR.SM_NEWER_GUIDE_UPDATE;
 		}
 
 		public override void readFromStream (Stream stream)

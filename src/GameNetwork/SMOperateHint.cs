@@ -42,7 +42,7 @@ namespace GameNetwork
 		}
 
 		public SMOperateHint(){
-			msgId = (short)MessageID.SM_OPERATE_HINT;
+			msgId = (ushort)MSGID_GAMESVR.SM_OPERATE_HINT;
 		}
 		
 		public override void readFromStream(Stream stream){

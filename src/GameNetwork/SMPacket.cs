@@ -8,7 +8,7 @@ namespace GameNetwork
 		public SMSubPackets appendMessages;
 
 		public SMPacket(){
-			msgId = (short)MessageID.SM_PACKET;
+			msgId = (ushort)MSGID_GAMESVR.SM_PACKET;
 		}
 
 		public override void readFromStream(Stream stream){

@@ -41,7 +41,7 @@ namespace GameNetwork
 		public int vipLevel;
 
 		public SMPlayerInfo(){
-			msgId = (short)MessageID.SM_PLAYER_INFO;
+			msgId = (ushort)MSGID_GAMESVR.SM_PLAYERINFO;
 		}
 		
 		public override void readFromStream(Stream stream){

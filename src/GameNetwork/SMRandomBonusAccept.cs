@@ -13,7 +13,7 @@ namespace GameNetwork
 		public ItemInfo item;
 
 		public SMRandomBonusAccept(){
-			msgId = (short)MessageID.SM_RANDOM_BONUS_ACCEPT;
+			msgId = (ushort)MSGID_GAMESVR.SM_RANDOM_BONUS_ACCEPT;
 		}
 
 		public override void readFromStream(Stream stream){

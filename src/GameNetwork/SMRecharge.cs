@@ -14,7 +14,7 @@ namespace GameNetwork
 		public SMSubPackets appendPackets;
 
 		public SMRecharge(){
-			msgId = (short)MessageID.SM_RECHARGE;
+			msgId = (ushort)MSGID_GAMESVR.SM_RECHARGE;
 		}
 		
 		public override void readFromStream(Stream stream){

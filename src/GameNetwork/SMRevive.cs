@@ -14,7 +14,7 @@ public class SMRevive : SMMessage{
 	public int money;
 
 	public SMRevive(){
-		msgId = (short)MessageID.SM_REVIVE;
+		msgId = (ushort)MSGID_GAMESVR.SM_REVIVE;
 	}
 
 	public override void readFromStream(Stream stream){
@@ -30,10 +30,13 @@ public class SMRevive : SMMessage{
 		SMRevive msg =  eventReceiver.message as SMRevive;
 		if(msg.errCode != SMRevive.ERR_OK){
 			Log_QL.Warn(msg.errCode + " error happens");
+			FightingPage.inRevivingProcess = false;
+			eventReceiver.Send();
 			return;
 		}
 
 		CallaBex.BattleManager.instance.myTroop.ReviveHero(msg.cardUid);
+		GameManager.instance.playerManager.money = msg.money;
         FightingPage.revivingTimes ++;
         FightingPage.inRevivingProcess = false;
 		if(eventReceiver != null)

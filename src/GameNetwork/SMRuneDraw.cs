@@ -13,7 +13,7 @@ namespace GameNetwork
 		public ItemInfo item;
 		
 		public SMRuneDraw(){
-			msgId = (short)MessageID.SM_RUNE_DRAW;
+			msgId = (ushort)MSGID_GAMESVR.SM_RUNE_DRAW;
 		}
 		
 		public override void readFromStream(Stream stream){

@@ -8,7 +8,7 @@ public class SMRuneEquip : SMMessage{
 	private int _count;
 
 	public SMRuneEquip(){
-		msgId = (short)MessageID.SM_RUNE_EQUIP;
+		msgId = (ushort)MSGID_GAMESVR.SM_RUNE_EQUIP;
 	}
 
 	public override void readFromStream(Stream stream){

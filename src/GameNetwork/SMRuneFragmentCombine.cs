@@ -18,7 +18,7 @@ public class SMRuneFragmentCombine : SMMessage
 
     public SMRuneFragmentCombine()
     {
-		msgId = (short)MessageID.SM_RUNE_FRAGMENT_COMBINE;
+		msgId = (ushort)MSGID_GAMESVR.SM_RUNE_FRAGMENTCOMBINE;
     }
 	
     public override void readFromStream(Stream stream)

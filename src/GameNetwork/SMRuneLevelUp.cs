@@ -12,7 +12,7 @@ namespace GameNetwork
 		public int[] addRuneUids;
 		
 		public SMRuneLevelUp(){
-			msgId = (short)MessageID.SM_RUNE_LEVEL_UP;
+			msgId = (ushort)MSGID_GAMESVR.SM_RUNE_LEVELUP;
 		}
 		
 		public override void readFromStream(Stream stream){

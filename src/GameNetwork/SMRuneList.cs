@@ -7,7 +7,7 @@ namespace GameNetwork
 		public Data.RuneInfo[] runes;
 		
 		public SMRuneList(){
-			msgId = (short)MessageID.SM_RUNE_LIST;
+			msgId = (ushort)MSGID_GAMESVR.SM_RUNELIST;
 		}
 		
 		public override void readFromStream(Stream stream){

@@ -10,7 +10,7 @@ namespace GameNetwork
 		public int[] sellRuneUids;
 		
 		public SMRuneSell(){
-			msgId = (short)MessageID.SM_RUNE_SELL;
+			msgId = (ushort)MSGID_GAMESVR.SM_RUNE_SELL;
 		}
 		
 		public override void run(EventReceiver eventReceiver){

@@ -6,7 +6,7 @@ namespace GameNetwork
 	{
 
 		public SMServerError(){
-			msgId = (short)MessageID.SM_SERVER_ERROR;
+			msgId = (ushort)MSGID_GAMESVR.SM_SERVER_ERROR;
 		}
 
 		public override void readFromStream(Stream stream){

@@ -32,7 +32,7 @@ namespace GameNetwork
 		public bool[] dropFragmentFlag = new bool[5];
 
 		public SMStartFight(){
-			msgId = (short)MessageID.SM_START_FIGHT;
+			msgId = (ushort)MSGID_GAMESVR.SM_STARTFIGHT;
 		}
 		
 		public int levelId{

@@ -16,7 +16,7 @@ namespace GameNetwork
 		public int stoneNum;
 		
 		public SMStoneAccept(){
-			msgId = (short)MessageID.SM_STONE_ACCEPT;
+			msgId = (ushort)MSGID_GAMESVR.SM_STONE_ACCEPT;
 		}
 		
 		public override void readFromStream(Stream stream){

@@ -1,0 +1,8 @@
+namespace Data
+{
+	public class CardExpSpData
+	{
+		public int outputExp;
+		public int price;
+	}
+}

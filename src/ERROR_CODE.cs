@@ -1,0 +1,4 @@
+public enum ERROR_CODE
+{
+    SUCCESS = 0,
+}

@@ -1,0 +1,4 @@
+public static class ErrorCode
+{
+    public const EventReceiver.CODE Success = EventReceiver.CODE.Ok;
+}

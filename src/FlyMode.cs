@@ -1,0 +1,6 @@
+public enum FlyMode
+{
+	Bullet,
+	Arrow,
+	Magic
+}

@@ -1,0 +1,7 @@
+namespace GameNetwork.Login
+{
+    public enum GameEnterErrorCode
+    {
+        OK = SMEnterGame.OK,
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameNetwork.Login
+{
+    public enum QueueCheck
+    {
+        QUEUE_CHECK_OK = SMQueueCheck.OK,
+    }
+}

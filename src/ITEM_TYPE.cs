@@ -1,0 +1,5 @@
+public enum ITEM_TYPE
+{
+	IT_CARD = 3,
+	IT_FRAGMENT = 6,
+}

@@ -1,0 +1,5 @@
+public enum ItemKind
+{
+	HERO = 3,
+	FRAGMENT = 6,
+}

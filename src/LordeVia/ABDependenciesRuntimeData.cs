@@ -1,0 +1,6 @@
+namespace LordeVia.AssetBundle
+{
+    public class ABDependenciesRuntimeData
+    {
+    }
+}

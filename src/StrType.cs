@@ -1,0 +1,6 @@
+public enum StrType
+{
+	strTypeAtk = 0,
+	strTypeDef = 1,
+	strTypeHp = 2,
+}

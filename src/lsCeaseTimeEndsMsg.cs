@@ -1,0 +1,7 @@
+public class lsCeaseTimeEndsMsg : lsGameMessage
+{
+    public lsCeaseTimeEndsMsg()
+    {
+        Post();
+    }
+}

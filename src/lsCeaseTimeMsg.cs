@@ -1,0 +1,7 @@
+public class lsCeaseTimeMsg : lsGameMessage
+{
+    public lsCeaseTimeMsg()
+    {
+        Post();
+    }
+}

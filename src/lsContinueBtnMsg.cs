@@ -1,0 +1,7 @@
+public class lsContinueBtnMsg : lsGameMessage
+{
+    public lsContinueBtnMsg()
+    {
+        Post();
+    }
+}

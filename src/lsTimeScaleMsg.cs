@@ -1,0 +1,10 @@
+public class lsTimeScaleMsg : lsGameMessage
+{
+    public static int globalTimeScale = 1;
+
+    public lsTimeScaleMsg(int scale)
+    {
+        globalTimeScale = scale;
+        Post();
+    }
+}

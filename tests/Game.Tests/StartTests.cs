@@ -1,0 +1,59 @@
+using UnityEngine;
+using Xunit;
+
+public class StartTests
+{
+    [Fact]
+    public void LogInAndEnter()
+    {
+        using (GameHost host = new GameHost())
+        {
+            host.LoginAndEnter("alice", "secret");
+            // Log out: back to the login scene, then in again as the existing player.
+            host.Logout();
+            Assert.Null(GameManager.instance.GetPlayerData().playerName);
+
+            PersistentData.PlayerData player = host.LoginAndEnter("alice", "secret");
+
+            Assert.Equal("alice", player.playerName);
+            Assert.Equal(1, player.level);
+            Assert.Equal(4, GameManager.instance.GetHeroesInfo().Length);
+            Assert.Equal(player.firstCardId, GameManager.instance.GetTeamInfo()[0].heroDataId);
+        }
+    }
+
+    [Fact]
+    public void WrongPasswordFails()
+    {
+        using (GameHost host = new GameHost())
+        {
+            host.Login("alice", "secret");
+            GameNetwork.Login.SMLoginResponse answer = Assert.IsType<GameNetwork.Login.SMLoginResponse>(host.Login("alice", "wrong").message);
+            Assert.NotEqual(0, answer.loginOk);
+
+            host.loginUI.idInput.text = "alice";
+            host.loginUI.passwordInput.text = "wrong";
+            host.loginUI.SendMessage("OnLoginClick");
+            Engine.RunUntil(() => host.loginUI.label.text != "", 10);
+
+            Assert.False(GameManager.instance.isLogined);
+            Assert.Equal("Connect fail.", host.loginUI.label.text);
+            Assert.Equal(GameHost.LoginScene, Application.loadedLevelName);
+        }
+    }
+
+    [Fact]
+    public void CreateCharacter()
+    {
+        using (GameHost host = new GameHost())
+        {
+            PersistentData.PlayerData player = host.LoginAndEnter("bob", "secret");
+
+            Assert.Equal("bob", player.playerName);
+            // The offered first card of the chosen type (str: job 0) leads the team.
+            Assert.Contains(player.firstCardId, GameManager.instance.GetInitCardIds());
+            Assert.Equal(0, DAO.CardTable.GetCardData(player.firstCardId).job);
+            Assert.Equal(player.firstCardId, GameManager.instance.GetTeamInfo()[0].heroDataId);
+        }
+    }
+}
