@@ -24,6 +24,7 @@ public class AdvSectionPage : ScrollPage
 	public override float ShowPageInfo()
 	{
 		GameGUI.isAdvSectionPage = true;
+		LevelItem.isAdvancedLevel = true;
 		gameGUI.titleIcon.spriteName = "title_jingyingfuben";
 		rightBtnText = "putong";
 		gameGUI.titleIcon.MakePixelPerfect();

@@ -179,6 +179,14 @@ public class EventLevelPage : ScrollPage
 	{
 		//Do nothing.
 	}
+	private void OnBuyEnergyResponse(EventReceiver r)
+	{
+		SMBuyEnergy sm = r.message as SMBuyEnergy;
+		if(sm != null && sm.errCode != 0)
+		{
+			Log_QL.Warn("Buy energy fail. " + sm.errCode);
+		}
+	}
 	
 	private void OnShowRechargeDialog()
 	{

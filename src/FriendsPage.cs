@@ -390,6 +390,7 @@ public class FriendsPage : ScrollPage
 
         lastRequestTime = Time.time;
         friends.Clear();
+        friends.AddRange(message.friends);
 
         totalItemsCount = friends.Count;
         pagesCount = 1;

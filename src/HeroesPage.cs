@@ -65,6 +65,7 @@ public class HeroesPage : ScrollPage {
 		if(itemFuncNotResponsable) return;
 		HeadIcon icon = go.GetComponent<HeadIcon>();
 		HeroInfoPage.instance.hero2Show = icon.heroInfo;
+		HeroInfoPage.instance.ShowLockBtn = true;
 		GameGUI.instance.SendMessage("ToSingleHeroPage");
 	}
 

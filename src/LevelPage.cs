@@ -66,6 +66,8 @@ public class LevelPage : ScrollPage {
 
 	public override float ShowPageInfo() {
 		eventId = 0;
+		leftFunc = LevelItem.isAdvancedLevel ? "ToAdvSectionPage" : "ToSectionPage";
+		gameGUI.SetTitle(LevelItem.isAdvancedLevel ? "jingyingfuben" : "fuben");
 		NGUITools.SetActive(GameGUI.bottomGUI, true);
 		NGUITools.SetActive(GameGUI.topGUI, true);
         

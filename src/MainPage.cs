@@ -464,7 +464,7 @@ public partial class MainPage : Page
 			{
 				preciousBtnSprite.SendMessage(LSString.StopEffect, SendMessageOptions.DontRequireReceiver);
 			}
-			NGUITools.SetActive(mailBoxBtn, MailListPage.noOfMails != 0);
+			NGUITools.SetActive(mailBoxBtn, GameManager.instance.haveMail);
 		}
 
 		NGUITools.SetActive(rollingFingerInstru, false);

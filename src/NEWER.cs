@@ -18,7 +18,7 @@ public class NEWER : MonoBehaviour {
     }
     public static void InitGuideStep(int step)
     {
-        guideStep = step;
+        _guideStep = step;
     }
 
     private static int playerLevel { get { return GameManager.instance.playerManager.playerData.level; } }

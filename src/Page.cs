@@ -331,7 +331,8 @@ public class Page : MonoBehaviour
 
 	#region statics used from items
 	private static readonly string[] qualitySprites = new string[] { "D", "D", "C", "B", "A", "S", "S+" };
-	private static readonly int[] qualityMaxStrLevels = new int[] { 0, 10, 15, 20, 25, 30, 35 };
+	// S+ starts at 30 and gains one a break through: BreakThroughPage counts them as maxStrLevel - 30, up to 40.
+	private static readonly int[] qualityMaxStrLevels = new int[] { 0, 10, 15, 20, 25, 30, 30 };
 
 	public static int GetQualityMaxLevel(int quality)
 	{

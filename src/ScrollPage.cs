@@ -439,6 +439,7 @@ public class ScrollPage : Page {
 		currPageIndex = 0;
 		itemsOffsetY = 0.0f;
 		currScrollPage = this;
+		instance = this;
 		uiPanel.clipRange = initClipRange;
 		panelHeight = Mathf.Abs(GameGUI.itemTopTrans.localPosition.y - GameGUI.itemBottomTrans.localPosition.y);
 		reconstructSinglePage = false;

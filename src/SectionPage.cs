@@ -27,6 +27,7 @@ public class SectionPage : ScrollPage
     {
         ScrollPage.instance = this;
         GameGUI.isAdvSectionPage = false;
+        LevelItem.isAdvancedLevel = false;
         gameGUI.titleIcon.spriteName = "title_fuben";
         this.rightBtnText = "jingyin";
         gameGUI.titleIcon.MakePixelPerfect();

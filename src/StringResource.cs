@@ -86,6 +86,7 @@ public static class StringResource
     public const string MSG_MONEY_NOT_ENOUGH_4_REVIVING = "铜钱不足，不能复活";
     public const string MSG_NOSUITABLE_ITEM_FOUND = "没有合适的物品";
     public const string MSG_POORNETWORK_BACK2MAINPAGE = "网络不稳定，返回主页";
+    public const string MSG_RECHARGE_FAIL = "充值失败";
     public const string MSG_RUNEBAG_IS_MAX = "符文包容量已达上限";
     public const string MSG_SERVER_VERSION_INVALID = "版本过低，请更新客户端";
     public const string MSG_TUPO_CARD_LEVEL_IS_NOT_MAX = "武将等级未满，不能突破";
@@ -116,9 +117,11 @@ public static class StringResource
     public const string STR_GOLD_NOTENOUGH = "铜钱不足";
     public const string STR_LEVELREQUIRED_NOTENOUGH = "武将等级不足";
     public const string STR_STONG_NOTENOUGH = "强化石不足";
+    public const string TEXT_BUY_CARDBAG_TEXT = "花费{0}元宝购买{1}个卡包空间？";
     public const string TEXT_BUY_ENERGY_TEXT = "花费{0}元宝恢复体力？";
     public const string TEXT_BUY_MONEY_REMAIN_TIME = "今日还可购买{0}次";
     public const string TEXT_BUY_MONEY_TEXT = "花费{0}元宝购买{1}铜钱？";
+    public const string TEXT_BUY_RUNEBAG_TEXT = "花费{0}元宝购买{1}个符文包空间？";
     public const string TEXT_EARN_NEW_FORMATION = "获得新阵型！";
     public const string TEXT_FP_DRAW_CAN_DRAW_TIME = "可抽取{0}次";
     public const string TEXT_FP_DRAW_HAVE_FP = "拥有友情点：{0}";
@@ -151,5 +154,9 @@ public static class StringResource
         public const string MSG_LOGIN_SESSION_EXPIRED = "登录已过期，请重新登录";
         public const string MSG_GAME_SERVER_IS_FULL = "服务器已满";
         public const string TEXT_LOGOUT_CONFIRM = "确定要注销账号吗？";
+        public const string MSG_SIGNIN_OK = "注册成功，请用新账号登录";
+        public const string MSG_ACCOUNT_ALREADY_EXIST = "账号已存在";
+        public const string MSG_BIND_OK = "绑定成功";
+        public const string MSG_BIND_FAIL = "绑定失败";
     }
 }

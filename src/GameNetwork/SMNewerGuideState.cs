@@ -19,7 +19,7 @@ namespace GameNetwork
 
 		public override void run (EventReceiver eventReceiver)
 		{
-			NEWER.guideStep = step;
+			NEWER.InitGuideStep(step);
 
 			if(eventReceiver != null)
 				eventReceiver.Send();

@@ -11,15 +11,16 @@ namespace PersistentData
 	public static class GameDataManager
 	{
 		static List<int> lockedHeroes = null;
+		static string lockedHeroesPath = null;
 
 		/// <summary>
-		/// 锁定的武将 uid，首次用到时从本机读取
+		/// 锁定的武将 uid，首次用到时（换了玩家也是）从本机读取
 		/// </summary>
 		static List<int> locks
 		{
 			get
 			{
-				if (lockedHeroes == null) {
+				if (lockedHeroes == null || lockedHeroesPath != lockPath) {
 					ReadLock();
 				}
 				return lockedHeroes;
@@ -34,6 +35,7 @@ namespace PersistentData
 		public static void ReadLock()
 		{
 			lockedHeroes = new List<int>();
+			lockedHeroesPath = lockPath;
 			if (!File.Exists(lockPath)) {
 				return;
 			}

@@ -61,6 +61,7 @@ namespace GameServer
         public int money;
         public int gold;
         public int energy;
+        public System.DateTime energyTime;  // energy comes back a point each StandInServer.EnergySeconds from here while below the maximum
         public int strStone;
         public int soulStone;
         public int spiritStone;

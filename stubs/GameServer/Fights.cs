@@ -79,6 +79,10 @@ namespace GameServer
             {
                 return Error(66, -3);
             }
+            if (level.I("isEvent") != 0 && eventId != level.I("sectionId"))
+            {
+                return Error(66, 5);    // an event level is fought in its event (EventList: the event id is the section)
+            }
             if (a.battle != null)
             {
                 return Error(66, 1);

@@ -20,7 +20,10 @@ namespace GameServer
         public const int StartSoulStone = 50;
         public const int StartSpiritStone = 50;
         public const int MaxEnergy = 100;
+        public const int EnergySeconds = 360;           // a point of energy back each GameConfig.PLAYER_ENERGY_INC_DELAY seconds
         public const int StartRuneBag = 50;
+        public const int StartRuneFragments = 20;       // the rune shop's draws are all runes here: fragments to combine
+        public const int StartCardFragments = 10;       // of the table's first card fragment (one card): nothing drops them here
         public const int WelcomeGold = 100;             // the welcome mail's item
         public const int CardSellPrice = 100;           // when the card has no cardexp/cardexpsp price
         public const int BagPrice = 50;                 // gold per bundle (GameConfig.CARDBAG_PRICE / RUNEBAG_PRICE)
@@ -39,7 +42,6 @@ namespace GameServer
         public const int StoneFreeAdjusts = 1;
         public const int StoneAdjustGold = 20;          // GameConfig.DRAW_STONE_ADJUST_NEED_GOLD
         public const int StonesPerIndex = 10;
-        public const int DecomposeStones = 10;
         public const int AdvanceSpirit = 10;
         public const int RuneCombineMoney = 1000;
         public const int FriendHelpPoints = 10;
@@ -47,12 +49,17 @@ namespace GameServer
         public const int FightFriendCount = 10;
         public const int RandomBonusMoney = 1000;
         public const int InviteGold = 50;
-        public const int InviteEventId = 999;           // the invite code is the inviting player's id
+        public const int IntroduceEventId = 998;        // the game's introduction (EventIntroducePage)
+        public const int InviteEventId = 999;           // the invite code is a 2-character prefix and the inviting player's id
         public const int MailSeconds = 30 * 24 * 3600;
-        private static readonly int[] BonusLevels = { 5, 10, 15, 20, 25, 30 };
+        public const int MaxTupo = 10;                  // S+ strengthens to 40 at most (BreakThroughSelectPage)
+        private static readonly int[] BonusLevels = { 1, 5, 10, 15, 20, 25, 30 };
         private static readonly int[] RuneDrawMoney = { 500, 1000, 2300, 6200, 19400 };       // as RuneStorePage shows them
         private static readonly int[] CombineMoney = { 0, 0, 0, 120000, 250000, 500000, 1200000 };  // as FragCombinePage
+        private static readonly int[] DecomposeStones = { 0, 0, 0, 10, 30, 1, 3 };                  // as FragDecomposePage
+        private static readonly int[] MaxStrLevels = { 0, 10, 15, 20, 25, 30, 30 };                // as Page.GetQualityMaxStrLevel
         private static readonly int[] TupoMoney = { 0, 50000, 150000, 300000, 500000, 800000 };     // as BreakThroughPage
+        private static readonly int[] RechargeAmounts = { 6, 30, 98, 198, 328, 648 };               // yuan; 10 gold a yuan
 
         private Msg GameRequest(ushort id, byte[] payload)
         {
@@ -64,6 +71,7 @@ namespace GameServer
             {
                 return new Msg(34, BitConverter.GetBytes(accountId));  // SMErrorPlayerNotFound
             }
+            Regen(a);
             switch (id)
             {
                 case 32: return EnterGame(a);
@@ -144,7 +152,7 @@ namespace GameServer
                 case 147: return GuideDrawCard(a);
                 case 515: return SetTeam(a, r.ReadInt32(), r.ReadInt32(), r.ReadInt32(), r.ReadInt32());
                 case 517: return FragmentList(a);
-                case 769: return new Msg(769, new byte[] { 0 });   // SMAppleRechargeList: nothing to buy
+                case 769: return RechargeList();
                 case 770: return Error(770, 3);                     // SMAppleRecharge: ERR_INVALID_RECEIPT
             }
             return new Msg(2, new byte[0]);     // SMServerError
@@ -388,14 +396,45 @@ namespace GameServer
                 w.Write(a.soulStone);
                 w.Write(a.spiritStone);
                 w.Write((short)a.friendPoint);
-                w.Write((short)0);
+                w.Write((short)EnergyLeftSeconds(a));
                 w.Write((byte)0);
             }));
         }
 
         private static Msg EnergyUpdate(Account a)
         {
-            return new Msg(518, Build(w => { w.Write((byte)MaxEnergy); w.Write((byte)Math.Min(a.energy, 255)); w.Write((short)0); }));
+            return new Msg(518, Build(w => { w.Write((byte)MaxEnergy); w.Write((byte)Math.Min(a.energy, 255)); w.Write((short)EnergyLeftSeconds(a)); }));
+        }
+
+        // Energy below the maximum comes back a point each EnergySeconds, as the client counts it (PlayerManager.UpdateEnergy).
+        private static void Regen(Account a)
+        {
+            DateTime now = DateTime.UtcNow;
+            if (a.energy >= MaxEnergy)
+            {
+                a.energyTime = now;
+                return;
+            }
+            int points = (int)Math.Min(MaxEnergy, (now - a.energyTime).TotalSeconds / EnergySeconds);
+            a.energy = Math.Min(MaxEnergy, a.energy + points);
+            a.energyTime = a.energyTime.AddSeconds(points * EnergySeconds);
+        }
+
+        // Seconds until the next point of energy (SMEnergyUpdate / SMPlayerInfo leftSeconds), 0 at the maximum.
+        private static int EnergyLeftSeconds(Account a)
+        {
+            return a.energy >= MaxEnergy ? 0 : EnergySeconds - (int)(DateTime.UtcNow - a.energyTime).TotalSeconds;
+        }
+
+        // SMOperateHint: what the main page and the strengthen page point the player to.
+        private static Msg OperateHint(Account a)
+        {
+            int flag = (a.stoneDrawsLeft > 0 ? 0x01 : 0)
+                | (BonusLevels.Any(l => a.level >= l && !a.bonusesTaken.Contains(l)) ? 0x02 : 0)
+                | (a.mails.Count > 0 ? 0x04 : 0)
+                | (!a.randomBonusTaken ? 0x08 : 0)
+                | (a.mails.Any(m => !m.read) ? 0x10 : 0);
+            return new Msg(521, new byte[] { (byte)flag });
         }
 
         private static Msg FragmentList(Account a)
@@ -436,7 +475,9 @@ namespace GameServer
                     }
                 })),
                 FragmentList(a),
+                new Msg(63, Build(w => RegistRows(w, a))),
                 EnergyUpdate(a),
+                OperateHint(a),
                 new Msg(522, Build(w =>
                 {
                     w.Write((short)limited.Count);
@@ -446,6 +487,7 @@ namespace GameServer
                         w.Write((byte)Math.Max(0, level.I("numberLimit") - a.clears.GetValueOrDefault(level.I("levelId"))));
                     }
                 })),
+                new Msg(145, BitConverter.GetBytes(a.guideStep)),     // SMNewerGuideState
             };
         }
 
@@ -503,6 +545,8 @@ namespace GameServer
             a.soulStone = StartSoulStone;
             a.spiritStone = StartSpiritStone;
             a.runeBag = StartRuneBag;
+            a.runeFragments = StartRuneFragments;
+            a.fragments[_data.Rows("cardfragment")[0].I("cardFragmentId")] = StartCardFragments;
             a.stoneDrawsLeft = StoneDraws;
             Row player = _data.Player(1);
             Row formation = _data.Rows("formation").OrderBy(f => f.I("id")).FirstOrDefault();
@@ -547,7 +591,18 @@ namespace GameServer
             });
         }
 
-        // +1 level: the card row of the next level (as DAO.CardTable.GetNewId finds it) and that level's exp.
+        // The exp a fed card gives, as SingleUpgradePage counts it: its cardexpsp outputExp, else its quality and
+        // level's cardexp outputExp.
+        private int FeedExp(Account.Card c)
+        {
+            Row special = _data.Find("cardexpsp", "id", c.cardId);
+            Row card = _data.Card(c.cardId);
+            Row exp = card == null ? null : _data.CardExp(card.I("quality"), card.I("level"));
+            return special != null ? special.I("outputExp") : exp != null ? exp.I("outputExp") : 0;
+        }
+
+        // The fed cards' exp is added; the card becomes each next level (its upgradeId, the row DAO.CardTable.GetNewId
+        // finds) whose cardexp exp it reaches, and holds no more than the top level's exp.
         private Msg CardLevelUp(Account a, int uid, int[] adds)
         {
             Account.Card c;
@@ -565,15 +620,16 @@ namespace GameServer
                 return Error(50, -1);
             }
             int quality = card.I("quality");
-            int level = card.I("level");
-            Row next = _data.CardOf(card, quality, level + 1);
-            Row nextExp = _data.CardExp(quality, level + 1);
-            if (next == null && nextExp == null)
+            if (card.I("upgradeId") == 0)
             {
                 return Error(50, 3);
             }
-            Row exp = _data.CardExp(quality, level);
-            int cost = (exp == null ? 0 : exp.I("gameMoney")) * adds.Length;
+            Row exp = _data.CardExp(quality, card.I("level"));
+            if (exp == null)
+            {
+                return Error(50, -2);
+            }
+            int cost = exp.I("gameMoney") * adds.Length;
             if (cost > a.money)
             {
                 return Error(50, 2);
@@ -581,15 +637,21 @@ namespace GameServer
             a.money -= cost;
             foreach (int add in adds)
             {
+                c.exp += FeedExp(a.cards[add]);
                 a.cards.Remove(add);
             }
-            if (next != null)
+            Row next = _data.Card(card.I("upgradeId"));
+            Row nextExp = _data.CardExp(quality, card.I("level") + 1);
+            while (next != null && nextExp != null && c.exp >= nextExp.I("exp"))
             {
-                c.cardId = next.I("id");
+                card = next;
+                next = card.I("upgradeId") == 0 ? null : _data.Card(card.I("upgradeId"));
+                nextExp = _data.CardExp(quality, card.I("level") + 1);
             }
-            if (nextExp != null)
+            c.cardId = card.I("id");
+            if (next == null)
             {
-                c.exp = nextExp.I("exp");
+                c.exp = Math.Min(c.exp, _data.CardExp(quality, card.I("level")).I("exp"));
             }
             return Ok(50, w =>
             {
@@ -643,7 +705,8 @@ namespace GameServer
                 a.soulStone -= fromStones;
             }
             Account.Card c = NewCard(a, card.I("id"));
-            return Ok(51, w =>
+            // The fragment list comes with it: FragCombinePage shows cardFragmentManager's counts.
+            return Packet(Ok(51, w =>
             {
                 w.Write(fragmentId);
                 w.Write(Fragments(a, fragmentId));
@@ -651,7 +714,7 @@ namespace GameServer
                 w.Write(a.spiritStone);
                 WriteCard(w, c);
                 w.Write(a.money);
-            });
+            }), FragmentList(a));
         }
 
         private int[] Regist(Account a, int quality, int row)
@@ -802,8 +865,12 @@ namespace GameServer
             {
                 return Error(55, 1);
             }
+            if (CardStat(c, "quality") == 0)
+            {
+                return Error(55, 8);
+            }
             Row next = _data.Strengthen(strType, c.strLevels[strType] + 1);
-            if (next == null)
+            if (next == null || c.strLevels[strType] >= MaxStrLevels[CardStat(c, "quality")] + c.tupoCount)
             {
                 return Error(55, 6);
             }
@@ -850,7 +917,8 @@ namespace GameServer
             return Ok(60, w => { w.Write(uid); w.Write(a.strStone); });
         }
 
-        // A card of quality 3 or 4 gives soul stones, of 5 or 6 spirit stones; the leader cannot go.
+        // A card of quality 3 or 4 gives soul stones, of 5 or 6 spirit stones; the leader cannot go, nor a card of special 1
+        // (CardData.SPECIAL.CANT_DISPOSE).
         private Msg Decompose(Account a, int uid)
         {
             Account.Card c;
@@ -863,37 +931,31 @@ namespace GameServer
                 return Error(56, 3);
             }
             int quality = CardStat(c, "quality");
-            if (quality < 3 || a.team.Contains(uid))
+            if (quality < 3 || a.team.Contains(uid) || _data.Card(c.cardId).S("special").Split(',').Contains("1"))
             {
                 return Error(56, 2);
             }
             a.cards.Remove(uid);
             if (quality >= 5)
             {
-                a.spiritStone += DecomposeStones;
+                a.spiritStone += DecomposeStones[quality];
             }
             else
             {
-                a.soulStone += DecomposeStones;
+                a.soulStone += DecomposeStones[quality];
             }
             return Ok(56, w => { w.Write(uid); w.Write(a.soulStone); w.Write(a.spiritStone); });
         }
 
-        // Below quality 6 a break through moves the card to the next quality; at 6 it counts up.
+        // Below quality 6 a break through moves the card, at its top level, to the next quality; at 6 it counts up to
+        // MaxTupo. As BreakThroughPage takes them: cards of the same kind and quality, two (one at quality 6), not in
+        // the team and without runes.
         private Msg Tupo(Account a, int uid, int[] adds)
         {
             Account.Card c;
             if (!a.cards.TryGetValue(uid, out c))
             {
                 return Error(61, 1);
-            }
-            if (adds.Length == 0)
-            {
-                return Error(61, 7);
-            }
-            if (adds.Any(x => x == uid || !a.cards.ContainsKey(x)))
-            {
-                return Error(61, 4);
             }
             Row card = _data.Card(c.cardId);
             if (card == null)
@@ -905,6 +967,34 @@ namespace GameServer
             if (next == null)
             {
                 return Error(61, 3);
+            }
+            if (quality == 6 && c.tupoCount >= MaxTupo)
+            {
+                return Error(61, 2);
+            }
+            if (card.I("upgradeId") != 0)
+            {
+                return Error(61, 11);
+            }
+            if (adds.Length == 0)
+            {
+                return Error(61, 7);
+            }
+            if (adds.Any(x => x == uid || !a.cards.ContainsKey(x) || a.team.Contains(x)))
+            {
+                return Error(61, 4);
+            }
+            if (adds.Any(x => CardStat(a.cards[x], "typeNumber") != card.I("typeNumber") || CardStat(a.cards[x], "quality") != quality))
+            {
+                return Error(61, 6);
+            }
+            if (adds.Length < (quality < 6 ? 2 : 1))
+            {
+                return Error(61, 8);
+            }
+            if (adds.Any(x => a.cards[x].runes.Any(rune => rune != 0)))
+            {
+                return Error(61, 12);
             }
             int cost = quality < 6 ? TupoMoney[Math.Max(0, quality)] : c.tupoCount * 100000 + 900000;
             if (cost > a.money)
@@ -1017,6 +1107,10 @@ namespace GameServer
                 .Where(o => o != a && o.name != null && o.team[0] != 0)
                 .OrderBy(o => a.friends.GetValueOrDefault(o.id, -1) == 0 ? 0 : 1).ThenBy(o => o.id)
                 .Take(FightFriendCount).ToList();
+            if (helpers.Count == 0)
+            {
+                return Error(70, 1);    // ERR_WAIT_MORE: no other player yet
+            }
             return Ok(70, w =>
             {
                 w.Write((byte)helpers.Count);
@@ -1060,7 +1154,9 @@ namespace GameServer
             {
                 return Error(82, 1);
             }
-            if (uids.Length > 6 || uids.Any(uid => !a.runes.ContainsKey(uid)))
+            // The card's runeCount slots, one rune of a type (RuneEquipSelectItem.haveEquipSameTypeRune).
+            if (uids.Length > CardStat(c, "runeCount") || uids.Any(uid => !a.runes.ContainsKey(uid))
+                || uids.Select(uid => _data.Find("rune", "id", a.runes[uid].runeId)?.I("type")).Distinct().Count() < uids.Length)
             {
                 return Error(82, 2);
             }
@@ -1119,7 +1215,8 @@ namespace GameServer
             return Ok(83, w => { Grant(w, a, 7, runeId, 1); w.Write(a.runeFragments); w.Write(a.money); });
         }
 
-        // +1 level: the rune becomes its upgradeId, with that level's exp.
+        // The fed runes give the exp RuneUpgradeSelectItem shows (their outputExp and the exp they hold); the rune
+        // becomes each next level (upgradeId) whose exp it reaches, and holds no more than the last level's exp.
         private Msg RuneLevelUp(Account a, int uid, int[] adds)
         {
             Account.Rune n;
@@ -1138,11 +1235,18 @@ namespace GameServer
             }
             foreach (int add in adds)
             {
+                Row fed = _data.Find("rune", "id", a.runes[add].runeId);
+                n.exp += (fed == null ? 0 : fed.I("outputExp")) + a.runes[add].exp;
                 RemoveRune(a, add);
             }
-            n.runeId = rune.I("upgradeId");
-            Row next = _data.Find("rune", "id", n.runeId);
-            n.exp = next == null ? n.exp : next.I("exp");
+            Row next = _data.Find("rune", "id", rune.I("upgradeId"));
+            while (next != null && n.exp >= next.I("exp"))
+            {
+                rune = next;
+                next = rune.I("upgradeId") == 0 ? null : _data.Find("rune", "id", rune.I("upgradeId"));
+            }
+            n.runeId = rune.I("id");
+            n.exp = next == null ? Math.Min(n.exp, rune.I("exp")) : n.exp;
             return Ok(84, w =>
             {
                 w.Write(uid);
@@ -1279,10 +1383,11 @@ namespace GameServer
             return Ok(90, w => w.Write(target));
         }
 
-        // count bundles of BagBundle slots, BagPrice gold each.
+        // count bundles of BagBundle slots, BagPrice gold each; at most CardBagMax slots bought on top of the level's
+        // card bag, as MallPage counts them (GameConfig.CARDBAG_MAX).
         private Msg BuyCardBag(Account a, int count)
         {
-            if (count <= 0 || CardBag(a) + count * BagBundle > CardBagMax)
+            if (count <= 0 || a.cardBagBought + count * BagBundle > CardBagMax)
             {
                 return Error(97, 2);
             }
@@ -1373,6 +1478,21 @@ namespace GameServer
             return Ok(99, w => { w.Write(a.money); w.Write(a.gold); w.Write((byte)(MoneyBuys - a.moneyBuys)); });
         }
 
+        // SMAppleRechargeList: the products a recharge can buy. The recharge itself (103, 770) is never paid here.
+        private Msg RechargeList()
+        {
+            return new Msg(769, Build(w =>
+            {
+                w.Write((byte)RechargeAmounts.Length);
+                foreach (int amount in RechargeAmounts)
+                {
+                    w.Write(amount);
+                    w.Write(amount * 10);
+                    Str(w, "gold" + amount);
+                }
+            }));
+        }
+
         // Friend point draws of 1 or 10: the next cards of the table.
         private Msg CardDraw(Account a, int count)
         {
@@ -1447,7 +1567,8 @@ namespace GameServer
             return Ok(id, w => { Team(w, a); w.Write((short)UsedGoverning(a, a.team)); });
         }
 
-        // A card already in the team changes places with the old leader.
+        // The new leader leaves its member's place empty and the old leader leaves the team, as HeroSelectPage
+        // keeps the team it sets after the reply.
         private Msg TeamLeader(Account a, int uid)
         {
             if (!a.cards.ContainsKey(uid))
@@ -1458,7 +1579,7 @@ namespace GameServer
             int slot = Array.IndexOf(team, uid);
             if (slot > 0)
             {
-                team[slot] = team[0];
+                team[slot] = 0;
             }
             team[0] = uid;
             return TeamReply(113, a, team);
@@ -1535,7 +1656,7 @@ namespace GameServer
                 return Error(130, 2);
             }
             a.bonusesTaken.Add(level);
-            return Ok(130, w => { w.Write(bonusId); w.Write((byte)1); Grant(w, a, 1, 0, level * 10); Bonuses(w, a); });
+            return Packet(Ok(130, w => { w.Write(bonusId); w.Write((byte)1); Grant(w, a, 1, 0, level * 10); Bonuses(w, a); }), OperateHint(a));
         }
 
         private Msg RandomBonus(Account a)
@@ -1582,7 +1703,7 @@ namespace GameServer
                 return Error(132, 1);
             }
             m.read = true;
-            return Ok(132, w => w.Write(MailSeconds));
+            return Packet(Ok(132, w => w.Write(MailSeconds)), OperateHint(a));
         }
 
         private Msg MailGetItem(Account a, int mailId)
@@ -1602,7 +1723,7 @@ namespace GameServer
             }
             m.itemTaken = true;
             m.read = true;
-            return Ok(133, w => { w.Write(MailSeconds); Grant(w, a, m.itemKind, m.itemId, m.itemCount); });
+            return Packet(Ok(133, w => { w.Write(MailSeconds); Grant(w, a, m.itemKind, m.itemId, m.itemCount); }), OperateHint(a));
         }
 
         private Msg MailDelete(Account a, int mailId)
@@ -1611,11 +1732,11 @@ namespace GameServer
             {
                 return Error(134, 1);
             }
-            return Ok(134, w => w.Write(mailId));
+            return Packet(Ok(134, w => w.Write(mailId)), OperateHint(a));
         }
 
         // The events: one per event section (section type 3, or a section of event levels; eventType 0, detailId =
-        // the section) and the invite code event.
+        // the section), the introduction and the invite code event.
         private Msg EventList()
         {
             List<int> sections = _data.Rows("section").Where(x => x.I("type") == 3).Select(x => x.I("sectionId"))
@@ -1624,18 +1745,19 @@ namespace GameServer
             return new Msg(135, Build(w =>
             {
                 w.Write(now);
-                w.Write((byte)(sections.Count + 1));
+                w.Write((byte)(sections.Count + 2));
                 foreach (int section in sections)
                 {
                     Row row = _data.Find("section", "sectionId", section);
                     string name = row == null ? "活动" : row.S("sectionName");
-                    Event(w, section, name, 0, section, now);
+                    Event(w, section, name, 0, section);
                 }
-                Event(w, InviteEventId, "邀请码", 3, 0, now);
+                Event(w, IntroduceEventId, "游戏介绍", 2, 0);
+                Event(w, InviteEventId, "邀请码", 3, 0);
             }));
         }
 
-        private static void Event(BinaryWriter w, int eventId, string name, int eventType, int detailId, long now)
+        private static void Event(BinaryWriter w, int eventId, string name, int eventType, int detailId)
         {
             w.Write(eventId);
             Str(w, name);
@@ -1643,13 +1765,14 @@ namespace GameServer
             Str(w, "");
             w.Write((sbyte)eventType);
             w.Write(detailId);
-            w.Write((sbyte)0);
-            w.Write((int)(now - 24 * 3600));
-            w.Write((int)(now + 30 * 24 * 3600));
+            w.Write((sbyte)0);      // openWeeks: every day
+            w.Write(0);             // startTime and endTime: seconds of the day (EventManager.checkOpen)
+            w.Write(24 * 3600);
             w.Write((sbyte)-1);
         }
 
-        // An invite code is another player's id; it gives InviteGold gold once, which SMPlayerInfo brings along.
+        // An invite code is a prefix of 2 characters (EventInviteCodePage) and another player's id; it gives
+        // InviteGold gold once, by mail (the page tells the player to look in the mail box).
         private Msg InviteCode(Account a, int eventId, string code)
         {
             int inviter;
@@ -1657,7 +1780,7 @@ namespace GameServer
             {
                 return Error(136, 1);
             }
-            if (!int.TryParse(code, out inviter) || inviter == a.id || !_accounts.ContainsKey(inviter) || _accounts[inviter].name == null)
+            if (code.Length < 2 || !int.TryParse(code.Substring(2), out inviter) || inviter == a.id || !_accounts.ContainsKey(inviter) || _accounts[inviter].name == null)
             {
                 return Error(136, 2);
             }
@@ -1666,8 +1789,16 @@ namespace GameServer
                 return Error(136, 3);
             }
             a.inviteCodeTaken = true;
-            a.gold += InviteGold;
-            return Packet(new Msg(136, new byte[] { 0 }), PlayerInfo(a));
+            a.mails.Add(new Account.Mail
+            {
+                id = a.nextMailId++,
+                title = "邀请码奖励",
+                content = "感谢" + _accounts[inviter].name + "的邀请！",
+                itemKind = 1,
+                itemId = 0,
+                itemCount = InviteGold
+            });
+            return Packet(new Msg(136, new byte[] { 0 }), OperateHint(a));
         }
     }
 }

@@ -74,6 +74,16 @@ namespace GameServer
             Stop();
         }
 
+        // For tests: puts an account in a state that long play would leave (a card at its top level, no stones left),
+        // under the lock the requests take. The client sees it when it next enters the game.
+        public void ChangeAccount(int accountId, Action<Account> change)
+        {
+            lock (_lock)
+            {
+                change(_accounts[accountId]);
+            }
+        }
+
         private void Accept(TcpListener listener, bool login)
         {
             while (_running)
@@ -262,7 +272,7 @@ namespace GameServer
                     {
                         a = NewAccount(key, password);
                     }
-                    else if (a.password != password)
+                    else if (type == 1 && a.password != password)     // a bound device or third-party id has none
                     {
                         return new Msg(17, Build(w => { w.Write((byte)1); w.Write(1); }));  // SMLoginResponse: failed
                     }

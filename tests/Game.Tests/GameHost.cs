@@ -114,6 +114,16 @@ public sealed class GameHost : IDisposable
         return Wait(r => GameNetwork.Server.instance.Send(msg, r));
     }
 
+    // As Send, once the client has no request out: a page may have sent one without a receiver (as NEWER does).
+    public EventReceiver SendWhenIdle(TCPMessage msg)
+    {
+        return Wait(r =>
+        {
+            bool sent = false;
+            Assert.True(Engine.RunUntil(() => sent || (sent = GameNetwork.Server.instance.Send(msg, r, false)), 60), "client busy");
+        });
+    }
+
     public EventReceiver Login(string id, string password)
     {
         return Wait(r => GameManager.instance.Login(id, password, r));

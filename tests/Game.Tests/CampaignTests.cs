@@ -1,0 +1,141 @@
+using System.Linq;
+using GameNetwork;
+using UnityEngine;
+using Xunit;
+
+// The main page's player info bar, the campaign's sections and levels, and buying energy.
+public class CampaignTests
+{
+    static T Widget<T>(GameObject parent, string name) where T : Component
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        return go.AddComponent<T>();
+    }
+
+    // The team in the camp's places, as BattleManager sends it.
+    static CMEmbattle Embattle()
+    {
+        int[] camp = GameManager.instance.GetCampData();
+        return new CMEmbattle() { cardIndex1 = camp[0], cardIndex2 = camp[1], cardIndex3 = camp[2], cardIndex4 = camp[3], cardIndex5 = camp[4] };
+    }
+
+    // A fight on the level, started as BattleManager starts it (no helper friend): it takes the level's energy.
+    static void StartFight(GameHost host, int levelId)
+    {
+        CMStartFight start = new CMStartFight() { embattle = Embattle(), formationId = GameManager.instance.GetPlayerData().formation, levelId = levelId, friendId = -1 };
+        Assert.Equal(0, Assert.IsType<SMStartFight>(host.Send(start).message).errCode);
+    }
+
+    [Fact]
+    public void MainPageInfoBarFollowsThePlayerData()
+    {
+        using (GameHost host = new GameHost())
+        {
+            host.LoginAndEnter("mia", "secret");
+            // The info bar as its prefab puts it under GameGUI: Awake registers it with playerManager's receivers.
+            GameObject go = new GameObject("mainPlayerInfoUI");
+            go.transform.parent = GameGUI.instance.transform;
+            go.SetActive(false);
+            MainPlayerInfoUI bar = go.AddComponent<MainPlayerInfoUI>();
+            bar.currHpLabel = Widget<UILabel>(go, "currHpLabel");
+            bar.hpSlider = Widget<UISlider>(go, "hpSlider");
+            bar.expSlider = Widget<UISlider>(go, "expSlider");
+            bar.nameLabel = Widget<UILabel>(go, "nameLabel");
+            bar.levelLabel = Widget<UILabel>(go, "levelLabel");
+            bar.goldLabel = Widget<UILabel>(go, "goldLabel");
+            bar.moneyLabel = Widget<UILabel>(go, "moneyLabel");
+            go.SetActive(true);
+            Engine.Step();
+            PersistentData.PlayerData player = GameManager.instance.GetPlayerData();
+            Assert.Equal("mia", bar.nameLabel.text);
+            Assert.Equal(StringResource.LABEL_LEVEL + player.level, bar.levelLabel.text);
+            Assert.Equal(player.gold.ToString(StringResource.FMT_MONEY_FORMAT), bar.goldLabel.text);
+            Assert.Equal(player.money.ToString(StringResource.FMT_MONEY_FORMAT), bar.moneyLabel.text);
+            Assert.Equal(player.maxEnergy + " / " + player.maxEnergy, bar.currHpLabel.text);
+
+            // Starting a fight takes energy: the reply's SMEnergyUpdate reaches the bar through playerManager.
+            int energy = player.maxEnergy - DAO.LevelTable.GetLevelData(1).energy;
+            StartFight(host, 1);
+            Assert.Equal(energy + " / " + player.maxEnergy, bar.currHpLabel.text);
+            // A point comes back after PLAYER_ENERGY_INC_DELAY seconds, counted from the stand-in's leftSeconds.
+            Engine.Step(1f);
+            Assert.Equal(energy + " / " + player.maxEnergy, bar.currHpLabel.text);
+            Engine.Step(GameConfig.PLAYER_ENERGY_INC_DELAY);
+            Assert.Equal(energy + 1 + " / " + player.maxEnergy, bar.currHpLabel.text);
+        }
+    }
+
+    [Fact]
+    public void LevelListHoldsTheLevelsUpToOnePastTheClearedOne()
+    {
+        using (GameHost host = new GameHost())
+        {
+            host.LoginAndEnter("lea", "secret");
+            // Clear level 1: its waves, then the end, as BattleManager sends them.
+            StartFight(host, 1);
+            for (int wave = 2; wave <= 3; wave++)
+            {
+                Assert.Equal(0, Assert.IsType<SMContinueFight>(host.Send(new CMContinueFight() { embattle = Embattle() }).message).errCode);
+            }
+            Assert.Equal(0, Assert.IsType<SMFightEnd>(host.Send(new CMFightEnd()).message).errCode);
+            Assert.Equal(1, GameManager.instance.GetPlayerData().normalStageId);
+
+            // SectionPage: the normal sections with an open level; no elite section (its first level follows level 3).
+            Assert.Equal(new[] { 1 }, GameManager.instance.GetSectionInfoes(1).Select(s => s.sectionId));
+            Assert.Empty(GameManager.instance.GetSectionInfoes(2));
+            // LevelPage of section 1: the cleared level and the next one, newest first.
+            Assert.Equal(new[] { 2, 1 }, GameManager.instance.GetLevelInfoes(1).Select(l => l.levelId));
+        }
+    }
+
+    [Fact]
+    public void BuyingEnergySpendsGoldAndFillsEnergy()
+    {
+        using (GameHost host = new GameHost())
+        {
+            host.LoginAndEnter("nia", "secret");
+            StartFight(host, 1);
+            // LevelPage asks the price when the energy is short, then its dialog's continue button buys.
+            SMBuyEnergyState state = Assert.IsType<SMBuyEnergyState>(host.Send(new CMBuyEnergyState()).message);
+            Assert.Equal(0, state.errCode);
+            Assert.True(state.remainTime > 0);
+            LevelPage page = Widget<LevelPage>(GameGUI.instance.gameObject, "levelPage");
+            PlayerManager playerManager = GameManager.instance.playerManager;
+            int gold = playerManager.gold;
+
+            page.SendMessage("OnBuyEnergyDialogContinue");
+
+            Assert.True(Engine.RunUntil(() => playerManager.gold != gold, 10));
+            Assert.Equal(gold - state.gold, playerManager.gold);
+            Assert.Equal(playerManager.playerData.maxEnergy, playerManager.playerData.currentEnergy);
+            Assert.Equal(state.remainTime - 1, Assert.IsType<SMBuyEnergyState>(host.Send(new CMBuyEnergyState()).message).remainTime);
+        }
+    }
+
+    [Fact]
+    public void BuyingEnergyWithTooLittleGoldIsRefused()
+    {
+        using (GameHost host = new GameHost())
+        {
+            host.LoginAndEnter("olga", "secret");
+            StartFight(host, 1);
+            int price = Assert.IsType<SMBuyEnergyState>(host.Send(new CMBuyEnergyState()).message).gold;
+            // Spend the gold: more card bag, then gold draws.
+            PlayerManager playerManager = GameManager.instance.playerManager;
+            Assert.Equal(0, Assert.IsType<SMBuyCardBag>(host.Send(new CMBuyCardBag() { count = 7 }).message).errCode);
+            while (playerManager.gold >= price)
+            {
+                Assert.Equal(0, Assert.IsType<SMGoldCardDraw>(host.Send(new CMGoldCardDraw() { count = 1 }).message).errCode);
+            }
+            int gold = playerManager.gold;
+            int energy = playerManager.playerData.currentEnergy;
+
+            SMBuyEnergy answer = Assert.IsType<SMBuyEnergy>(host.Send(new CMBuyEnergy()).message);
+
+            Assert.Equal(SMBuyEnergy.ERR_GOLD_NOT_ENOUGH, answer.errCode);
+            Assert.Equal(gold, playerManager.gold);
+            Assert.Equal(energy, playerManager.playerData.currentEnergy);
+        }
+    }
+}

@@ -1,0 +1,154 @@
+using System.Linq;
+using GameNetwork;
+using Xunit;
+
+public class FightTests
+{
+    // As LevelPage.OnItemClicked leaves it with no fight friend.
+    static void SelectLevel(int levelId)
+    {
+        LevelPage.selectedLevel = DAO.LevelTable.GetLevelData(levelId);
+        LevelPage.eventId = 0;
+        FightFriendsPage.friendId = -1;
+        FightFriendsPage.friendInfo = null;
+    }
+
+    static CMEmbattle Embattle()
+    {
+        return new CMEmbattle()
+        {
+            cardIndex1 = GlobalInfo.cardIndices[0],
+            cardIndex2 = GlobalInfo.cardIndices[1],
+            cardIndex3 = GlobalInfo.cardIndices[2],
+            cardIndex4 = GlobalInfo.cardIndices[3],
+            cardIndex5 = GlobalInfo.cardIndices[4]
+        };
+    }
+
+    // The wave's request as BattleManager.AskForFightData builds it (currWaveIndex 0: CMStartFight, else CMContinueFight).
+    static FightData Wave(GameHost host, int waveIndex)
+    {
+        if (waveIndex == 0)
+        {
+            SMStartFight start = Assert.IsType<SMStartFight>(host.Send(new CMStartFight()
+            {
+                embattle = Embattle(),
+                formationId = GameManager.instance.GetPlayerData().formation,
+                friendId = FightFriendsPage.friendId,
+                levelId = LevelPage.selectedLevel.levelId,
+                eventId = LevelPage.eventId
+            }).message);
+            Assert.Equal(0, start.errCode);
+            return start.fightData;
+        }
+        SMContinueFight next = Assert.IsType<SMContinueFight>(host.Send(new CMContinueFight() { embattle = Embattle() }).message);
+        Assert.Equal(0, next.errCode);
+        return next.fightData;
+    }
+
+    // The slots BattleManager replays on (myHeroes/enermyHeroes): camp slot i at i, or i+5 when the formation puts it
+    // behind, as MyTroop.SetFormation and EnermyTroop.SetFormation (GameManager.GetWaveInfo) lay the units out.
+    static int[] Slots(Data.FormationData formation, bool[] filled)
+    {
+        return Enumerable.Range(0, 5).Where(i => filled[i]).Select(i => formation.position[i] == 0 ? i : i + 5).ToArray();
+    }
+
+    // Every action strikes from a unit of one side at a unit of the other, both in slots the client fills (the
+    // server's line-up, attackerIds/defenderIds, laid out as the client lays it out), each target's data is whole,
+    // and the loser's units of the wave all fall, as the targets' dead flags and the line-up's dead mask both say.
+    static void AssertReplay(FightData fight, int waveIndex, bool win)
+    {
+        int[] camp = GameManager.instance.GetCampData();
+        int[] mine = Slots(DAO.FormationTable.GetOneFormation(GameManager.instance.GetPlayerData().formation),
+            camp.Select(c => c >= 0 && c < 4 && GlobalInfo.myTeamArr[c] != null).ToArray());
+        WaveInfo wave = GameManager.instance.GetWaveInfo(LevelPage.selectedLevel.levelId, waveIndex + 1);
+        int[] foes = Slots(wave.formationData, wave.heroes.Select(h => h != null).ToArray());
+        int[] fighting = Enumerable.Range(0, 10).Where(s => fight.attackerIds[s] != 0).ToArray();
+        Assert.Subset(mine.ToHashSet(), fighting.ToHashSet());
+        Assert.Equal(foes.OrderBy(s => s), Enumerable.Range(0, 10).Where(s => fight.defenderIds[s] != 0));
+
+        Assert.Equal(win, fight.isWin);
+        FightData.AttackActionData[] actions = fight.rounds.SelectMany(r => r.actionData).Cast<FightData.AttackActionData>().ToArray();
+        Assert.NotEmpty(actions);
+        foreach (FightData.AttackActionData action in actions)
+        {
+            Assert.Contains(action.pos, action.isEnemy ? foes : fighting);
+            FightData.TargetData target = Assert.Single(action.targetData);
+            Assert.NotEqual(action.isEnemy, target.isEnemy);
+            Assert.Contains(target.pos, target.isEnemy ? foes : fighting);
+            Assert.True(target.damage < 0 && target.hp >= 0 && target.hp <= 100 && target.dead == (target.hp == 0));
+        }
+        int[] losers = win ? foes : fighting;
+        Assert.Equal(losers.OrderBy(s => s), actions.SelectMany(a => a.targetData).Where(t => t.dead && t.isEnemy == win).Select(t => t.pos).OrderBy(s => s));
+        Assert.All(losers, s => Assert.True((win ? fight.defenderDeads : fight.attackerDeads)[s]));
+    }
+
+    [Fact]
+    public void WonLevelGivesItsRewards()
+    {
+        using (GameHost host = new GameHost())
+        {
+            PersistentData.PlayerData player = host.LoginAndEnter("alice", "secret");
+            int exp = player.exp;
+            int money = player.money;
+            int energy = player.currentEnergy;
+            SelectLevel(1);
+            Assert.True(LevelPage.isNewLevel);
+
+            for (int waveIndex = 0; waveIndex < 3; waveIndex++)
+            {
+                AssertReplay(Wave(host, waveIndex), waveIndex, true);
+            }
+            // BattleManager hands a won wave to FightingPage.CheckContinue: after the last one it sends CMFightEnd.
+            UnityEngine.GameObject page = new UnityEngine.GameObject("fightingPage");
+            page.transform.parent = GameGUI.instance.transform;
+            page.AddComponent<UnityEngine.BoxCollider>();
+            page.AddComponent<FightingPage>();
+            FightingPage.eventReceiver = null;
+            CallaBex.BattleManager.currWaveIndex = 2;
+            page.SendMessage("CheckContinue");
+            Assert.True(UnityEngine.Engine.RunUntil(() => FightingPage.eventReceiver != null, 10), "no SMFightEnd");
+            SMFightEnd end = Assert.IsType<SMFightEnd>(FightingPage.eventReceiver.message);
+
+            Assert.Equal(0, end.errCode);
+            Data.LevelData level = DAO.LevelTable.GetLevelData(1);
+            Assert.Equal(exp + level.expReward, player.exp);
+            Assert.Equal(money + level.moneyReward, player.money);
+            Assert.Equal(energy - level.energy, player.currentEnergy);
+            Assert.Equal(1, player.normalStageId);
+            Assert.Equal(2, end.nextLevelId);
+            Assert.Contains(GameManager.instance.GetLevelInfoes(1), l => l.levelId == 2);
+            SelectLevel(1);
+            Assert.False(LevelPage.isNewLevel);
+        }
+    }
+
+    [Fact]
+    public void LostWaveSendsNoEndMessage()
+    {
+        using (GameHost host = new GameHost())
+        {
+            PersistentData.PlayerData player = host.LoginAndEnter("alice", "secret");
+            int exp = player.exp;
+            int money = player.money;
+            SelectLevel(3);
+            int waveIndex = 0;
+            FightData fight = Wave(host, waveIndex);
+            while (fight.isWin)
+            {
+                fight = Wave(host, ++waveIndex);
+            }
+            AssertReplay(fight, waveIndex, false);
+
+            // A lost wave goes to FightingPage.ShowLoseGUI and from there back to the level: no CMFightEnd. So the
+            // server has ended the battle itself: nothing gained, the level still new, and starting it again is
+            // a new battle (not ERR_ALREADY_IN_BATTLE, which BattleManager.GetFightData would answer by continuing
+            // the lost one).
+            Assert.Equal(exp, player.exp);
+            Assert.Equal(money, player.money);
+            SelectLevel(3);
+            Assert.True(LevelPage.isNewLevel);
+            AssertReplay(Wave(host, 0), 0, true);   // all of the team fights again
+        }
+    }
+}
