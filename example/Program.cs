@@ -111,6 +111,8 @@ public static class Program
                 break;
             case "game0":
                 go.AddComponent<GameGUI>();
+                go.AddComponent<OtherGUI>();
+                go.AddComponent<FriendGUI>();
                 break;
         }
         go.SetActive(true);

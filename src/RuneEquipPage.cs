@@ -19,12 +19,6 @@ public class RuneEquipPage : ScrollPage
         showRuneCount = false;
     }
 
-    public override float ShowPageInfo()
-    {
-        ScrollPage.instance = this;
-        return base.ShowPageInfo();
-    }
-
     protected override void GetData()
     {
         noOfItemsPerPage = 20;

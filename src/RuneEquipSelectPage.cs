@@ -24,12 +24,6 @@ public class RuneEquipSelectPage : ScrollPage
         showRuneCount = true;
     }
 
-    public override float ShowPageInfo()
-    {
-        ScrollPage.instance = this;
-        return base.ShowPageInfo();
-    }
-
     protected override void GetData()
     {
         noOfItemsPerPage = 20;

@@ -130,6 +130,7 @@ namespace GameNetwork
 				if (_client.Connected) {
 					Log_QL.Debug("Connected " + ip + " " + port ) ;
 					_stream = _client.GetStream ();
+					_connecting = false;
 					AsyncCallback callBack = new AsyncCallback (ReadComplete);
 					lock (_stream) {
 						Log_QL.Debug(_stream.CanRead +"  " );

@@ -2,17 +2,11 @@ using System.Linq;
 using GameNetwork;
 using UnityEngine;
 using Xunit;
+using static GameHost;
 
 // The main page's player info bar, the campaign's sections and levels, and buying energy.
 public class CampaignTests
 {
-    static T Widget<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go.AddComponent<T>();
-    }
-
     // The team in the camp's places, as BattleManager sends it.
     static CMEmbattle Embattle()
     {

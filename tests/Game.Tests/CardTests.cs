@@ -2,27 +2,12 @@ using System;
 using UnityEngine;
 using GameNetwork;
 using Xunit;
+using static GameHost;
 
 // The card jobs (issue 11): fragments, card register, gold draw and friend draw, each from its page's request
 // through the stand-in's reply to GameManager's state.
 public class CardTests
 {
-    // A page object under GameGUI, inactive as GameGUI.LoadPage leaves a page made from its prefab.
-    static GameObject PageObject(string name)
-    {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        go.transform.parent = GameGUI.instance.transform;
-        return go;
-    }
-
-    static T Widget<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go.AddComponent<T>();
-    }
-
     // The lsTemplate headIcon prefab's widgets.
     static HeadIcon Head(GameObject parent, string name)
     {

@@ -84,16 +84,28 @@ public sealed class GameHost : IDisposable
                 break;
             case "game0":
                 go.AddComponent<GameGUI>();
+                go.AddComponent<OtherGUI>();
+                go.AddComponent<FriendGUI>();
                 break;
         }
         go.SetActive(true);
     }
 
-    static T Widget<T>(GameObject parent, string name) where T : Component
+    // A widget on a new child object, as a prefab holds it.
+    public static T Widget<T>(GameObject parent, string name) where T : Component
     {
         GameObject go = new GameObject(name);
         go.transform.parent = parent.transform;
         return go.AddComponent<T>();
+    }
+
+    // A page object under GameGUI, inactive as GameGUI.LoadPage leaves a page made from its prefab.
+    public static GameObject PageObject(string name)
+    {
+        GameObject go = new GameObject(name);
+        go.SetActive(false);
+        go.transform.parent = GameGUI.instance.transform;
+        return go;
     }
 
     // Calls send with a receiver on a test object (kept across scene loads) and runs frames until it is called.
@@ -139,6 +151,10 @@ public sealed class GameHost : IDisposable
             GameManager.LoadMainScene();
         });
         Assert.True(Engine.RunUntil(() => Application.loadedLevelName == LoginScene, 10), "login scene not loaded");
+        // The first reply can come while LogoutFromGameServer still runs (loopback is fast); LoadMainScene's CMExitGame
+        // then goes out too, and its reply would reach the next login's receiver: wait until it came.
+        System.Reflection.FieldInfo requesting = typeof(GameNetwork.Server).GetField("_requesting", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        Assert.True(Engine.RunUntil(() => !(bool)requesting.GetValue(GameNetwork.Server.instance), 10), "exit not answered");
     }
 
     // Logs in and enters the game server through GameManager, as the login scripts do; a new player names the

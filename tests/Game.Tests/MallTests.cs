@@ -3,6 +3,7 @@ using GameNetwork;
 using LordeVia.SDK;
 using UnityEngine;
 using Xunit;
+using static GameHost;
 
 // Issue 15: mall, recharge, newcomer guide, system settings, account sign-up.
 public class MallTests
@@ -20,13 +21,6 @@ public class MallTests
         }
         go.SetActive(true);
         return page;
-    }
-
-    static T Widget<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go.AddComponent<T>();
     }
 
     static bool DialogShows(string text)

@@ -2,26 +2,11 @@ using System.Collections.Generic;
 using UnityEngine;
 using GameNetwork;
 using Xunit;
+using static GameHost;
 
 // The rune jobs (issue 12), each from its page's request through the stand-in's reply to GameManager's runeManager.
 public class RuneTests
 {
-    // A page object under GameGUI, inactive as GameGUI.LoadPage leaves a page made from its prefab.
-    static GameObject PageObject(string name)
-    {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        go.transform.parent = GameGUI.instance.transform;
-        return go;
-    }
-
-    static T Widget<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go.AddComponent<T>();
-    }
-
     // RuneStorePage with the children its Awake and OnDrawOver use.
     static RuneStorePage StorePage()
     {

@@ -15,12 +15,7 @@ public class SocialTests
     // Logs the current player out and enters as another; returns the player id.
     static int Switch(GameHost host, string id)
     {
-        var f = typeof(GameNetwork.Server).GetField("_requesting", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-        var m = typeof(GameNetwork.Server).GetField("_requestMsg", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-        System.Console.WriteLine("DBG0 " + f.GetValue(GameNetwork.Server.instance) + " " + m.GetValue(GameNetwork.Server.instance));
         host.Logout();
-        EventReceiver dbg = host.Login(id, "secret");
-        if (!GameManager.instance.isLogined) System.Console.WriteLine("DBG " + dbg.code + " " + dbg.message + " " + (dbg.message as GameNetwork.Login.SMLoginResponse)?.loginOk + " " + GameManager.instance.isLogined);
         return host.LoginAndEnter(id, "secret").playerId;
     }
 
@@ -103,8 +98,8 @@ public class SocialTests
             Assert.Equal(1, gm.fightFriendManager.GetFriendCount());
             Assert.Equal(alice, helper.friendData.playerId);
             Assert.False(helper.friendData.isFriend);
-            // FightFriendsPage.OnItemClicked picks it for the level LevelPage chose; the fight has the helper's
-            // card in the fifth place.
+            // FightFriendsPage.OnItemClicked picks it for the level LevelPage chose; the helper's card fights as a
+            // fifth unit beside the team's four.
             LevelPage.selectedLevel = DAO.LevelTable.GetLevelData(1);
             LevelPage.eventId = 0;
             FightFriendsPage.friendId = helper.friendData.playerId;
