@@ -830,7 +830,6 @@ public class GameGUI : MonoBehaviour
 		go.transform.localPosition = new Vector3(0f, 0f, -500f);
 		MessageDialog dialog = go.AddComponent<MessageDialog>();
 		dialog.text = msg;
-		dialog.buttonText = buttonText;
 		dialog.onOk = onOk;
 	}
 

@@ -7,12 +7,10 @@ namespace GameNetwork
 	/// </summary>
 	public class IntValueItem : ItemBase
 	{
-		private int _itemType;
 		public int itemValue;
 
 		public IntValueItem(int itemType)
 		{
-			_itemType = itemType;
 		}
 
 		public override void read(BinaryReader reader)

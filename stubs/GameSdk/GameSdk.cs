@@ -1,6 +1,6 @@
 // Stands in for the maker's payment and ad SDK (LordeVia.SDK.GameSdk): billing and ad services are not rebuilt, so
 // it answers unpaid: no purchase completes and no video is watched. Only a test's own call may set it otherwise
-// (purchaseCompletes, videoWatched); even then the game server still checks every recharge.
+// (purchaseCompletes); even then the game server still checks every recharge.
 using System;
 using UnityEngine;
 
@@ -22,9 +22,8 @@ namespace LordeVia.SDK
             }
         }
 
-        // What the stand-in answers; false unless a test sets it.
+        // Whether a purchase completes; false unless a test sets it.
         public bool purchaseCompletes;
-        public bool videoWatched;
 
         // No ad network: there is no banner to show or hide.
         public void ShowBanner(TextAnchor anchor)
@@ -44,7 +43,7 @@ namespace LordeVia.SDK
         // Plays a reward video; onOver gets whether it was watched to the end.
         public void ShowVideo(Action<bool> onOver)
         {
-            onOver(videoWatched);
+            onOver(false);
         }
     }
 }

@@ -1,4 +1,4 @@
-// Replacement for NGUI: UIButtonMessage. The host sends OnClick/OnPress/OnHover/OnDoubleClick to the object
+// Replacement for NGUI: UIButtonMessage. The host sends OnClick/OnPress/OnHover to the object
 // (as NGUI's camera does); on its trigger it sends functionName to target, or to its own object.
 using UnityEngine;
 
@@ -7,11 +7,9 @@ public class UIButtonMessage : MonoBehaviour
     public enum Trigger
     {
         OnClick,
-        OnMouseOver,
         OnMouseOut,
         OnPress,
         OnRelease,
-        OnDoubleClick,
     }
 
     public GameObject target;
@@ -22,8 +20,7 @@ public class UIButtonMessage : MonoBehaviour
     {
         if (enabled)
         {
-            if ((isOver && trigger == Trigger.OnMouseOver) ||
-                (!isOver && trigger == Trigger.OnMouseOut)) Send();
+            if (!isOver && trigger == Trigger.OnMouseOut) Send();
         }
     }
 
@@ -39,11 +36,6 @@ public class UIButtonMessage : MonoBehaviour
     void OnClick()
     {
         if (enabled && trigger == Trigger.OnClick) Send();
-    }
-
-    void OnDoubleClick()
-    {
-        if (enabled && trigger == Trigger.OnDoubleClick) Send();
     }
 
     void Send()

@@ -6,9 +6,7 @@ public class UIDrawCall : MonoBehaviour
     public enum Clipping
     {
         None = 0,
-        AlphaClip = 2,
         SoftClip = 3,
-        ConstrainButDontClip = 4,
     }
 
     Material mDynamicMat = new Material();

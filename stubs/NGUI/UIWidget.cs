@@ -5,21 +5,13 @@ public class UIWidget : MonoBehaviour
 {
     public enum Pivot
     {
-        TopLeft,
-        Top,
-        TopRight,
         Left,
         Center,
-        Right,
-        BottomLeft,
-        Bottom,
-        BottomRight,
     }
 
     protected Color mColor = Color.white;
     protected Pivot mPivot = Pivot.Center;
     protected int mWidth = 100;
-    protected int mHeight = 100;
     protected int mDepth = 0;
     UIDrawCall mDrawCall;
 
@@ -54,12 +46,6 @@ public class UIWidget : MonoBehaviour
         set { mWidth = value; }
     }
 
-    public int height
-    {
-        get { return mHeight; }
-        set { mHeight = value; }
-    }
-
     // The draw call that renders this widget; it keeps the shader values scripts set on it.
     public UIDrawCall drawCall
     {
@@ -73,7 +59,6 @@ public class UIWidget : MonoBehaviour
     public void SetDimensions(int w, int h)
     {
         mWidth = w;
-        mHeight = h;
     }
 
     // Sizes the widget to its art; without art the size stays.

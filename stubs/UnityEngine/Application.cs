@@ -67,7 +67,6 @@ namespace UnityEngine
         class Store
         {
             public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
         }
 
@@ -129,13 +128,12 @@ namespace UnityEngine
 
         public static bool HasKey(string key)
         {
-            return Current.ints.ContainsKey(key) || Current.floats.ContainsKey(key) || Current.strings.ContainsKey(key);
+            return Current.ints.ContainsKey(key) || Current.strings.ContainsKey(key);
         }
 
         static void Remove(string key)
         {
             Current.ints.Remove(key);
-            Current.floats.Remove(key);
             Current.strings.Remove(key);
         }
     }

@@ -35,7 +35,6 @@ namespace UnityEngine
 
     public enum WrapMode
     {
-        Default = 0,
         Loop = 2,
         PingPong = 4
     }

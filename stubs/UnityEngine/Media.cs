@@ -190,10 +190,6 @@ namespace UnityEngine
             foreach (Keyframe key in keys) AddKey(key);
         }
 
-        public AnimationCurve()
-        {
-        }
-
         public int length
         {
             get { return keys.Count; }
@@ -363,13 +359,9 @@ namespace UnityEngine
     {
     }
 
-    public class Collider : Component
+    public sealed class BoxCollider : Component
     {
         public bool enabled { get; set; } = true;
-    }
-
-    public sealed class BoxCollider : Collider
-    {
     }
 
     public sealed class Rigidbody : Component
