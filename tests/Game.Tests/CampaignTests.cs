@@ -3,22 +3,16 @@ using GameNetwork;
 using UnityEngine;
 using Xunit;
 using static GameHost;
+using static Host;
 
 // The main page's player info bar, the campaign's sections and levels, and buying energy.
 public class CampaignTests
 {
-    // The team in the camp's places, as BattleManager sends it.
-    static CMEmbattle Embattle()
-    {
-        int[] camp = GameManager.instance.GetCampData();
-        return new CMEmbattle() { cardIndex1 = camp[0], cardIndex2 = camp[1], cardIndex3 = camp[2], cardIndex4 = camp[3], cardIndex5 = camp[4] };
-    }
-
     // A fight on the level, started as BattleManager starts it (no helper friend): it takes the level's energy.
     static void StartFight(GameHost host, int levelId)
     {
-        CMStartFight start = new CMStartFight() { embattle = Embattle(), formationId = GameManager.instance.GetPlayerData().formation, levelId = levelId, friendId = -1 };
-        Assert.Equal(0, Assert.IsType<SMStartFight>(host.Send(start).message).errCode);
+        SelectLevel(levelId);
+        Assert.Equal(0, host.StartFight().errCode);
     }
 
     [Fact]

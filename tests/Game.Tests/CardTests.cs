@@ -3,6 +3,7 @@ using UnityEngine;
 using GameNetwork;
 using Xunit;
 using static GameHost;
+using static Host;
 
 // The card jobs (issue 11): fragments, card register, gold draw and friend draw, each from its page's request
 // through the stand-in's reply to GameManager's state.

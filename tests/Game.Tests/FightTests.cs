@@ -1,43 +1,16 @@
 using System.Linq;
 using GameNetwork;
 using Xunit;
+using static GameHost;
 
 public class FightTests
 {
-    // As LevelPage.OnItemClicked leaves it with no fight friend.
-    static void SelectLevel(int levelId)
-    {
-        LevelPage.selectedLevel = DAO.LevelTable.GetLevelData(levelId);
-        LevelPage.eventId = 0;
-        FightFriendsPage.friendId = -1;
-        FightFriendsPage.friendInfo = null;
-    }
-
-    static CMEmbattle Embattle()
-    {
-        return new CMEmbattle()
-        {
-            cardIndex1 = GlobalInfo.cardIndices[0],
-            cardIndex2 = GlobalInfo.cardIndices[1],
-            cardIndex3 = GlobalInfo.cardIndices[2],
-            cardIndex4 = GlobalInfo.cardIndices[3],
-            cardIndex5 = GlobalInfo.cardIndices[4]
-        };
-    }
-
     // The wave's request as BattleManager.AskForFightData builds it (currWaveIndex 0: CMStartFight, else CMContinueFight).
     static FightData Wave(GameHost host, int waveIndex)
     {
         if (waveIndex == 0)
         {
-            SMStartFight start = Assert.IsType<SMStartFight>(host.Send(new CMStartFight()
-            {
-                embattle = Embattle(),
-                formationId = GameManager.instance.GetPlayerData().formation,
-                friendId = FightFriendsPage.friendId,
-                levelId = LevelPage.selectedLevel.levelId,
-                eventId = LevelPage.eventId
-            }).message);
+            SMStartFight start = host.StartFight();
             Assert.Equal(0, start.errCode);
             return start.fightData;
         }

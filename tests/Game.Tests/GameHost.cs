@@ -1,4 +1,4 @@
-// The host's part for the tests, as example/Program.cs does it for the start: a fresh engine, a data folder of the
+// The host's part for the tests, through the start's own (example/Host.cs): a fresh engine, a data folder of the
 // test's own, the server stand-in on free ports of 127.0.0.1, GameStart in the first scene, and each scene's objects
 // as the scene holds them. A test makes one (using), and is then in the login scene.
 using System;
@@ -12,12 +12,7 @@ using Xunit;
 
 public sealed class GameHost : IDisposable
 {
-    // The login scene: LoadScene in "entryMovie" names it, and GameManager.LoadMainScene goes back to the scene it logged in from.
-    public const string LoginScene = "login";
-
     public readonly GameServer.StandInServer server;
-    public GameLoginUI loginUI;
-    public CreateCharacterUI createUI;
     readonly string _dataFolder;
 
     class Receiver : MonoBehaviour
@@ -34,21 +29,9 @@ public sealed class GameHost : IDisposable
     {
         Engine.Reset();
         _dataFolder = Directory.CreateTempSubdirectory("game-tests-").FullName;
-        Application.dataPath = AppContext.BaseDirectory + "GameData";
-        Application.persistentDataPath = _dataFolder;
         server = new GameServer.StandInServer(AppContext.BaseDirectory + "GameData/assets/dolDB.db", 0, 0, 12);
         server.Start();
-        LordeVia.Common.ServerPath.ServerIp = "127.0.0.1";
-        Engine.SceneLoadRequested += BuildScene;
-
-        GameObject start = new GameObject("GameStart");
-        start.SetActive(false);
-        start.AddComponent<GameStart>().server = GameStart.SERVER.OTHER;
-        start.SetActive(true);
-        Engine.Step();
-        // GameStart.Start set the login port to its fixed 2106: the stand-in's is a free one.
-        GameNetwork.Server.loginServerPort = server.LoginPort;
-        Assert.True(Engine.RunUntil(() => Application.loadedLevelName == LoginScene, 10), "login scene not loaded");
+        Assert.True(Host.Start(server, _dataFolder), "login scene not loaded");
     }
 
     public void Dispose()
@@ -58,47 +41,6 @@ public sealed class GameHost : IDisposable
         Directory.Delete(_dataFolder, true);
     }
 
-    // A scene's objects as the scene holds them, with their inspector fields set before they wake.
-    void BuildScene(string scene)
-    {
-        GameObject go = new GameObject(scene);
-        go.SetActive(false);
-        switch (scene)
-        {
-            case "entryMovie":
-                go.AddComponent<LoadScene>().sceneName = LoginScene;
-                break;
-            case LoginScene:
-                loginUI = go.AddComponent<GameLoginUI>();
-                loginUI.idInput = Widget<UIInput>(go, "idInput");
-                loginUI.passwordInput = Widget<UIInput>(go, "passwordInput");
-                loginUI.label = Widget<UILabel>(go, "label");
-                loginUI.enterButton = new GameObject("enterButton");
-                loginUI.enterButton.transform.parent = go.transform;
-                break;
-            case "createCharacter":
-                createUI = go.AddComponent<CreateCharacterUI>();
-                createUI.nameInput = Widget<UIInput>(go, "nameInput");
-                createUI.selectedType = Widget<CreateCharAnimUtil>(go, "str");
-                createUI.selectedType.type = "str";
-                break;
-            case "game0":
-                go.AddComponent<GameGUI>();
-                go.AddComponent<OtherGUI>();
-                go.AddComponent<FriendGUI>();
-                break;
-        }
-        go.SetActive(true);
-    }
-
-    // A widget on a new child object, as a prefab holds it.
-    public static T Widget<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go.AddComponent<T>();
-    }
-
     // A page object under GameGUI, inactive as GameGUI.LoadPage leaves a page made from its prefab.
     public static GameObject PageObject(string name)
     {
@@ -106,6 +48,42 @@ public sealed class GameHost : IDisposable
         go.SetActive(false);
         go.transform.parent = GameGUI.instance.transform;
         return go;
+    }
+
+    // As LevelPage.OnItemClicked leaves it with no fight friend.
+    public static void SelectLevel(int levelId)
+    {
+        LevelPage.selectedLevel = DAO.LevelTable.GetLevelData(levelId);
+        LevelPage.eventId = 0;
+        FightFriendsPage.friendId = -1;
+        FightFriendsPage.friendInfo = null;
+    }
+
+    // The team in the camp's places, as BattleManager sends it.
+    public static CMEmbattle Embattle()
+    {
+        return new CMEmbattle()
+        {
+            cardIndex1 = GlobalInfo.cardIndices[0],
+            cardIndex2 = GlobalInfo.cardIndices[1],
+            cardIndex3 = GlobalInfo.cardIndices[2],
+            cardIndex4 = GlobalInfo.cardIndices[3],
+            cardIndex5 = GlobalInfo.cardIndices[4]
+        };
+    }
+
+    // BattleManager.AskForFightData's first wave, with the level and friend LevelPage / EventLevelPage and
+    // FightFriendsPage left.
+    public SMStartFight StartFight()
+    {
+        return Assert.IsType<SMStartFight>(Send(new CMStartFight()
+        {
+            embattle = Embattle(),
+            formationId = GameManager.instance.GetPlayerData().formation,
+            friendId = FightFriendsPage.friendId,
+            levelId = LevelPage.selectedLevel.levelId,
+            eventId = LevelPage.eventId
+        }).message);
     }
 
     // Calls send with a receiver on a test object (kept across scene loads) and runs frames until it is called.
@@ -150,7 +128,7 @@ public sealed class GameHost : IDisposable
             GameNetwork.Server.instance.LogoutFromGameServer(r);
             GameManager.LoadMainScene();
         });
-        Assert.True(Engine.RunUntil(() => Application.loadedLevelName == LoginScene, 10), "login scene not loaded");
+        Assert.True(Engine.RunUntil(() => Application.loadedLevelName == Host.LoginScene, 10), "login scene not loaded");
         // The first reply can come while LogoutFromGameServer still runs (loopback is fast); LoadMainScene's CMExitGame
         // then goes out too, and its reply would reach the next login's receiver: wait until it came.
         System.Reflection.FieldInfo requesting = typeof(GameNetwork.Server).GetField("_requesting", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
@@ -169,8 +147,8 @@ public sealed class GameHost : IDisposable
         {
             Application.LoadLevel("createCharacter");
             Engine.RunUntil(() => Application.loadedLevelName == "createCharacter", 10);
-            createUI.nameInput.text = id;
-            createUI.SendMessage("OnCreateClick");
+            Host.createUI.nameInput.text = id;
+            Host.createUI.SendMessage("OnCreateClick");
         }
         else
         {

@@ -3,7 +3,7 @@ using GameNetwork;
 using LordeVia.SDK;
 using UnityEngine;
 using Xunit;
-using static GameHost;
+using static Host;
 
 // Issue 15: mall, recharge, newcomer guide, system settings, account sign-up.
 public class MallTests

@@ -3,6 +3,7 @@ using UnityEngine;
 using GameNetwork;
 using Xunit;
 using static GameHost;
+using static Host;
 
 // The rune jobs (issue 12), each from its page's request through the stand-in's reply to GameManager's runeManager.
 public class RuneTests

@@ -19,27 +19,6 @@ public class SocialTests
         return host.LoginAndEnter(id, "secret").playerId;
     }
 
-    // BattleManager.AskForFightData's first wave, with the level and friend LevelPage / EventLevelPage and
-    // FightFriendsPage left.
-    static SMStartFight StartFight(GameHost host)
-    {
-        return Assert.IsType<SMStartFight>(host.Send(new CMStartFight()
-        {
-            embattle = new CMEmbattle()
-            {
-                cardIndex1 = GlobalInfo.cardIndices[0],
-                cardIndex2 = GlobalInfo.cardIndices[1],
-                cardIndex3 = GlobalInfo.cardIndices[2],
-                cardIndex4 = GlobalInfo.cardIndices[3],
-                cardIndex5 = GlobalInfo.cardIndices[4]
-            },
-            formationId = gm.GetPlayerData().formation,
-            friendId = FightFriendsPage.friendId,
-            levelId = LevelPage.selectedLevel.levelId,
-            eventId = LevelPage.eventId
-        }).message);
-    }
-
     [Fact]
     public void FriendRequestsAgreedRefusedAndDeleted()
     {
@@ -100,10 +79,9 @@ public class SocialTests
             Assert.False(helper.friendData.isFriend);
             // FightFriendsPage.OnItemClicked picks it for the level LevelPage chose; the helper's card fights as a
             // fifth unit beside the team's four.
-            LevelPage.selectedLevel = DAO.LevelTable.GetLevelData(1);
-            LevelPage.eventId = 0;
+            GameHost.SelectLevel(1);
             FightFriendsPage.friendId = helper.friendData.playerId;
-            SMStartFight start = StartFight(host);
+            SMStartFight start = host.StartFight();
 
             Assert.Equal(0, start.errCode);
             Assert.Equal(5, start.fightData.attackerIds.Count(id => id != 0));
@@ -196,7 +174,7 @@ public class SocialTests
             LevelPage.selectedLevel = level;
             LevelPage.eventId = trial.eventId;
             FightFriendsPage.friendId = -1;
-            SMStartFight start = StartFight(host);
+            SMStartFight start = host.StartFight();
 
             Assert.Equal(0, start.errCode);
             Assert.Equal(level.levelId, start.levelId);

@@ -31,14 +31,14 @@ public class StartTests
             GameNetwork.Login.SMLoginResponse answer = Assert.IsType<GameNetwork.Login.SMLoginResponse>(host.Login("alice", "wrong").message);
             Assert.NotEqual(0, answer.loginOk);
 
-            host.loginUI.idInput.text = "alice";
-            host.loginUI.passwordInput.text = "wrong";
-            host.loginUI.SendMessage("OnLoginClick");
-            Engine.RunUntil(() => host.loginUI.label.text != "", 10);
+            Host.loginUI.idInput.text = "alice";
+            Host.loginUI.passwordInput.text = "wrong";
+            Host.loginUI.SendMessage("OnLoginClick");
+            Engine.RunUntil(() => Host.loginUI.label.text != "", 10);
 
             Assert.False(GameManager.instance.isLogined);
-            Assert.Equal("Connect fail.", host.loginUI.label.text);
-            Assert.Equal(GameHost.LoginScene, Application.loadedLevelName);
+            Assert.Equal("Connect fail.", Host.loginUI.label.text);
+            Assert.Equal(Host.LoginScene, Application.loadedLevelName);
         }
     }
 
