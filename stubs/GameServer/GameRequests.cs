@@ -491,18 +491,24 @@ namespace GameServer
             };
         }
 
-        // A new player chooses the first card among the first cards of the table that can still break through
-        // (the heroes); the starting set is the next of them.
+        // The first cards of the table that can still break through (the heroes): the starting set.
         private int[] FirstCards(int count)
         {
             return _data.drawCards.Where(c => c.I("qualityMax") > c.I("quality")).Take(count).Select(c => c.I("id")).ToArray();
+        }
+
+        // A new player chooses the first card among the first hero of each job (0 str, 1 dod, 2 gen: the types the
+        // create-character scene offers).
+        private int[] OfferedCards()
+        {
+            return _data.drawCards.Where(c => c.I("qualityMax") > c.I("quality")).GroupBy(c => c.I("job")).OrderBy(g => g.Key).Select(g => g.First().I("id")).ToArray();
         }
 
         private Msg EnterGame(Account a)
         {
             if (a.name == null)
             {
-                int[] first = FirstCards(3);
+                int[] first = OfferedCards();
                 return new Msg(32, Build(w =>
                 {
                     w.Write((sbyte)1);
@@ -531,7 +537,7 @@ namespace GameServer
             {
                 return Error(33, 2);
             }
-            if (!FirstCards(3).Contains(firstCardId))
+            if (!OfferedCards().Contains(firstCardId))
             {
                 return Error(33, 3);
             }
