@@ -56,4 +56,33 @@ public class StartTests
             Assert.Equal(player.firstCardId, GameManager.instance.GetTeamInfo()[0].heroDataId);
         }
     }
+
+    [Fact]
+    public void MenuLogsInByDevice()
+    {
+        using (GameHost host = new GameHost())
+        {
+            // GameMenuUI's scene object; it logs in by device id on its own (GameInit, online config, login).
+            GameObject go = new GameObject("menu");
+            go.SetActive(false);
+            GameMenuUI menu = go.AddComponent<GameMenuUI>();
+            menu.label = Host.Widget<UILabel>(go, "label");
+            menu.versionLabel = Host.Widget<UILabel>(go, "versionLabel");
+            menu.serverUI = Host.Widget<ServerUI>(go, "serverUI");
+            menu.loginedUI = Host.Widget<UIPanel>(go, "loginedUI").gameObject;
+            menu.unloginedUI = Host.Widget<UIPanel>(go, "unloginedUI").gameObject;
+            UIButtonMessage enter = Host.Widget<UIButtonMessage>(go, "enterButton");
+            enter.target = go;
+            enter.functionName = "OnEnterGameClick";
+            menu.enterButton = enter.gameObject;
+            go.SetActive(true);
+
+            Assert.True(Engine.RunUntil(() => menu.enterButton.activeSelf, 60), "no login");
+            enter.SendMessage("OnClick");
+
+            // A new device account: its character is created next.
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "createCharacter", 60), "createCharacter not loaded");
+            Assert.True(GameManager.instance.isLogined);
+        }
+    }
 }
