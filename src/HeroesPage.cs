@@ -28,6 +28,7 @@ public class HeroesPage : ScrollPage {
 		rightBtnText = "chushou";
 		totalItemsCount = GlobalInfo.heroesInfo.Length;
 		heroes = GlobalInfo.heroesInfo;
+		grossItems.Clear();
 		
 		for (int i = 0; i < heroes.Length; i++) 
 		{

@@ -146,11 +146,16 @@ namespace UnityEngine
             if (from is Behaviour b) ((Behaviour)to).enabledValue = b.enabledValue;
             for (Type type = from.GetType(); type != typeof(Behaviour) && type != typeof(Component) && type != typeof(MonoBehaviour); type = type.BaseType)
             {
-                foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
-                    f.SetValue(to, CopyValue(f.GetValue(from), map));
-                }
+                CopyDeclaredFields(type, from, to, map);
+            }
+        }
+
+        static void CopyDeclaredFields(Type type, object from, object to, Dictionary<Object, Object> map)
+        {
+            foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
+                f.SetValue(to, CopyValue(f.GetValue(from), map));
             }
         }
 
@@ -167,6 +172,15 @@ namespace UnityEngine
             {
                 IList copy = (IList)Activator.CreateInstance(value.GetType());
                 foreach (object item in list) copy.Add(CopyValue(item, map));
+                return copy;
+            }
+            // As Unity serializes it, a plain [Serializable] class of the project's is the clone's own instance.
+            Type plain = value?.GetType();
+            if (plain != null && plain.IsClass && plain.IsDefined(typeof(SerializableAttribute), false)
+                && plain.Assembly != typeof(object).Assembly && !(value is Delegate))
+            {
+                object copy = Activator.CreateInstance(plain, true);
+                for (Type type = plain; type != null; type = type.BaseType) CopyDeclaredFields(type, value, copy, map);
                 return copy;
             }
             return value;

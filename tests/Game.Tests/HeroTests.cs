@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using GameNetwork;
 using Xunit;
@@ -327,6 +328,81 @@ public class HeroTests
 
             // MyArmyPage shows the formations the player has, at the one PlayerData.formation holds for CMStartFight.
             Assert.Contains(GameManager.instance.GetPlayerData().formation, GameManager.instance.playerManager.GetFormations());
+        }
+    }
+
+    // A new GameGUI as its prefab holds it: the bars and the shared scroll panel that Awake binds for the list pages.
+    static GameObject ListGUI()
+    {
+        GameObject root = new GameObject("gameGUI");
+        root.SetActive(false);
+        Child<UIButtonMessage>(root, "leftBtn");
+        GameObject rightBtn = Child(root, "rightBtn");
+        rightBtn.AddComponent<UIButtonMessage>();
+        Child<UISprite>(rightBtn, "rightBtnSprite");
+        Child<UISprite>(root, "titleIcon");
+        foreach (string name in new[] { "bkFrame", "bottomGUI", "itemTop", "itemsBk" }) Child(root, name);
+        Child(root, "itemBottom").transform.localPosition = new Vector3(0, -600, 0);
+        foreach (string name in new[] { "countInfoLabel", "countLabel", "pageLabel", "noItemInstruLabel" }) Child<UILabel>(root, name);
+        foreach (string name in new[] { "leftArrowSprite", "rightArrowSprite" }) Child<UISprite>(root, name);
+        foreach (string name in new[] { "uiPanel", "pagesLabelPanel" }) Child<UIPanel>(root, name);
+        Child<UIScrollBar>(root, "scrollBar");
+        Animation moves = Child<Animation>(root, "mountPt");
+        foreach (string clip in new[] { "itemsMoveIn", "itemsMoveOut2Left", "itemsMoveOut2Right" }) moves.AddClip(new AnimationClip(), clip);
+        root.AddComponent<GameGUI>();
+        root.SetActive(true);
+        return root;
+    }
+
+    // The heroItem row template (PageItems/heroItem) and the head icon it makes (its Resources template).
+    static GameObject HeroRow()
+    {
+        GameObject templates = new GameObject("templates");
+        templates.SetActive(false);
+        GameObject icon = Child(templates, "headIcon");
+        HeadIcon head = icon.AddComponent<HeadIcon>();
+        head.uvIcon = Child<UITexture>(icon, "uvIcon");
+        head.frameIcon = Child<UISprite>(icon, "frameIcon");
+        typeof(HeadIcon).GetField("headIcon2", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, icon);
+        GameObject row = Child(templates, "heroItem");
+        HeroItem item = row.AddComponent<HeroItem>();
+        item.jobSprite = Child<UISprite>(row, "jobSprite");
+        item.itemInfo = new HeroItem.HeroItemInfo();
+        item.itemInfo.lockIcon = Child<UISprite>(row, "lockIcon");
+        item.itemInfo.heroName = Child<UILabel>(row, "heroName");
+        item.itemInfo.gongjiliLabel = Child<UILabel>(row, "gongjiliLabel");
+        item.itemInfo.fangyuliLabel = Child<UILabel>(row, "fangyuliLabel");
+        item.itemInfo.xueliangLabel = Child<UILabel>(row, "xueliangLabel");
+        return row;
+    }
+
+    [Fact]
+    public void HeroListShowsEachHeroOnceInItsOwnRow()
+    {
+        using (GameHost host = new GameHost())
+        {
+            HeroInfo[] team = Enter(host, "list");
+            // Two members leave the team: the list shows the team first, then the others by sortId.
+            host.Send(new CMTeamMember(team[1].heroId, 0, 0));
+            System.Collections.Generic.List<HeroInfo> others = new System.Collections.Generic.List<HeroInfo> { team[2], team[3] };
+            others.Sort((a, b) => a.cardData.sortId - b.cardData.sortId);
+            string[] names = { team[0].name, team[1].name, others[0].name, others[1].name };
+            GameObject gui = ListGUI();
+            GameObject prefab = Prefab("heroesPage");
+            HeroesPage page = Wake<HeroesPage>(prefab);
+            prefab.SetActive(false);
+            typeof(ScrollPage).GetField("itemPrefab", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(page, HeroRow());
+
+            // The second visit (GameGUI keeps the page) lists the same rows again.
+            HeroItem[] rows = new HeroItem[0];
+            for (int visit = 0; visit < 2; visit++)
+            {
+                gui.SendMessage("ToHeroesPage");
+                HeroItem[] last = rows;
+                Assert.True(Engine.RunUntil(() => (rows = ScrollPage.mountPt.GetComponentsInChildren<HeroItem>()).Length > 0 && rows[0] != last.FirstOrDefault(), 5), "rows not shown");
+                Assert.Equal(names, rows.Select(row => row.itemInfo.heroName.text));
+                Assert.Equal(names, rows.Select(row => row.heroInfo.name));
+            }
         }
     }
 }
