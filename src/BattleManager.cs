@@ -653,6 +653,7 @@ public class BattleManager:Page{
     void AskForFightData()
     {
         fightData=null;
+        CheckNetWork();
 
         if(currWaveIndex==0)
         {
@@ -693,8 +694,6 @@ public class BattleManager:Page{
                     },
                     new EventReceiver(gameObject,"GetFightData"));
         }
-
-        CheckNetWork();
     }
 
     public static void SendContinueFightMessage()

@@ -176,7 +176,9 @@ namespace GameServer
                 for (int i = 0; i < 5; i++)
                 {
                     int cardId = wave.I("card" + (i + 1));
-                    if (_data.Card(cardId) != null)
+                    // A friend slot's unit comes in through the plot, which the client plays on a new level only.
+                    bool friendGone = wave.I("friend" + (i + 1)) != 0 && a.clears.ContainsKey(b.levelId);
+                    if (_data.Card(cardId) != null && !friendGone)
                     {
                         foes.Add(NewUnit(true, positions[i] == 0 ? i : i + 5, cardId, cardId));
                     }

@@ -15,6 +15,74 @@ public class CampaignTests
         Assert.Equal(0, host.StartFight().errCode);
     }
 
+    // Clears level 1: its waves, then the end, as BattleManager sends them.
+    static void ClearLevel1(GameHost host)
+    {
+        StartFight(host, 1);
+        for (int wave = 2; wave <= 3; wave++)
+        {
+            Assert.Equal(0, Assert.IsType<SMContinueFight>(host.Send(new CMContinueFight() { embattle = Embattle() }).message).errCode);
+        }
+        Assert.Equal(0, Assert.IsType<SMFightEnd>(host.Send(new CMFightEnd()).message).errCode);
+    }
+
+    // LevelPage of section 1 under a new GameGUI, with its levelItem row template, shown by ToLevelPage.
+    static LevelItem[] ShowLevelPage()
+    {
+        GameObject gui = ListGUI();
+        GameObject go = new GameObject("levelPage");
+        go.SetActive(false);
+        go.transform.parent = gui.transform;
+        LevelPage page = go.AddComponent<LevelPage>();
+        go.SetActive(true);     // Awake: Resources.Load finds no row template
+        go.SetActive(false);
+        GameObject templates = new GameObject("templates");
+        templates.SetActive(false);
+        LevelItem row = Widget<LevelItem>(templates, "levelItem");
+        foreach (string label in new[] { "nameLabel", "energyLabel", "remainLabel" })
+        {
+            typeof(LevelItem).GetField(label).SetValue(row, Widget<UILabel>(row.gameObject, label));
+        }
+        row.newClearSprite = Widget<UISprite>(Widget<Animation>(row.gameObject, "newLabel").gameObject, "newClearSprite");
+        row.bossHeadImg = Widget<UITexture>(row.gameObject, "bossHeadImg");
+        row.bossInfo = new GameObject("bossInfo");
+        row.bossInfo.transform.parent = row.transform;
+        typeof(ScrollPage).GetField("itemPrefab", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(page, row.gameObject);
+        SectionPage.selectedSectionId = 1;
+        gui.SendMessage("ToLevelPage");
+        LevelItem[] rows = new LevelItem[0];
+        Assert.True(Engine.RunUntil(() => (rows = ScrollPage.mountPt.GetComponentsInChildren<LevelItem>()).Length > 0, 5), "no levels");
+        return rows;
+    }
+
+    [Fact]
+    public void LevelPageOffersFightFriendsAfterLoggingInAgain()
+    {
+        using (GameHost host = new GameHost())
+        {
+            // Another player to help; LevelPage has not asked for fight friends yet in this run.
+            host.LoginAndEnter("helper", "secret");
+            host.Logout();
+            typeof(LevelPage).GetField("lastRequestTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, -1f);
+            host.LoginAndEnter("pia", "secret");
+            ClearLevel1(host);
+            ShowLevelPage();
+            Assert.True(Engine.RunUntil(() => GameManager.instance.fightFriendManager.GetFriendCount() > 0, 10), "no fight friends");
+
+            // Logged out and in again well within LevelPage's 300 s between requests.
+            host.Logout();
+            host.LoginAndEnter("pia", "secret");
+            LevelItem[] rows = ShowLevelPage();
+            Assert.True(Engine.RunUntil(() => GameManager.instance.fightFriendManager.GetFriendCount() > 0, 10), "no fight friends");
+            // A level with no helper plot goes to FightFriendsPage, not to MyArmyPage with no friend.
+            FightFriendsPage.friendId = 0;
+            LevelPage.lastAccomplishedLevelId = 0;
+            rows[0].SendMessage("OnClick");
+            Assert.Equal(rows[0].levelData.levelId, LevelPage.lastAccomplishedLevelId);
+            Assert.Equal(0, FightFriendsPage.friendId);
+        }
+    }
+
     [Fact]
     public void MainPageInfoBarFollowsThePlayerData()
     {
@@ -60,13 +128,7 @@ public class CampaignTests
         using (GameHost host = new GameHost())
         {
             host.LoginAndEnter("lea", "secret");
-            // Clear level 1: its waves, then the end, as BattleManager sends them.
-            StartFight(host, 1);
-            for (int wave = 2; wave <= 3; wave++)
-            {
-                Assert.Equal(0, Assert.IsType<SMContinueFight>(host.Send(new CMContinueFight() { embattle = Embattle() }).message).errCode);
-            }
-            Assert.Equal(0, Assert.IsType<SMFightEnd>(host.Send(new CMFightEnd()).message).errCode);
+            ClearLevel1(host);
             Assert.Equal(1, GameManager.instance.GetPlayerData().normalStageId);
 
             // SectionPage: the normal sections with an open level; no elite section (its first level follows level 3).

@@ -35,7 +35,8 @@ public class FightTests
         int[] mine = Slots(DAO.FormationTable.GetOneFormation(GameManager.instance.GetPlayerData().formation),
             camp.Select(c => c >= 0 && c < 4 && GlobalInfo.myTeamArr[c] != null).ToArray());
         WaveInfo wave = GameManager.instance.GetWaveInfo(LevelPage.selectedLevel.levelId, waveIndex + 1);
-        int[] foes = Slots(wave.formationData, wave.heroes.Select(h => h != null).ToArray());
+        // A wave's friend slot is hidden until a plot, which BattleManager plays on a new level only.
+        int[] foes = Slots(wave.formationData, wave.heroes.Select((h, i) => h != null && (LevelPage.isNewLevel || !wave.isEnermyFriend[i])).ToArray());
         int[] fighting = Enumerable.Range(0, 10).Where(s => fight.attackerIds[s] != 0).ToArray();
         Assert.Subset(mine.ToHashSet(), fighting.ToHashSet());
         Assert.Equal(foes.OrderBy(s => s), Enumerable.Range(0, 10).Where(s => fight.defenderIds[s] != 0));
@@ -93,6 +94,13 @@ public class FightTests
             Assert.Contains(GameManager.instance.GetLevelInfoes(1), l => l.levelId == 2);
             SelectLevel(1);
             Assert.False(LevelPage.isNewLevel);
+
+            // Fought again: its last wave's friend slot, hidden with no plot, stays out, and the level ends.
+            for (int waveIndex = 0; waveIndex < 3; waveIndex++)
+            {
+                AssertReplay(Wave(host, waveIndex), waveIndex, true);
+            }
+            Assert.Equal(0, Assert.IsType<SMFightEnd>(host.Send(new CMFightEnd()).message).errCode);
         }
     }
 

@@ -50,6 +50,36 @@ public sealed class GameHost : IDisposable
         return go;
     }
 
+    // A new GameGUI as its prefab holds it: the bars and the shared scroll panel that Awake binds for the list pages.
+    public static GameObject ListGUI()
+    {
+        GameObject root = new GameObject("gameGUI");
+        root.SetActive(false);
+        Host.Widget<UIButtonMessage>(root, "leftBtn");
+        GameObject rightBtn = Child(root, "rightBtn");
+        rightBtn.AddComponent<UIButtonMessage>();
+        Host.Widget<UISprite>(rightBtn, "rightBtnSprite");
+        Host.Widget<UISprite>(root, "titleIcon");
+        foreach (string name in new[] { "bkFrame", "bottomGUI", "itemTop", "itemsBk" }) Child(root, name);
+        Child(root, "itemBottom").transform.localPosition = new Vector3(0, -600, 0);
+        foreach (string name in new[] { "countInfoLabel", "countLabel", "pageLabel", "noItemInstruLabel" }) Host.Widget<UILabel>(root, name);
+        foreach (string name in new[] { "leftArrowSprite", "rightArrowSprite" }) Host.Widget<UISprite>(root, name);
+        foreach (string name in new[] { "uiPanel", "pagesLabelPanel" }) Host.Widget<UIPanel>(root, name);
+        Host.Widget<UIScrollBar>(root, "scrollBar");
+        Animation moves = Host.Widget<Animation>(root, "mountPt");
+        foreach (string clip in new[] { "itemsMoveIn", "itemsMoveOut2Left", "itemsMoveOut2Right" }) moves.AddClip(new AnimationClip(), clip);
+        root.AddComponent<GameGUI>();
+        root.SetActive(true);
+        return root;
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        return go;
+    }
+
     // As LevelPage.OnItemClicked leaves it with no fight friend.
     public static void SelectLevel(int levelId)
     {

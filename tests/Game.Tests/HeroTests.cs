@@ -331,29 +331,6 @@ public class HeroTests
         }
     }
 
-    // A new GameGUI as its prefab holds it: the bars and the shared scroll panel that Awake binds for the list pages.
-    static GameObject ListGUI()
-    {
-        GameObject root = new GameObject("gameGUI");
-        root.SetActive(false);
-        Child<UIButtonMessage>(root, "leftBtn");
-        GameObject rightBtn = Child(root, "rightBtn");
-        rightBtn.AddComponent<UIButtonMessage>();
-        Child<UISprite>(rightBtn, "rightBtnSprite");
-        Child<UISprite>(root, "titleIcon");
-        foreach (string name in new[] { "bkFrame", "bottomGUI", "itemTop", "itemsBk" }) Child(root, name);
-        Child(root, "itemBottom").transform.localPosition = new Vector3(0, -600, 0);
-        foreach (string name in new[] { "countInfoLabel", "countLabel", "pageLabel", "noItemInstruLabel" }) Child<UILabel>(root, name);
-        foreach (string name in new[] { "leftArrowSprite", "rightArrowSprite" }) Child<UISprite>(root, name);
-        foreach (string name in new[] { "uiPanel", "pagesLabelPanel" }) Child<UIPanel>(root, name);
-        Child<UIScrollBar>(root, "scrollBar");
-        Animation moves = Child<Animation>(root, "mountPt");
-        foreach (string clip in new[] { "itemsMoveIn", "itemsMoveOut2Left", "itemsMoveOut2Right" }) moves.AddClip(new AnimationClip(), clip);
-        root.AddComponent<GameGUI>();
-        root.SetActive(true);
-        return root;
-    }
-
     // The heroItem row template (PageItems/heroItem) and the head icon it makes (its Resources template).
     static GameObject HeroRow()
     {
@@ -387,7 +364,7 @@ public class HeroTests
             System.Collections.Generic.List<HeroInfo> others = new System.Collections.Generic.List<HeroInfo> { team[2], team[3] };
             others.Sort((a, b) => a.cardData.sortId - b.cardData.sortId);
             string[] names = { team[0].name, team[1].name, others[0].name, others[1].name };
-            GameObject gui = ListGUI();
+            GameObject gui = GameHost.ListGUI();
             GameObject prefab = Prefab("heroesPage");
             HeroesPage page = Wake<HeroesPage>(prefab);
             prefab.SetActive(false);
