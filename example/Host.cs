@@ -53,8 +53,19 @@ public static class Host
             case "createCharacter":
                 createUI = go.AddComponent<CreateCharacterUI>();
                 createUI.nameInput = Widget<UIInput>(go, "nameInput");
-                createUI.selectedType = Widget<CreateCharAnimUtil>(go, "str");
-                createUI.selectedType.type = "str";
+                createUI.label = Widget<UILabel>(go, "label");
+                // The types, each with its labels and the button that chooses it; "str" is chosen first.
+                foreach (string type in new[] { "str", "dod", "gen" })
+                {
+                    CreateCharAnimUtil typeObj = Widget<CreateCharAnimUtil>(go, type);
+                    typeObj.type = type;
+                    typeObj.typeInfoLabel = Widget<UILabel>(typeObj.gameObject, "typeInfoLabel");
+                    typeObj.typeLabel = Widget<UILabel>(typeObj.gameObject, "typeLabel");
+                    UIButtonMessage button = typeObj.gameObject.AddComponent<UIButtonMessage>();
+                    button.target = go;
+                    button.functionName = "OnTypeClick";
+                    createUI.selectedType = createUI.selectedType ?? typeObj;
+                }
                 break;
             case "game0":
                 go.AddComponent<GameGUI>();

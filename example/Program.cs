@@ -45,7 +45,12 @@ public static class Program
             CreateCharacterUI createUI = Host.createUI;
             createUI.nameInput.text = id;
             createUI.SendMessage("OnCreateClick");
-            Engine.RunUntil(() => Application.loadedLevelName != "createCharacter", 60);
+            Engine.RunUntil(() => Application.loadedLevelName != "createCharacter" || createUI.label.text != "", 60);
+            if (Application.loadedLevelName == "createCharacter")
+            {
+                Console.WriteLine(createUI.label.text);
+                return 1;
+            }
         }
         if (Application.loadedLevelName != "game0")
         {

@@ -5,7 +5,16 @@ public class CreateCharacterUI : MonoBehaviour
 {
     public UIInput nameInput;
     public CreateCharAnimUtil selectedType;
+    public UILabel label;
     public string gameSceneName = "game0";
+
+    // 职业按钮(在CreateCharAnimUtil的物体上的UIButtonMessage): 隐藏上一个职业的说明, 显示所选的
+    void OnTypeClick(GameObject button)
+    {
+        selectedType.SendMessage("HideTypeLabel");
+        selectedType = button.GetComponent<CreateCharAnimUtil>();
+        selectedType.SendMessage("ShowTypeLabel");
+    }
 
     void OnCreateClick()
     {
@@ -34,6 +43,8 @@ public class CreateCharacterUI : MonoBehaviour
         GameNetwork.SMCreateChar message = param.message as GameNetwork.SMCreateChar;
         if (message == null || message.errCode != GameNetwork.SMCreateChar.ERR_OK)
         {
+            label.gameObject.SetActive(true);
+            label.text = "Create fail.";
             return;
         }
         Application.LoadLevel(gameSceneName);

@@ -4,6 +4,7 @@ public class SystemSettingPanel : MonoBehaviour {
 	private UISlider soundSlider;
 	private UIToggle animOffChecker;
 	private float volume2 = 1f;
+	private bool inited = false;
 	
 	void Awake () {
 		Transform[] ts = gameObject.GetComponentsInChildren<Transform> ();
@@ -18,6 +19,7 @@ public class SystemSettingPanel : MonoBehaviour {
 	}
 	
 	public void Init () {
+		inited = true;
 		if (!System.IO.File.Exists (LSString.setPath)) {
 			System.IO.Stream stream = System.IO.File.Create (LSString.setPath);
 			System.IO.BinaryWriter writer = new System.IO.BinaryWriter (stream);
@@ -67,7 +69,7 @@ public class SystemSettingPanel : MonoBehaviour {
 	}
 	
 	void OnDestroy () {
-		OnHidingPage ();
+		if (inited) OnHidingPage ();
 	}
 	
 	void OnAnimActivate (bool activated) {

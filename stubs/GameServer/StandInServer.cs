@@ -338,10 +338,6 @@ namespace GameServer
                     return new Msg(23, new byte[] { 23 });      // NOT_IN_QUEUE
                 case 34:        // CMLogoutRequest
                     return new Msg(18, new byte[] { 0 });
-                case 40:        // CMActivateState: every device is activated
-                    return new Msg(24, new byte[] { 0, 1 });
-                case 41:        // CMActivateDevice
-                    return new Msg(25, new byte[] { 3 });       // ERR_DEVICE_ALREADY_ACTIVATED
             }
             return new Msg(1, new byte[] { 1 });
         }

@@ -151,6 +151,17 @@ public class MallTests
             Assert.True(panel.GetComponentsInChildren<UIToggle>()[0].isChecked);
             Assert.True(FightingPage.animShutDown);
             FightingPage.animShutDown = false;
+
+            // An OtherPage whose settings are never opened is destroyed (a log-out): what was saved stays.
+            UnityEngine.Object.Destroy(page.gameObject);
+            Engine.Step();
+            UnityEngine.Object.Destroy(NewOtherPage().gameObject);
+            Engine.Step();
+            page = NewOtherPage();
+            page.SendMessage("ToSystemSettingPage");
+            Assert.Equal(0.25f, page.GetComponentsInChildren<UISlider>()[0].sliderValue);
+            Assert.True(page.GetComponentsInChildren<UIToggle>()[0].isChecked);
+            FightingPage.animShutDown = false;
         }
     }
 

@@ -47,12 +47,31 @@ public class StartTests
     {
         using (GameHost host = new GameHost())
         {
-            PersistentData.PlayerData player = host.LoginAndEnter("bob", "secret");
+            // A new player: GameLoginUI enters and shows the createCharacter scene.
+            Host.loginUI.idInput.text = "bob";
+            Host.loginUI.passwordInput.text = "secret";
+            Host.loginUI.SendMessage("OnLoginClick");
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "createCharacter", 60), "createCharacter not loaded");
+            CreateCharacterUI createUI = Host.createUI;
+
+            // An empty name is refused: the scene's label says so, and the player stays to name again.
+            createUI.SendMessage("OnCreateClick");
+            Assert.True(Engine.RunUntil(() => createUI.label.text != "", 60), "no refusal shown");
+            Assert.Equal("Create fail.", createUI.label.text);
+            Assert.Equal("createCharacter", Application.loadedLevelName);
+
+            // The gen type's button chooses it.
+            System.Array.Find(createUI.GetComponentsInChildren<CreateCharAnimUtil>(), t => t.type == "gen").SendMessage("OnClick");
+            createUI.nameInput.text = "bob";
+            createUI.SendMessage("OnCreateClick");
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "game0", 60), "game0 not loaded");
+            Engine.Step();
+            PersistentData.PlayerData player = GameManager.instance.GetPlayerData();
 
             Assert.Equal("bob", player.playerName);
-            // The offered first card of the chosen type (str: job 0) leads the team.
+            // The offered first card of the chosen type (gen: job 2) leads the team.
             Assert.Contains(player.firstCardId, GameManager.instance.GetInitCardIds());
-            Assert.Equal(0, DAO.CardTable.GetCardData(player.firstCardId).job);
+            Assert.Equal(2, DAO.CardTable.GetCardData(player.firstCardId).job);
             Assert.Equal(player.firstCardId, GameManager.instance.GetTeamInfo()[0].heroDataId);
         }
     }
