@@ -176,8 +176,7 @@ namespace UnityEngine
             }
             // As Unity serializes it, a plain [Serializable] class of the project's is the clone's own instance.
             Type plain = value?.GetType();
-            if (plain != null && plain.IsClass && plain.IsDefined(typeof(SerializableAttribute), false)
-                && plain.Assembly != typeof(object).Assembly && !(value is Delegate))
+            if (plain != null && plain.IsClass && plain.IsDefined(typeof(SerializableAttribute), false) && plain.Assembly != typeof(object).Assembly)
             {
                 object copy = Activator.CreateInstance(plain, true);
                 for (Type type = plain; type != null; type = type.BaseType) CopyDeclaredFields(type, value, copy, map);

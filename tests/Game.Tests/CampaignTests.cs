@@ -30,24 +30,21 @@ public class CampaignTests
     static LevelItem[] ShowLevelPage()
     {
         GameObject gui = ListGUI();
-        GameObject go = new GameObject("levelPage");
-        go.SetActive(false);
-        go.transform.parent = gui.transform;
+        GameObject go = PageObject("levelPage");
         LevelPage page = go.AddComponent<LevelPage>();
         go.SetActive(true);     // Awake: Resources.Load finds no row template
         go.SetActive(false);
         GameObject templates = new GameObject("templates");
         templates.SetActive(false);
         LevelItem row = Widget<LevelItem>(templates, "levelItem");
-        foreach (string label in new[] { "nameLabel", "energyLabel", "remainLabel" })
-        {
-            typeof(LevelItem).GetField(label).SetValue(row, Widget<UILabel>(row.gameObject, label));
-        }
+        row.nameLabel = Widget<UILabel>(row.gameObject, "nameLabel");
+        row.energyLabel = Widget<UILabel>(row.gameObject, "energyLabel");
+        row.remainLabel = Widget<UILabel>(row.gameObject, "remainLabel");
         row.newClearSprite = Widget<UISprite>(Widget<Animation>(row.gameObject, "newLabel").gameObject, "newClearSprite");
         row.bossHeadImg = Widget<UITexture>(row.gameObject, "bossHeadImg");
         row.bossInfo = new GameObject("bossInfo");
         row.bossInfo.transform.parent = row.transform;
-        typeof(ScrollPage).GetField("itemPrefab", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(page, row.gameObject);
+        SetItemTemplate(page, row.gameObject);
         SectionPage.selectedSectionId = 1;
         gui.SendMessage("ToLevelPage");
         LevelItem[] rows = new LevelItem[0];

@@ -56,9 +56,7 @@ public sealed class GameHost : IDisposable
         GameObject root = new GameObject("gameGUI");
         root.SetActive(false);
         Host.Widget<UIButtonMessage>(root, "leftBtn");
-        GameObject rightBtn = Child(root, "rightBtn");
-        rightBtn.AddComponent<UIButtonMessage>();
-        Host.Widget<UISprite>(rightBtn, "rightBtnSprite");
+        Host.Widget<UISprite>(Host.Widget<UIButtonMessage>(root, "rightBtn").gameObject, "rightBtnSprite");
         Host.Widget<UISprite>(root, "titleIcon");
         foreach (string name in new[] { "bkFrame", "bottomGUI", "itemTop", "itemsBk" }) Child(root, name);
         Child(root, "itemBottom").transform.localPosition = new Vector3(0, -600, 0);
@@ -71,6 +69,12 @@ public sealed class GameHost : IDisposable
         root.AddComponent<GameGUI>();
         root.SetActive(true);
         return root;
+    }
+
+    // The list page's row template, which its Awake would take from Resources.
+    public static void SetItemTemplate(ScrollPage page, GameObject row)
+    {
+        typeof(ScrollPage).GetField("itemPrefab", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(page, row);
     }
 
     static GameObject Child(GameObject parent, string name)

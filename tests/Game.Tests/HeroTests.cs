@@ -361,14 +361,12 @@ public class HeroTests
             HeroInfo[] team = Enter(host, "list");
             // Two members leave the team: the list shows the team first, then the others by sortId.
             host.Send(new CMTeamMember(team[1].heroId, 0, 0));
-            System.Collections.Generic.List<HeroInfo> others = new System.Collections.Generic.List<HeroInfo> { team[2], team[3] };
-            others.Sort((a, b) => a.cardData.sortId - b.cardData.sortId);
-            string[] names = { team[0].name, team[1].name, others[0].name, others[1].name };
+            string[] names = team.Take(2).Concat(team.Skip(2).OrderBy(h => h.cardData.sortId)).Select(h => h.name).ToArray();
             GameObject gui = GameHost.ListGUI();
             GameObject prefab = Prefab("heroesPage");
             HeroesPage page = Wake<HeroesPage>(prefab);
             prefab.SetActive(false);
-            typeof(ScrollPage).GetField("itemPrefab", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(page, HeroRow());
+            GameHost.SetItemTemplate(page, HeroRow());
 
             // The second visit (GameGUI keeps the page) lists the same rows again.
             HeroItem[] rows = new HeroItem[0];
