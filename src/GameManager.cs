@@ -119,11 +119,7 @@ public class GameManager : MonoBehaviour
         _heroManager = new HeroManager();
         _friendManager = new DataManager.FriendManager();
         _runeManager = new RuneManager();
-        // 助战好友由LevelPage每300秒请求一次(静态的间隔), 重新登录时保留
-        if (_fightFriendManager == null)
-        {
-            _fightFriendManager = new FightFriendManager();
-        }
+        _fightFriendManager = new FightFriendManager();
         _cardRegistManager = new CardRegistManager();
         _cardFragmentManager = new CardFragmentManager();
         _levelManager = new LevelManager();

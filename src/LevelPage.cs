@@ -71,7 +71,7 @@ public class LevelPage : ScrollPage {
 		NGUITools.SetActive(GameGUI.bottomGUI, true);
 		NGUITools.SetActive(GameGUI.topGUI, true);
         
-        if(lastRequestTime < 0f)
+        if(lastRequestTime < 0f || hasNoFriends)
         {
             canRequest = true;
         }

@@ -77,6 +77,16 @@ public class CampaignTests
             rows[0].SendMessage("OnClick");
             Assert.Equal(rows[0].levelData.levelId, LevelPage.lastAccomplishedLevelId);
             Assert.Equal(0, FightFriendsPage.friendId);
+
+            // Another account within the same 300 s: LevelPage offers its own helpers, not pia's.
+            host.Logout();
+            host.LoginAndEnter("helper", "secret");
+            ShowLevelPage();
+            FightFriendManager friends = GameManager.instance.fightFriendManager;
+            Assert.True(Engine.RunUntil(() => friends.GetFriendCount() > 0, 10), "no fight friends");
+            string[] names = Enumerable.Range(0, friends.GetFriendCount()).Select(i => friends.GetAt(i).friendData.playerName).ToArray();
+            Assert.Contains("pia", names);
+            Assert.DoesNotContain("helper", names);
         }
     }
 
