@@ -57,36 +57,30 @@ public class CampaignTests
     {
         using (GameHost host = new GameHost())
         {
-            // Another player to help; LevelPage has not asked for fight friends yet in this run.
+            // Two players past level 1; pia's LevelPage asks for fight friends.
             host.LoginAndEnter("helper", "secret");
+            ClearLevel1(host);
             host.Logout();
-            typeof(LevelPage).GetField("lastRequestTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, -1f);
             host.LoginAndEnter("pia", "secret");
             ClearLevel1(host);
             ShowLevelPage();
             Assert.True(Engine.RunUntil(() => GameManager.instance.fightFriendManager.GetFriendCount() > 0, 10), "no fight friends");
 
-            // Logged out and in again well within LevelPage's 300 s between requests.
+            // The other account, well within LevelPage's 300 s between requests: it is offered its own helpers.
             host.Logout();
-            host.LoginAndEnter("pia", "secret");
+            host.LoginAndEnter("helper", "secret");
             LevelItem[] rows = ShowLevelPage();
-            Assert.True(Engine.RunUntil(() => GameManager.instance.fightFriendManager.GetFriendCount() > 0, 10), "no fight friends");
+            FightFriendManager friends = GameManager.instance.fightFriendManager;
+            Assert.True(Engine.RunUntil(() => friends.GetFriendCount() > 0, 10), "no fight friends");
+            string[] names = Enumerable.Range(0, friends.GetFriendCount()).Select(i => friends.GetAt(i).friendData.playerName).ToArray();
+            Assert.Contains("pia", names);
+            Assert.DoesNotContain("helper", names);
             // A level with no helper plot goes to FightFriendsPage, not to MyArmyPage with no friend.
             FightFriendsPage.friendId = 0;
             LevelPage.lastAccomplishedLevelId = 0;
             rows[0].SendMessage("OnClick");
             Assert.Equal(rows[0].levelData.levelId, LevelPage.lastAccomplishedLevelId);
             Assert.Equal(0, FightFriendsPage.friendId);
-
-            // Another account within the same 300 s: LevelPage offers its own helpers, not pia's.
-            host.Logout();
-            host.LoginAndEnter("helper", "secret");
-            ShowLevelPage();
-            FightFriendManager friends = GameManager.instance.fightFriendManager;
-            Assert.True(Engine.RunUntil(() => friends.GetFriendCount() > 0, 10), "no fight friends");
-            string[] names = Enumerable.Range(0, friends.GetFriendCount()).Select(i => friends.GetAt(i).friendData.playerName).ToArray();
-            Assert.Contains("pia", names);
-            Assert.DoesNotContain("helper", names);
         }
     }
 

@@ -2,6 +2,8 @@ using System.Linq;
 using UnityEngine;
 using GameNetwork;
 using Xunit;
+using static GameHost;
+using static Host;
 
 // The heroes' jobs: each request as its page builds it, sent as pages send it, against the stand-in after a log-in;
 // then the state the reply leaves in GameManager, and the page's callback where the page is the one to apply it.
@@ -22,27 +24,7 @@ public class HeroTests
         host.LoginAndEnter(id, "secret");
     }
 
-    // A page under GameGUI as its prefab would put it: Prefab, the children its Awake looks up by name, then Wake.
-    static GameObject Prefab(string name)
-    {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        go.transform.parent = GameGUI.instance.transform;
-        return go;
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go;
-    }
-
-    static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        return Child(parent, name).AddComponent<T>();
-    }
-
+    // A page under GameGUI as its prefab would put it: PageObject, the children its Awake looks up by name, then Wake.
     static T Wake<T>(GameObject prefab) where T : Page
     {
         T page = prefab.AddComponent<T>();
@@ -75,9 +57,9 @@ public class HeroTests
         using (GameHost host = new GameHost())
         {
             HeroInfo hero = Enter(host, "lock")[1];
-            Wake<HeroesPage>(Prefab("heroesPage"));
-            GameObject prefab = Prefab("singleHeroPage");
-            UISprite lockIcon = Child<UISprite>(prefab, "lockIcon");
+            Wake<HeroesPage>(PageObject("heroesPage"));
+            GameObject prefab = PageObject("singleHeroPage");
+            UISprite lockIcon = Widget<UISprite>(prefab, "lockIcon");
             HeroInfoPage info = Wake<HeroInfoPage>(prefab);
 
             // HeroesPage.OnIconClicked shows the hero; its lock button locks it, closing saves the player's locks.
@@ -216,8 +198,8 @@ public class HeroTests
             // The stones MeltedPage.OnItemClicked tells will come back
             int stones = GameManager.instance.GetPlayerData().strStoneCount
                 + DAO.StrengthenTable.GetStrengthenData(0, 2).decomCount + DAO.StrengthenTable.GetStrengthenData(2, 3).decomCount;
-            MeltedPage page = Wake<MeltedPage>(Prefab("meltedPage"));
-            page.stoneLabel = Child<UILabel>(page.gameObject, "stoneLabel");
+            MeltedPage page = Wake<MeltedPage>(PageObject("meltedPage"));
+            page.stoneLabel = Widget<UILabel>(page.gameObject, "stoneLabel");
 
             // MeltedPage.OnOkBtn, with the page's own receiver (its list refresh after that needs the scroll panel of
             // the game0 prefab, which this scene does not have)
@@ -287,13 +269,13 @@ public class HeroTests
             Assert.Equal(gold - GameConfig.DRAW_STONE_ADJUST_NEED_GOLD, GameManager.instance.playerManager.gold);
 
             // OnGetBtn, with the page's own receiver GetStone
-            GameObject prefab = Prefab("drawStonePage");
-            UILabel stoneCountLabel = Child<UILabel>(prefab, "stoneCountLabel");
-            Child<UISprite>(prefab, "chouquSprite");
-            Child<UILabel>(prefab, "useStoneLabel");
+            GameObject prefab = PageObject("drawStonePage");
+            UILabel stoneCountLabel = Widget<UILabel>(prefab, "stoneCountLabel");
+            Widget<UISprite>(prefab, "chouquSprite");
+            Widget<UILabel>(prefab, "useStoneLabel");
             Child(prefab, "chouquBtn");
             Child(prefab, "getBtn");
-            Child<UITexture>(prefab, "selectFrame").gameObject.AddComponent<Animation>().AddClip(new AnimationClip(), "selectFrameScale");
+            Widget<UITexture>(prefab, "selectFrame").gameObject.AddComponent<Animation>().AddClip(new AnimationClip(), "selectFrameScale");
             for (int i = 0; i < 9; i++)
             {
                 Child(prefab, "stone" + i);
@@ -338,18 +320,18 @@ public class HeroTests
         templates.SetActive(false);
         GameObject icon = Child(templates, "headIcon");
         HeadIcon head = icon.AddComponent<HeadIcon>();
-        head.uvIcon = Child<UITexture>(icon, "uvIcon");
-        head.frameIcon = Child<UISprite>(icon, "frameIcon");
+        head.uvIcon = Widget<UITexture>(icon, "uvIcon");
+        head.frameIcon = Widget<UISprite>(icon, "frameIcon");
         typeof(HeadIcon).GetField("headIcon2", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, icon);
         GameObject row = Child(templates, "heroItem");
         HeroItem item = row.AddComponent<HeroItem>();
-        item.jobSprite = Child<UISprite>(row, "jobSprite");
+        item.jobSprite = Widget<UISprite>(row, "jobSprite");
         item.itemInfo = new HeroItem.HeroItemInfo();
-        item.itemInfo.lockIcon = Child<UISprite>(row, "lockIcon");
-        item.itemInfo.heroName = Child<UILabel>(row, "heroName");
-        item.itemInfo.gongjiliLabel = Child<UILabel>(row, "gongjiliLabel");
-        item.itemInfo.fangyuliLabel = Child<UILabel>(row, "fangyuliLabel");
-        item.itemInfo.xueliangLabel = Child<UILabel>(row, "xueliangLabel");
+        item.itemInfo.lockIcon = Widget<UISprite>(row, "lockIcon");
+        item.itemInfo.heroName = Widget<UILabel>(row, "heroName");
+        item.itemInfo.gongjiliLabel = Widget<UILabel>(row, "gongjiliLabel");
+        item.itemInfo.fangyuliLabel = Widget<UILabel>(row, "fangyuliLabel");
+        item.itemInfo.xueliangLabel = Widget<UILabel>(row, "xueliangLabel");
         return row;
     }
 
@@ -363,7 +345,7 @@ public class HeroTests
             host.Send(new CMTeamMember(team[1].heroId, 0, 0));
             string[] names = team.Take(2).Concat(team.Skip(2).OrderBy(h => h.cardData.sortId)).Select(h => h.name).ToArray();
             GameObject gui = GameHost.ListGUI();
-            GameObject prefab = Prefab("heroesPage");
+            GameObject prefab = PageObject("heroesPage");
             HeroesPage page = Wake<HeroesPage>(prefab);
             prefab.SetActive(false);
             GameHost.SetItemTemplate(page, HeroRow());

@@ -1,16 +1,10 @@
 using UnityEngine;
 using Xunit;
+using static GameHost;
 
 // The page router and the network error path of the pages.
 public class UiTests
 {
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go;
-    }
-
     // A page as LoadPage leaves one made from its prefab: under GameGUI, inactive, with its named children.
     static T PageUnder<T>(GameObject gui, string name, params string[] children) where T : Page
     {
