@@ -33,7 +33,11 @@ public static class Program
 
     static int Run(GameServer.StandInServer server, string id, string password, string dataFolder)
     {
-        Host.Start(server, dataFolder);
+        if (!Host.Start(server, dataFolder))
+        {
+            Console.WriteLine("login scene not loaded");
+            return 1;
+        }
         GameLoginUI loginUI = Host.loginUI;
         loginUI.idInput.text = id;
         loginUI.passwordInput.text = password;

@@ -32,7 +32,10 @@ public class GameInit : MonoBehaviour
         WWW www = new WWW("jar:file://" + sourcePath);
         yield return www;
 
-        File.WriteAllBytes(destPath, www.bytes);
+        if (string.IsNullOrEmpty(www.error))
+        {
+            File.WriteAllBytes(destPath, www.bytes);
+        }
     }
 
 }

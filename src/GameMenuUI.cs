@@ -227,6 +227,14 @@ public class GameMenuUI : MonoBehaviour
                 StartQueueUp(message.queueNo);
             }
         }
+        else
+        {
+            HideLoading();
+            GameGUI.ShowMessageDialog(StringResource.LOGIN.MSG_GAME_SERVER_NOT_FOUND
+                , this.gameObject
+                , null);
+            StartCoroutine("RefreshServerLoop");
+        }
     }
 
     void StartQueueUp(int queueNo)

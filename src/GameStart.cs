@@ -61,7 +61,11 @@ public class GameStart : MonoBehaviour
         if (!File.Exists(Application.persistentDataPath + "/dolDB.db"))
         {
             WWW www = new WWW("jar:file://" + Application.dataPath + "!/assets/" + "dolDB.db");
-            File.WriteAllBytes(Application.persistentDataPath + "/dolDB.db", www.bytes);
+            while (!www.isDone) { }
+            if (string.IsNullOrEmpty(www.error))
+            {
+                File.WriteAllBytes(Application.persistentDataPath + "/dolDB.db", www.bytes);
+            }
         }
     }
 }

@@ -23,7 +23,7 @@ namespace GameNetwork
             writer.Write(_cardUid);
             if (_addCardUids == null)
             {
-                writer.Write((int)0);
+                writer.Write((byte)0);
                 return;
             }
             writer.Write((byte)_addCardUids.Length);

@@ -23,6 +23,7 @@ namespace GameNetwork
             if (_runeUIds == null)
             {
                 writer.Write((int)0);
+                writer.Write(_cardUid);
                 return;
             }
             writer.Write(_runeUIds.Length);

@@ -239,6 +239,8 @@ namespace GameNetwork
 				}
 				Log_QL.Error(e.Message);			
 				_state = State.RESPONSEFAIL;
+				buffIndex = 0;
+				packSize = 0;
 			}
 		}
 

@@ -15,13 +15,11 @@ namespace GameNetwork
 
 		override public void run(EventReceiver eventReceiver)
 		{
-			if (errCode != 0)
+			if (errCode == 0)
 			{
-				return;
+				GameManager.instance.playerManager.money = money;
+				GameManager.instance.RemoveCards(sellCardUids);
 			}
-
-			GameManager.instance.playerManager.money = money;
-            GameManager.instance.RemoveCards(sellCardUids);
 
 			if (eventReceiver != null)
 			{

@@ -104,6 +104,10 @@ namespace GameNetwork
 				}, false);
 
 			GameManager.instance.playerManager.UpdateEnergy(maxEnergy, currentEnergy, leftSeconds);
+
+			if (eventReceiver != null) {
+				eventReceiver.Send();
+			}
 		}
 	}
 }

@@ -32,6 +32,8 @@ public class SMRuneEquip : SMMessage{
 		HeroInfo heroInfo = GameManager.instance.heroManager.GetHeroInfo(_cardUid);
 		if(heroInfo == null){
 			Log_QL.Debug("heroInfo not find uid=" + _cardUid);
+			if(eventReceiver != null)
+				eventReceiver.Send();
 			return;
 		}
 

@@ -215,10 +215,10 @@ namespace GameNetwork
                 int n = PlayerPrefs.GetInt("T4", 0);
                 _accountType = n;
 
-                if (n == 1)
+                if (n == 1 && this._password != null)
                 {
                     string id = PlayerPrefs.GetString("U8");
-                    string password = PlayerPrefs.GetString("P8");
+                    string password = this._password;
                     this.Login(id, password, eventReceiver);
 
                     return;
@@ -239,6 +239,7 @@ namespace GameNetwork
             {
                 PlayerPrefs.SetInt("T4", 0);
                 PlayerPrefs.Save();
+                this._password = null;
             }
             
             {
@@ -274,13 +275,7 @@ namespace GameNetwork
         // 게임 서버에서 나가기 
         public void LogoutFromGameServer(EventReceiver eventReceiver)
         {
-            if (this.Send(new CMExitGame(), eventReceiver))
-                return;
-
-            if (eventReceiver != null)
-            {
-                eventReceiver.Send();
-            }
+            this.Send(new CMExitGame(), eventReceiver);
         }
 
         public void EnterGameServer(int serverId, EventReceiver eventReceiver)
@@ -334,10 +329,7 @@ namespace GameNetwork
                 {
                     Log_QL.Debug("wait " + _requestMsg + ", " + msg + " " + this.eventReceiver);
                     _nextRequestMsg = msg;
-                    _nextRequestEventReceiver = this.eventReceiver;
-
-                    this.eventReceiver.code = EventReceiver.CODE.Requesting;
-                    this.eventReceiver.Send();
+                    _nextRequestEventReceiver = null;
                 }
 
                 response.success = false;
@@ -378,8 +370,11 @@ namespace GameNetwork
                     _nextRequestMsg = msg;
                     _nextRequestEventReceiver = eventReceiver;
 
-                    eventReceiver.code = EventReceiver.CODE.Requesting;
-                    eventReceiver.Send();
+                    if (eventReceiver != null)
+                    {
+                        eventReceiver.code = EventReceiver.CODE.Requesting;
+                        eventReceiver.Send();
+                    }
                 }
 
                 return false;
@@ -566,12 +561,10 @@ namespace GameNetwork
                     if (_accountType != 0)
                     {
                         PlayerPrefs.SetString("U8", this._id);
-                        PlayerPrefs.SetString("P8", this._password);
+                        PlayerPrefs.DeleteKey("P8");
 
                         PlayerPrefs.SetInt("T4", _accountType);
                         PlayerPrefs.Save();
-
-                        this._password = null;
                     }
                     else
                     {

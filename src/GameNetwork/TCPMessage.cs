@@ -56,5 +56,15 @@ namespace GameNetwork
 
             writer.Write('\0');
         }
+
+        // 고정 길이 필드 쓰기: UTF-8로 length 바이트까지(글자 단위로 자름), 나머지는 0
+        public static void writeFixed(BinaryWriter writer, string str, int length)
+        {
+            byte[] bytes = new byte[length];
+            int charsUsed, bytesUsed;
+            bool completed;
+            Encoding.UTF8.GetEncoder().Convert(str.ToCharArray(), 0, str.Length, bytes, 0, length, true, out charsUsed, out bytesUsed, out completed);
+            writer.Write(bytes);
+        }
     }
 }

@@ -93,9 +93,7 @@ namespace GameServer
                 case 58: return StoneAdjust(a);
                 case 59: return StoneAccept(a);
                 case 60: return UnStrengthen(a, r.ReadInt32());
-                case 61:
-                    int tupoUid = r.ReadInt32();
-                    return Tupo(a, tupoUid, payload.Length == 16 ? new int[0] : ReadInts(r, r.ReadByte()));  // a null array is sent as i32 0
+                case 61: return Tupo(a, r.ReadInt32(), ReadInts(r, r.ReadByte()));
                 case 62: return new Msg(62, new byte[] { StoneDraws, StoneFreeAdjusts, (byte)a.stoneDrawsLeft, (byte)a.stoneIndex, (byte)a.stoneAdjustsLeft });
                 case 66:
                 case 67:
@@ -110,13 +108,7 @@ namespace GameServer
                 case 69: return Revive(a, r.ReadInt32());
                 case 70: return FightFriends(a);
                 case 81: return RuneDraw(a);
-                case 82:
-                    int runeCount = r.ReadInt32();
-                    if (payload.Length == 12)
-                    {
-                        return Error(82, 1);    // a null array is sent without the card
-                    }
-                    return RuneEquip(a, ReadInts(r, runeCount), r.ReadInt32());
+                case 82: return RuneEquip(a, ReadInts(r, r.ReadInt32()), r.ReadInt32());
                 case 83: return RuneFragmentCombine(a, r.ReadInt32());
                 case 84: return RuneLevelUp(a, r.ReadInt32(), ReadInts(r, r.ReadInt32()));
                 case 85: return RuneSell(a, ReadInts(r, r.ReadInt32()));

@@ -211,6 +211,12 @@ namespace GameServer
             w.Write('\0');
         }
 
+        // The user and password fields of the login requests: 16 bytes of UTF-8, zero-padded.
+        private static string Field(BinaryReader r)
+        {
+            return Encoding.UTF8.GetString(r.ReadBytes(16)).TrimEnd('\0');
+        }
+
         private Account NewAccount(string key, string password)
         {
             Account a = new Account { id = _accounts.Count + 1, password = password };
@@ -261,8 +267,8 @@ namespace GameServer
                     }
                     else if (type == 1)
                     {
-                        key = "user:" + new string(r.ReadChars(16)).TrimEnd('\0');
-                        password = new string(r.ReadChars(16)).TrimEnd('\0');
+                        key = "user:" + Field(r);
+                        password = Field(r);
                     }
                     else
                     {
@@ -292,8 +298,8 @@ namespace GameServer
                 case 5:         // CMServerList
                     return new Msg(4, Build(w => { w.Write((byte)1); ServerEntry(w); }));
                 case 35:        // CMSignin
-                    string user = new string(r.ReadChars(16)).TrimEnd('\0');
-                    string pw = new string(r.ReadChars(16)).TrimEnd('\0');
+                    string user = Field(r);
+                    string pw = Field(r);
                     byte signin = 0;
                     if (user.Length == 0)
                     {

@@ -131,6 +131,12 @@ namespace UnityEngine
             return Current.ints.ContainsKey(key) || Current.strings.ContainsKey(key);
         }
 
+        public static void DeleteKey(string key)
+        {
+            Remove(key);
+            Save();
+        }
+
         static void Remove(string key)
         {
             Current.ints.Remove(key);
@@ -185,18 +191,27 @@ namespace UnityEngine
         public TouchPhase phase { get; set; }
     }
 
-    // Reads local files only, at once: "file://<path>", and "jar:file://<dataPath>!/assets/<name>" (Android's packed
-    // assets) as the file <dataPath>/assets/<name>. Any other URL fails.
+    // Reads local files only, at once (done when made): "file://<path>", and "jar:file://<dataPath>!/assets/<name>"
+    // (Android's packed assets) as the file <dataPath>/assets/<name>. Any other URL, or a missing file, fails: no
+    // bytes, and an error.
     public sealed class WWW
     {
         public byte[] bytes { get; }
+        public string error { get; }
+
+        public bool isDone
+        {
+            get { return true; }
+        }
 
         public WWW(string url)
         {
             string path = null;
             if (url.StartsWith("jar:file://")) path = url.Substring("jar:file://".Length).Replace("!/assets/", "/assets/");
             else if (url.StartsWith("file://")) path = url.Substring("file://".Length);
-            bytes = path != null && File.Exists(path) ? File.ReadAllBytes(path) : new byte[0];
+            bool found = path != null && File.Exists(path);
+            bytes = found ? File.ReadAllBytes(path) : new byte[0];
+            error = found ? null : "Couldn't open file " + url;
         }
     }
 }

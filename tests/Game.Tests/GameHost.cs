@@ -121,7 +121,7 @@ public sealed class GameHost : IDisposable
     }
 
     // Calls send with a receiver on a test object (kept across scene loads) and runs frames until it is called.
-    EventReceiver Wait(Action<EventReceiver> send)
+    public EventReceiver Wait(Action<EventReceiver> send)
     {
         GameObject go = new GameObject("receiver");
         UnityEngine.Object.DontDestroyOnLoad(go);

@@ -12,10 +12,16 @@ public class GameStateTests
     class Listener : MonoBehaviour
     {
         public int updates;
+        public EventReceiver received;
 
         void OnPlayerUpdate()
         {
             updates++;
+        }
+
+        void OnReceive(EventReceiver param)
+        {
+            received = param;
         }
     }
 
@@ -57,8 +63,8 @@ public class GameStateTests
     }
 
     // SMPacket: SMPlayerInfo (level 3, exp 450, money 1234, gold 56, energy 20/30) with SMCardList (cards 100, 101;
-    // 100 wears rune 200) and SMRuneList (runes 200, 201).
-    static void RunBundle()
+    // 100 wears rune 200) and SMRuneList (runes 200, 201); the main message, SMPlayerInfo, goes to receiver.
+    static void RunBundle(EventReceiver receiver = null)
     {
         Read(17, Body(w =>
         {
@@ -74,7 +80,7 @@ public class GameStateTests
             w.Write((short)2);
             Sub(w, 514, c => { c.Write((ushort)2); Card(c, 100, 2001, 200); Card(c, 101, 4001, 0); });
             Sub(w, 519, r => { r.Write((ushort)2); Rune(r, 200, 1001, 1); Rune(r, 201, 1011, 0); });
-        })).run(null);
+        })).run(receiver);
     }
 
     [Fact]
@@ -86,8 +92,9 @@ public class GameStateTests
             Listener listener = go.AddComponent<Listener>();
             GameManager.instance.playerManager.updateReceivers.Add(new MessageReceiver(go, "OnPlayerUpdate"));
 
-            RunBundle();
+            RunBundle(new EventReceiver(go, "OnReceive"));
 
+            Assert.IsType<SMPlayerInfo>(listener.received?.message);
             PersistentData.PlayerData player = GameManager.instance.GetPlayerData();
             Assert.Equal(new[] { 3, 450, 1234, 56, 20, 30 }, new[] { player.level, player.exp, player.money, player.gold, player.currentEnergy, player.maxEnergy });
             HeroInfo[] heroes = GameManager.instance.GetHeroesInfo();

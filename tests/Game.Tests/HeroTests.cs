@@ -32,16 +32,6 @@ public class HeroTests
         return page;
     }
 
-    // Sends as the pages do, for a reply whose SM (as SMCardSell.run on an error) calls no receiver: Server puts the
-    // reply on the receiver before run.
-    static TCPMessage SendForReply(TCPMessage msg)
-    {
-        EventReceiver receiver = new EventReceiver(null, null);
-        GameNetwork.Server.instance.Send(msg, receiver);
-        Assert.True(Engine.RunUntil(() => receiver.message != null, 60), "no reply");
-        return receiver.message;
-    }
-
     static CMCardStrengthen Strengthen(HeroInfo hero)
     {
         // HeroStrengthenPage.OnStrengthenBtn with the attack chosen
@@ -106,7 +96,7 @@ public class HeroTests
             host.Send(new CMTeamMember(team[1].heroId, team[2].heroId, 0));
             int money = GameManager.instance.playerManager.money;
 
-            SMCardSell answer = Assert.IsType<SMCardSell>(SendForReply(new CMCardSell(new int[] { team[3].heroId, 999 })));
+            SMCardSell answer = Assert.IsType<SMCardSell>(host.Send(new CMCardSell(new int[] { team[3].heroId, 999 })).message);
 
             Assert.NotEqual(0, answer.errCode);
             Assert.Equal(money, GameManager.instance.playerManager.money);

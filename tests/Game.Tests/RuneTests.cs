@@ -145,6 +145,14 @@ public class RuneTests
             Assert.Equal(rune.uid, hero.heroData.runes[0]);
             Assert.Equal(1, rune.bagPostion);
             Assert.Equal(attack + rune.runeTmp.runeValue, hero.attackPoint);
+
+            // A card the player has not: the refusal still reaches the receiver.
+            Assert.IsType<SMRuneEquip>(host.Send(new CMRuneEquip(new int[] { rune.uid }, 999)).message);
+            // No rune array: the card's runes come off.
+            host.Send(new CMRuneEquip(null, hero.heroId));
+            Assert.Equal(0, hero.heroData.runes[0]);
+            Assert.Equal(0, rune.bagPostion);
+            Assert.Equal(attack, hero.attackPoint);
         }
     }
 

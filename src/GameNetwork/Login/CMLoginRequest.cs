@@ -58,16 +58,8 @@ namespace GameNetwork.Login
 				writer.Write(chars);
 			}
 			else if (type == 1) {
-				char[] chars = new char[16];
-				for (int i = 0 ; i < 16 && i < username.Length ; i ++) {
-					chars[i] = username[i];
-				}
-				writer.Write(chars);
-				Array.Clear(chars, 0, chars.Length);
-				for (int i = 0 ; i < 16 && i < password.Length ; i ++) {
-					chars[i] = password[i];
-				}
-				writer.Write(chars);
+				writeFixed(writer, username, 16);
+				writeFixed(writer, password, 16);
 			}
 			else {
 				writer.Write(id);

@@ -22,16 +22,8 @@ namespace GameNetwork.Login
 			var writer = new BinaryWriter(stream);
 
 			writer.Write(sessionId);
-			char[] chars = new char[16];
-			for (int i = 0 ; i < 16 && i < username.Length ; i ++) {
-				chars[i] = username[i];
-			}
-			writer.Write(chars);
-			Array.Clear(chars, 0, chars.Length);
-			for (int i = 0 ; i < 16 && i < password.Length ; i ++) {
-				chars[i] = password[i];
-			}
-			writer.Write(chars);
+			writeFixed(writer, username, 16);
+			writeFixed(writer, password, 16);
 		}
 	}
 }
