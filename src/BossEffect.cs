@@ -31,7 +31,7 @@ public class BossEffect : MonoBehaviour {
 	private IEnumerator StartEffect2 () {
 		myTex.SetDimensions (sizeX, sizeY);
         WaitForSeconds wfs = new WaitForSeconds(timeInter);
-		while (true) {
+		while (texes.Length > 0) {
 			for (int i = 0; i < texes.Length; i++) {
 				myTex.mainTexture = texes[i];
 				yield return wfs;

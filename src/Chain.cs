@@ -33,11 +33,12 @@ public class Chain : MonoBehaviour {
 		Vector3 lerpPos = myPos + me2Target * 0.15f;
 		WaitForSeconds wfs = new WaitForSeconds (0.015f);
 		Vector3 vecInterval = me2Target * interval;
+		List<GameObject> chains = new List<GameObject> ();
 		
 		float angleZ = Mathf.Atan2 (me2Target.y, me2Target.x) * 57.29578f;
 		GameObject chainHead = Object.Instantiate (chainHeadPrefab, myPos, Quaternion.identity) as GameObject;
 		chainHead.transform.eulerAngles = new Vector3 (0, 0, angleZ);
-		while ((targetPos.x - myPos.x) * (targetPos.x - lerpPos.x) >= 0) {
+		while (Vector3.Dot (targetPos - myPos, targetPos - lerpPos) >= 0) {
 			lerpPos += vecInterval;
 			GameObject currObj = Object.Instantiate (chain, lerpPos, Quaternion.identity) as GameObject;
 

@@ -25,12 +25,11 @@ public class ChainedExp : MonoBehaviour {
 		
 		Vector3 lerpPos = myPos + me2Target * 0.2f;
 		WaitForSeconds wfs = new WaitForSeconds (0.020f);
-		while ((targetPos.x - myPos.x) * (targetPos.x - lerpPos.x) >= 0) {
+		while (Vector3.Dot (targetPos - myPos, targetPos - lerpPos) >= 0) {
 			lerpPos += me2Target * interval;
 			Object.Destroy (Object.Instantiate (expPrefab, lerpPos, Quaternion.identity) as GameObject, 0.9f);
-			
+			yield return wfs;
 		}
-		yield return wfs;
 	}
 	
 	void Update () {

@@ -680,6 +680,11 @@ public class FightingPage : Page
 		{
 			UnityEngine.Object.DestroyImmediate(clone);
 		}
+		for (int i = 0; i < rewardObjs.Count; i++)
+		{
+			UnityEngine.Object.DestroyImmediate(rewardObjs[i].gameObject);
+		}
+		rewardObjs.Clear();
 		
 		GameObject prefab = Resources.Load(lsTemplate + "lsFightingUI") as GameObject;	
 		clone = NGUITools.AddChild(gameObject, prefab);
@@ -738,12 +743,6 @@ public class FightingPage : Page
 			ShowContinueBtn();
 			
 		}
-
-		for (int i = 0; i < rewardObjs.Count; i++)
-		{
-			UnityEngine.Object.DestroyImmediate(rewardObjs[i].gameObject);
-		}
-		rewardObjs.Clear();
 		
 		NGUITools.SetActive(levelCountInfo.moneyLabel.gameObject, false);
 		NGUITools.SetActive(levelCountInfo.expLabel.gameObject, false);

@@ -24,7 +24,7 @@ public class LSSPELLTestHero : MonoBehaviour {
         }
         if (spell == null) { return; }
         targetIndex++;
-        if (targetIndex >= 3) {
+        if (targetIndex >= targets.Length) {
             targetIndex = 0;
         }
         if (attkType == AttackType.Steady) {
@@ -79,12 +79,13 @@ public class LSSPELLTestHero : MonoBehaviour {
         }
         if (type.Length < 5) {
             Log_QL.Error("wrong here " + type);
+            yield break;
         }
         yield return new WaitForSeconds(startTime);
         string down = type.Substring(0, 4);
         if (down != "down") {
             GameObject go = Resources.Load(Spells.spellsPath + type) as GameObject;
-            GameObject clone = (GameObject)Instantiate(go, originLocal, Quaternion.identity);
+            GameObject clone = go == null ? null : (GameObject)Instantiate(go, originLocal, Quaternion.identity);
             if (clone == null) {
                 Log_QL.Error("instantiating failed");
                 yield break;
@@ -105,7 +106,8 @@ public class LSSPELLTestHero : MonoBehaviour {
 
     void DropStone(Vector3 targetPos, string spellName) {
         GameObject go = Resources.Load(sceneSpellPath + spellName) as GameObject;
-        Transform cloneTrans = go.GetComponent<Transform>();
+        if (go == null) { return; }
+        Transform cloneTrans = ((GameObject)Instantiate(go)).GetComponent<Transform>();
         cloneTrans.parent = trans.parent;
         cloneTrans.localPosition = targetPos + new Vector3(0f, 0f, -3f);
     }

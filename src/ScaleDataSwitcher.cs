@@ -34,6 +34,7 @@ public class ScaleDataSwitcher : MonoBehaviour
 		{
 			scale.y+=3;
 			trans.localScale = scale;
+			yield return wfs;
 		}
 		trans.localScale = initScale;
 	}

@@ -38,13 +38,13 @@ public class fly_pillar : MonoBehaviour
         //获得等待size
         WaitForSeconds wfs = new WaitForSeconds(0.02f);
         //根据方向移动lerpPos，直达目标
-        while ( ( (targetPos.x - myPos.x) * (targetPos.x - lerpPos.x) ) >= 0)
+        while (Vector3.Dot(targetPos - myPos, targetPos - lerpPos) >= 0)
         {
             lerpPos += me2Target * interval;
             GameObject go = Instantiate(expPrefab, lerpPos, Quaternion.identity);
             Destroy(go, 0.9f);
+            yield return wfs;//循环播放
         }
-        yield return wfs;//循环播放
     }
 
     // Update is called once per frame

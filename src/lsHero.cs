@@ -903,7 +903,7 @@ public class lsHero : MonoBehaviour
     
     private IEnumerator SkillRedFlash()
     {
-        if (this.image.drawCall == null)
+        while (this.image.drawCall == null)
         {
             yield return 0f;
         }
@@ -999,8 +999,8 @@ public class lsHero : MonoBehaviour
                 this.faintEffect = clone;
                 cloneTrans = clone.GetComponent<Transform>();
                 cloneTrans.localPosition = target.localPosition + Spells.offsetVec + new Vector3(0f, 70f * x, (float)this.spellOffset);
-                yield break;
             }
+            yield break;
         }
         else if (type == "debuff_silence")
         {
@@ -1012,8 +1012,8 @@ public class lsHero : MonoBehaviour
                 cloneTrans = clone.GetComponent<Transform>();
                 cloneTrans.localPosition = target.localPosition + Spells.offsetVec + new Vector3(0f, 70f * x2, (float)this.spellOffset);
                 cloneTrans.parent = this.trans;
-                yield break;
             }
+            yield break;
         }
         else
         {
@@ -1058,6 +1058,7 @@ public class lsHero : MonoBehaviour
         if (spellName.Length < 5)
         {
             Log_QL.Error("wrong here " + spellName);
+            yield break;
         }
         yield return new WaitForSeconds(startTime);
         string downOrUp = spellName.Substring(0, 4);

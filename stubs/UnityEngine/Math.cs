@@ -105,6 +105,11 @@ namespace UnityEngine
             return a + (b - a) * Mathf.Clamp01(t);
         }
 
+        public static float Dot(Vector3 a, Vector3 b)
+        {
+            return a.x * b.x + a.y * b.y + a.z * b.z;
+        }
+
         public void Normalize()
         {
             float m = (float)Math.Sqrt(x * x + y * y + z * z);

@@ -1,5 +1,8 @@
+using System.Collections;
 using System.Linq;
+using System.Threading.Tasks;
 using GameNetwork;
+using UnityEngine;
 using Xunit;
 using static GameHost;
 
@@ -130,6 +133,98 @@ public class FightTests
             SelectLevel(3);
             Assert.True(LevelPage.isNewLevel);
             AssertReplay(Wave(host, 0), 0, true);   // all of the team fights again
+        }
+    }
+
+    // A piece of an effect, as its prefab holds it: past a limit it throws, which ends the coroutine spawning it.
+    class Piece : MonoBehaviour
+    {
+        internal static int made, gone;
+
+        Piece()
+        {
+            if (++made > 200) throw new System.InvalidOperationException("endless spawning");
+        }
+
+        void OnDestroy()
+        {
+            gone++;
+        }
+    }
+
+    // The effect's object with its prefab fields (expPrefab, or Chain's chain and chainHeadPrefab) set to a piece.
+    static MonoBehaviour Effect(System.Type type)
+    {
+        Engine.Reset();
+        GameObject piece = new GameObject("piece");
+        piece.AddComponent<Piece>();
+        MonoBehaviour effect = (MonoBehaviour)new GameObject(type.Name).AddComponent(type);
+        foreach (string field in new[] { "expPrefab", "chain", "chainHeadPrefab" }) type.GetField(field)?.SetValue(effect, piece);
+        return effect;
+    }
+
+    // Starts the effect toward the target (calls times at once) and runs frames until its pieces are all gone, at most
+    // 10 s; returns the frames run.
+    static int Run(MonoBehaviour effect, Vector3 target, int calls = 1)
+    {
+        Piece.made = Piece.gone = 0;
+        for (int i = 0; i < calls; i++) effect.GetType().GetMethod("GenerateChainedExp").Invoke(effect, new object[] { Vector3.zero, target });
+        int frames = 0;
+        while (Piece.gone < Piece.made && frames++ < 600) Engine.Step();
+        return frames;
+    }
+
+    // Each effect drawn straight up (the target's x is the start's) ends: a few pieces, all gone.
+    [Fact]
+    public void EffectsStraightUpEnd()
+    {
+        foreach (System.Type type in new[] { typeof(fly_pillar), typeof(fly_pillar_black), typeof(ice_wall), typeof(ChainedExp), typeof(Chain) })
+        {
+            Run(Effect(type), Vector3.up);
+            Assert.True(Piece.made < 20 && Piece.gone == Piece.made, type.Name + ": " + Piece.made + " pieces made, " + Piece.gone + " gone");
+        }
+    }
+
+    // A chain drawn again, or two at once, each with its own segments: each ends as soon as one alone.
+    [Fact]
+    public void ChainsEndAsOneAlone()
+    {
+        MonoBehaviour chain = Effect(typeof(Chain));
+        int alone = Run(chain, Vector3.right);
+        Assert.Equal(alone, Run(chain, Vector3.right));
+        Assert.Equal(alone, Run(chain, Vector3.right, 2));
+    }
+
+    // A boss effect with no textures in the inspector lets its first frame end (the frame runs in a task, which a
+    // hang leaves behind).
+    [Fact]
+    public void BossEffectWithoutTexturesLetsTheFrameEnd()
+    {
+        Engine.Reset();
+        GameObject boss = new GameObject("bossEffect");
+        boss.AddComponent<UITexture>();
+        boss.AddComponent<BossEffect>().texes = new Texture[0];
+        Assert.True(Task.Run(() => Engine.Step()).Wait(5000), "the frame never ends");
+    }
+
+    // A stun or silence on a hero that shows it already ends there: its coroutine, run here, throws nothing.
+    [Fact]
+    public void StunOrSilenceAgainKeepsTheOneEffect()
+    {
+        Engine.Reset();
+        GameObject heroObject = new GameObject("hero");
+        heroObject.SetActive(false);
+        lsMyHero hero = heroObject.AddComponent<lsMyHero>();
+        System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+        foreach ((string type, string effect) in new[] { ("debuff_stun", "faintEffect"), ("debuff_silence", "silenceEffect") })
+        {
+            GameObject shown = new GameObject(type);
+            typeof(lsHero).GetField(effect, flags).SetValue(hero, shown);
+            lsHero.name2Spell[type] = shown;
+            IEnumerator routine = (IEnumerator)typeof(lsHero).GetMethod("SteadyGenerate2", flags, new[] { typeof(Transform), typeof(string), typeof(float) })
+                .Invoke(hero, new object[] { hero.transform, type, 0f });
+            while (routine.MoveNext()) { }
+            lsHero.name2Spell.Remove(type);
         }
     }
 }
