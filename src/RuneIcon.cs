@@ -109,7 +109,7 @@ public class RuneIcon : MonoBehaviour
             }
             else
             {
-                this.frameIcon.spriteName = materialFrame + this.rune.quality;
+                this.frameIcon.spriteName = this._rune.getQualityKuang(1);
             }
         }
     }

@@ -63,7 +63,7 @@ public class RuneInfoPage : Page
             shuxingValue.text = "+" + runeShow.runeTmp.runeValue.ToString();
             runeKuang.spriteName = runeShow.runeTmp.getQualityKuang(1);
         }
-        if (isCanLock)
+        if (isCanLock && runeShow != null)
         {
             if (runeShow.isLock == 1)
             {
@@ -84,6 +84,10 @@ public class RuneInfoPage : Page
             NGUITools.SetActive(bklockIcon.gameObject, false);
             NGUITools.SetActive(closeBt1.gameObject, false);
             NGUITools.SetActive(closeBt2.gameObject, true);
+        }
+        if (runeShow == null)
+        {
+            return 0;
         }
 
         lsLevelLabel.text = runeShow.runeTmp.level.ToString();

@@ -52,6 +52,7 @@ public class RuneItem : RuneHeadItem
             }
             else
             {
+                base.runeIcon.levelLabel.color = Color.white;
                 base.btnMode = ItemBtnMode.HighLight;
                 this.upgradeButton.SetActive(true);
                 this.levelFullLabelObj.SetActive(false);

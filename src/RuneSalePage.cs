@@ -99,6 +99,10 @@ public class RuneSalePage : ScrollPage
 
     void SellComplete(EventReceiver eventReceiver)
     {
+        if (!CheckMessage<GameNetwork.SMRuneSell>(eventReceiver) || (eventReceiver.message as GameNetwork.SMRuneSell).errCode != 0)
+        {
+            return;
+        }
         runesSold.Clear();
         grossItems.Clear();
         for (int i = 0; i < itemObjs.Count; i++)

@@ -188,8 +188,6 @@ public class RuneStorePage : Page
             return;
         }
         Log_QL.Warn("draw over");
-        NGUITools.SetActive(runeBk, true);
-        NGUITools.SetActive(centerRuneTrans.gameObject, true);
         SMRuneDraw item = r.message as SMRuneDraw;
         
         if (item.errCode != 0)
@@ -197,6 +195,8 @@ public class RuneStorePage : Page
             Log_QL.Warn("SMRuneDraw response error. " + item.errCode);
             return;
         }
+        NGUITools.SetActive(runeBk, true);
+        NGUITools.SetActive(centerRuneTrans.gameObject, true);
         GameNetwork.Data.RuneInfo runeInfo = item.item.GetItem<GameNetwork.Data.RuneInfo>();
         NGUITools.SetActive(runeIconSprite.gameObject, true);
         NGUITools.SetActive(runeFrameSprite.gameObject, true);

@@ -168,6 +168,11 @@ public class RuneUpgradePage : Page {
         GameGUI.rightBtn.target = this.gameObject;
         UpdateLabels();
         _expGot = 0;
+        for (int i = 0; i < matsList.Count; i++)
+        {
+            GameObject.Destroy(matsList[i]);
+        }
+        matsList.Clear();
         for (int i = 0; i < runesSelected.Count; i++)
         {
             GameObject go = NGUITools.AddChild(matContainer, matRuneIconPrefab);
@@ -307,10 +312,12 @@ public class RuneUpgradePage : Page {
         {
             int _beforeExp = RuneUpgradePage.runeBeUpgraded.runeTmp.exp;
             RuneTmp runeNextLevelTmp = DAO.RuneTable.GetRuneTmp(rune2BeUpgradedId);
-            while (_expOfRune > runeNextLevelTmp.exp)
+            RuneTmp runeTargetLevelTmp = RuneUpgradePage.runeBeUpgraded.runeTmp;
+            while (_expOfRune >= runeNextLevelTmp.exp)
             {
                 _targetLevel++;
                 _beforeExp = runeNextLevelTmp.exp;
+                runeTargetLevelTmp = runeNextLevelTmp;
                 rune2BeUpgradedId = runeNextLevelTmp.upgradeId;
                 if (0 == rune2BeUpgradedId)
                 {
@@ -319,7 +326,7 @@ public class RuneUpgradePage : Page {
                 }
                 runeNextLevelTmp = DAO.RuneTable.GetRuneTmp(rune2BeUpgradedId);
             }
-            _barEnd = (_expOfRune - _beforeExp) / ((float)(runeNextLevelTmp.exp - _beforeExp));
+            _barEnd = 0 == rune2BeUpgradedId ? 1.0f : (_expOfRune - _beforeExp) / ((float)(runeNextLevelTmp.exp - _beforeExp));
             if (_currLevel == _targetLevel)
             {
                 attrAddLabel.text = string.Empty;
@@ -327,7 +334,7 @@ public class RuneUpgradePage : Page {
             }
             else
             {
-                attrAddLabel.text = "+" + (runeNextLevelTmp.runeValue - RuneUpgradePage.runeBeUpgraded.runeTmp.runeValue).ToString();
+                attrAddLabel.text = "+" + (runeTargetLevelTmp.runeValue - RuneUpgradePage.runeBeUpgraded.runeTmp.runeValue).ToString();
             }
         }
         else

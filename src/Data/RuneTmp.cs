@@ -17,7 +17,7 @@ namespace Data
 		public int flagmentCount;
 
 		/// <summary>
-		/// 品质框：0 头像框，1 材料（碎片）框，2 列表项框
+		/// 品质框：0 头像框，1 材料（碎片）框，2 列表项框（列表项的符文图标用头像框）
 		/// </summary>
 		public string getQualityKuang(int type = 0)
 		{

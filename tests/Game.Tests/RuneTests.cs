@@ -95,6 +95,12 @@ public class RuneTests
             // RunePackagePage's listener: lockUnlock 0 shows the rune's lock icon.
             Assert.Equal(rune.uid, posted.uId);
             Assert.Equal(0, posted.lockUnlock);
+
+            // Shown with no rune, the page offers no lock and its close button.
+            RuneInfoPage.runeShow = null;
+            GameGUI.instance.SendMessage("ToRuneInfoPage");
+            Assert.False(info.lockIcon.gameObject.activeSelf);
+            Assert.True(info.closeBt2.activeSelf);
         }
     }
 
@@ -148,6 +154,15 @@ public class RuneTests
         }
     }
 
+    // A rune icon (RuneIcon's templates) with the sprites its rune setter fills.
+    static RuneIcon RuneIcon(GameObject go)
+    {
+        RuneIcon icon = go.AddComponent<RuneIcon>();
+        icon.headIcon = Widget<UISprite>(go, "headIcon");
+        icon.frameIcon = Widget<UISprite>(go, "frameIcon");
+        return icon;
+    }
+
     [Fact]
     public void UpgradeRune()
     {
@@ -161,16 +176,35 @@ public class RuneTests
             {
                 fed.Add(Draw(store));
             }
+            ListGUI();
             GameObject go = PageObject("runeUpgradePage");
-            Widget<UISlider>(go, "expSlider").gameObject.AddComponent<IncSliderBar>();
-            Widget<UILabel>(go, "attrAddLabel");
+            UISlider slider = Widget<UISlider>(go, "expSlider");
+            slider.gameObject.AddComponent<IncSliderBar>();
+            UILabel addLabel = Widget<UILabel>(go, "attrAddLabel");
+            foreach (string name in new[] { "attrNameLabel", "attrValueLabel", "levelLabel", "expNeedLabel", "expGotLabel" }) Widget<UILabel>(go, name);
+            Widget<UISprite>(go, "expFg");
+            GameObject mats = Child(go, "matContainer");
+            RuneIcon(Child(go, "rune2BeUpgraded"));
+            GameObject templates = new GameObject("templates");
+            templates.SetActive(false);
+            typeof(RuneIcon).GetField("matRuneIcon2", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, RuneIcon(Child(templates, "matRuneIcon")).gameObject);
             RuneUpgradePage page = go.AddComponent<RuneUpgradePage>();
             go.SetActive(true);
             Page.blackMaskSprite = Widget<UISprite>(GameGUI.instance.gameObject, "blackMaskSprite");
 
-            // RuneItem's upgrade button, then RuneUpgradeSelectPage's choice, then the upgrade button.
+            // RuneItem's upgrade button, then RuneUpgradeSelectPage's choices, each shown by ShowPageInfo, then the upgrade button.
             RuneUpgradePage.runeBeUpgraded = rune;
+            // A level-2 rune of 260 exp gives 40 + 260, the 300 that level 3, the last, needs: the bar ends full.
+            RuneUpgradePage.selectComplete(new List<Data.RuneData> { new Data.RuneData { runeTmp = DAO.RuneTable.GetRuneTmp(1002), runeExp = 260 } });
+            page.ShowPageInfo();
+            Assert.True(Engine.RunUntil(() => slider.sliderValue != 0, 5), "bar end not shown");
+            Assert.Equal(1f, slider.sliderValue);
+            // Back with the six: their icons alone, and the bonus of level 2 (120 exp), the level they reach.
             RuneUpgradePage.selectComplete(fed);
+            page.ShowPageInfo();
+            Engine.Step();
+            Assert.Equal(6, mats.transform.childCount);
+            Assert.Equal("+20", addLabel.text);
             page.SendMessage("OnUpgradeBtn");
             Assert.True(Engine.RunUntil(() => GameManager.instance.runeManager.GetRuneCount() == 1, 60), "no reply");
 
