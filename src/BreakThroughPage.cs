@@ -360,11 +360,11 @@ public class BreakThroughPage : Page
 
 	void Update()
 	{
-		if(Input.GetKeyDown(KeyCode.Space))
+		if(Application.isEditor && Input.GetKeyDown(KeyCode.Space))
 		{
 			Play();
 		}
-		if(Input.GetKeyDown(KeyCode.A))
+		if(Application.isEditor && Input.GetKeyDown(KeyCode.A))
 		{
 			maxLevelLabel.GetComponent<ScaleDataSwitcher>().StartEffect("50000zx");
 		}
@@ -599,7 +599,7 @@ public class BreakThroughPage : Page
 	{
 		if(moneyRequired > GameManager.instance.playerManager.playerData.money)
 		{
-			FeedBack(StringResource.MONEY_NOT_ENOUGH);
+			LSShowRechargeDialog(StringResource.MSG_MALL_MONEY_NOT_ENOUGH, "ToMallPage");
 			return;
 		}
 		if(PersistentData.GameDataManager.IsTeamHero(hero2BreakThrough))

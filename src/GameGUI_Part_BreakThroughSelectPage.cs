@@ -87,7 +87,11 @@ public class BreakThroughSelectPage : ScrollPage
         itemScript.headIcon.heroInfo = itemScript.heroInfo;
 
         itemScript.levelLabel.text = GetQualityMaxLevel(itemScript.heroInfo.quality).ToString();
-        UIButtonMessage btnSendFunction = itemScript.gameObject.AddComponent<UIButtonMessage>();
+        UIButtonMessage btnSendFunction = itemScript.gameObject.GetComponent<UIButtonMessage>();
+        if (btnSendFunction == null)
+        {
+            btnSendFunction = itemScript.gameObject.AddComponent<UIButtonMessage>();
+        }
         btnSendFunction.target = gameObject;
 
         if (itemScript.heroInfo.isMaxLevel)
@@ -380,7 +384,7 @@ public class DrawStonePage : Page {
         drawTime = message.drawTime;
         adjTime = message.adjTime;
 
-        _drawing = message.index >= 0;
+        _drawing = message.index > 0;
 
         if (message.index - 1 < 0) {
             frameIndex = 0;
@@ -442,7 +446,7 @@ public class DrawStonePage : Page {
 
 
         } else { //gai yun
-            SendAdj();
+            if (!SendAdj()) { return; }
             selectFrameAnim.Stop();
             selectFrame.GetComponent<Transform>().localScale = selectFrameInitScale;
         }
@@ -450,7 +454,7 @@ public class DrawStonePage : Page {
         DisableDrawBtn();
     }
 
-    private void SendAdj()
+    private bool SendAdj()
     {
         if (modelDialogShown)
         {
@@ -460,14 +464,15 @@ public class DrawStonePage : Page {
         if (adjTime <= 0 && GameManager.instance.playerManager.gold < GameConfig.DRAW_STONE_ADJUST_NEED_GOLD)
         {
             ShowRechargeDialog();
-            return;
+            return false;
         }
 
-        if (!Server.instance.Send(new CMStoneAdjust(), new EventReceiver(gameObject, "GetAdjustData"), false)) { return; }
+        if (!Server.instance.Send(new CMStoneAdjust(), new EventReceiver(gameObject, "GetAdjustData"), false)) { return false; }
 
         minLock = lastTarget;
 
         ShowFrags(lastTarget);
+        return true;
 
     }
 

@@ -581,7 +581,7 @@ public class GeneralRecordPage : ScrollPage
 
 	private void Update ()
     {
-		if (Input.GetKeyDown (KeyCode.Space))
+		if (Application.isEditor && Input.GetKeyDown (KeyCode.Space))
 		{
 			StartCoroutine (PlayAdv ());
 		}

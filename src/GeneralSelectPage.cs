@@ -67,6 +67,7 @@ public class GeneralSelectPage : ScrollPage {
 		HeroSelectItem item = itemObjs[itemIndex].GetComponent<HeroSelectItem>();
 		Log_QL.Debug("noofItems is:" + grossItems.Count + ";infoIndex is:" + infoIndex);
 		item.heroInfo = grossItems[infoIndex];
+		item.check.isChecked = registeredHeroes.Contains(item.heroInfo);
 		
 		UIButtonMessage btnMsg = itemObjs[itemIndex].GetComponent<UIButtonMessage>();
 		btnMsg.target = gameObject;

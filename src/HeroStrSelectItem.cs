@@ -18,6 +18,7 @@ public class HeroStrSelectItem : HeroHeadItem
         }
         set
         {
+            base.StopAllCoroutines();
             this.heroInfo2 = value;
             this.jobSprite.spriteName = HeroHeadItem.Job2Sprite(this.heroInfo2.cardData.job);
             this.headIcon.heroInfo = this.heroInfo2;

@@ -152,8 +152,6 @@ public class HeroStrengthenPage : Page
             return;
         }
 
-        strAS.Play();
-
         GameNetwork.SMCardStrengthen message = eventReceiver.message as GameNetwork.SMCardStrengthen;
         if (message.errCode != 0)
         {
@@ -185,6 +183,7 @@ public class HeroStrengthenPage : Page
         }
         else
         {
+            strAS.Play();
             #region 特效
             GameObject effectGameObject = NGUITools.AddChild(hero_dockParent.gameObject, str_effect);
             Transform effectTransform = effectGameObject.GetComponent<Transform>();

@@ -117,7 +117,6 @@ public class Hero_Dock : MonoBehaviour{
 			if(!temp)
 			{
 				Log_QL.Warn(value.bigImg+" +card not found");
-				return;
 			}
 			fullImg.mainTexture=temp;
 			SetDockSprite(value.quality);

@@ -275,7 +275,7 @@ public class SingleUpgradePage : Page {
 			expNeededLabel.text = (_nextLevelExp - _currSumExp).ToString();
 		}
 
-		_barStart = (float)(_currSumExp - _currLevelExp) / (float)(_nextLevelExp - _currLevelExp);
+		_barStart = _nextLevelExp == _currLevelExp ? 1f : (float)(_currSumExp - _currLevelExp) / (float)(_nextLevelExp - _currLevelExp);
 		
 		int passLevelExp = 0;
 		_targetLevel = hero2BeUpgraded.cardData.level;
@@ -566,7 +566,7 @@ public class SingleUpgradePage : Page {
 	}
 
 	void Update() {
-		if (Input.GetKeyDown(KeyCode.Space)) {
+		if (Application.isEditor && Input.GetKeyDown(KeyCode.Space)) {
 			NGUITools.AddChild(hero_dockParent, upgrade_effect);
 		}
 

@@ -34,6 +34,12 @@ namespace UnityEngine
         {
             Console.WriteLine("OpenURL: " + url);
         }
+
+        // A player, not the editor.
+        public static bool isEditor
+        {
+            get { return false; }
+        }
     }
 
     public sealed class Time
@@ -156,9 +162,12 @@ namespace UnityEngine
         }
     }
 
-    // No touch screen, keyboard, mouse or accelerometer.
+    // No touch screen, mouse or accelerometer; a key the host presses (Engine.PressKey) is down for one frame.
     public sealed class Input
     {
+        internal static KeyCode keyPressed;
+        internal static int keyFrame = -1;
+
         public static Touch[] touches
         {
             get { return new Touch[0]; }
@@ -171,7 +180,7 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key)
         {
-            return false;
+            return key == keyPressed && Engine.frameCount == keyFrame;
         }
 
         public static bool GetMouseButtonDown(int button)

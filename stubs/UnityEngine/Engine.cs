@@ -99,6 +99,13 @@ namespace UnityEngine
             if (pendingScene != null) LoadPendingScene();
         }
 
+        // Presses a key: Input.GetKeyDown tells it in the next frame.
+        public static void PressKey(KeyCode key)
+        {
+            Input.keyPressed = key;
+            Input.keyFrame = frameCount + 1;
+        }
+
         // Steps frames of 1/60 s (simulated time), sleeping about 1 ms of real time each frame so that network
         // threads can answer, until done() or maxSeconds of simulated time; returns done().
         public static bool RunUntil(Func<bool> done, float maxSeconds)
@@ -111,7 +118,7 @@ namespace UnityEngine
             return done();
         }
 
-        // Destroys every object (OnDisable/OnDestroy run), drops coroutines, invokes, pending destroys and scene loads,
+        // Destroys every object (OnDisable/OnDestroy run), drops coroutines, invokes, pending destroys, scene loads, a pressed key,
         // the SceneLoadRequested handlers and the cached PlayerPrefs, and sets time and the loaded scene back to the start.
         public static void Reset()
         {
@@ -125,6 +132,7 @@ namespace UnityEngine
             pendingOperation = null;
             SceneLoadRequested = null;
             frameCount = 0;
+            Input.keyFrame = -1;
             Time.timeValue = 0;
             Time.realTimeValue = 0;
             Time.deltaTimeValue = 0;

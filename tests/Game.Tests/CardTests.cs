@@ -9,15 +9,6 @@ using static Host;
 // through the stand-in's reply to GameManager's state.
 public class CardTests
 {
-    // The lsTemplate headIcon prefab's widgets.
-    static HeadIcon Head(GameObject parent, string name)
-    {
-        HeadIcon head = Widget<HeadIcon>(parent, name);
-        head.uvIcon = Widget<UITexture>(head.gameObject, "uvIcon");
-        head.frameIcon = Widget<UISprite>(head.gameObject, "frameIcon");
-        return head;
-    }
-
     // A list item as the page's item prefab makes it (inactive: only the page's handler reads it).
     static T Item<T>(string name) where T : HeroHeadItem
     {

@@ -77,6 +77,26 @@ public sealed class GameHost : IDisposable
         typeof(ScrollPage).GetField("itemPrefab", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(page, row);
     }
 
+    // The lsTemplate headIcon prefab's widgets.
+    public static HeadIcon Head(GameObject parent, string name)
+    {
+        HeadIcon head = Host.Widget<HeadIcon>(parent, name);
+        head.uvIcon = Host.Widget<UITexture>(head.gameObject, "uvIcon");
+        head.frameIcon = Host.Widget<UISprite>(head.gameObject, "frameIcon");
+        return head;
+    }
+
+    // A list page's row template (PageItems/<name>), inactive as a prefab, and the head icon HeroHeadItem.Init makes
+    // on it (its Resources template).
+    public static GameObject RowTemplate(string name)
+    {
+        GameObject templates = new GameObject("templates");
+        templates.SetActive(false);
+        GameObject icon = Head(templates, "headIcon").gameObject;
+        typeof(HeadIcon).GetField("headIcon2", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, icon);
+        return Child(templates, name);
+    }
+
     public static GameObject Child(GameObject parent, string name)
     {
         GameObject go = new GameObject(name);

@@ -248,6 +248,55 @@ public class HeroTests
     }
 
     [Fact]
+    public void BreakThroughPageTestKeysPlayNothing()
+    {
+        using (GameHost host = new GameHost())
+        {
+            Enter(host, "keys");
+            GameObject prefab = PageObject("heroBreakThroughPage");
+            GameObject moneyPanel = Child(prefab, "moneyPanel");
+            UILabel maxLevelLabel = Widget<UILabel>(prefab, "maxLevelLabel");
+            maxLevelLabel.text = "20";
+            Wake<BreakThroughPage>(prefab);
+
+            // The editor's test keys (space plays the breakthrough, A a label's change), pressed in the player before
+            // any reply: the page stays as it was.
+            Engine.PressKey(KeyCode.Space);
+            Engine.Step();
+            Engine.PressKey(KeyCode.A);
+            Engine.RunUntil(() => maxLevelLabel.text != "20", 1);
+
+            Assert.True(moneyPanel.activeSelf);
+            Assert.Equal("20", maxLevelLabel.text);
+        }
+    }
+
+    // The drawStonePage prefab: the children DrawStonePage's Awake looks up, and the animations it plays.
+    static DrawStonePage StonePage()
+    {
+        GameObject prefab = PageObject("drawStonePage");
+        prefab.AddComponent<Animation>().AddClip(new AnimationClip(), "drawStonePageAppear");
+        foreach (string label in new[] { "stoneCountLabel", "useStoneLabel", "drawLabel", "noOfGaiyunLabel" })
+        {
+            Widget<UILabel>(prefab, label);
+        }
+        Widget<UISprite>(prefab, "chouquSprite");
+        Child(prefab, "chouquBtn");
+        Child(prefab, "getBtn");
+        Widget<UITexture>(prefab, "selectFrame").gameObject.AddComponent<Animation>().AddClip(new AnimationClip(), "selectFrameScale");
+        for (int i = 0; i < 9; i++)
+        {
+            Child(prefab, "stone" + i);
+        }
+        return Wake<DrawStonePage>(prefab);
+    }
+
+    static T Part<T>(Page page, string name) where T : Component
+    {
+        return page.GetComponentsInChildren<T>().First(c => c.name == name);
+    }
+
+    [Fact]
     public void DrawStones()
     {
         using (GameHost host = new GameHost())
@@ -269,23 +318,35 @@ public class HeroTests
             Assert.Equal(gold - GameConfig.DRAW_STONE_ADJUST_NEED_GOLD, GameManager.instance.playerManager.gold);
 
             // OnGetBtn, with the page's own receiver GetStone
-            GameObject prefab = PageObject("drawStonePage");
-            UILabel stoneCountLabel = Widget<UILabel>(prefab, "stoneCountLabel");
-            Widget<UISprite>(prefab, "chouquSprite");
-            Widget<UILabel>(prefab, "useStoneLabel");
-            Child(prefab, "chouquBtn");
-            Child(prefab, "getBtn");
-            Widget<UITexture>(prefab, "selectFrame").gameObject.AddComponent<Animation>().AddClip(new AnimationClip(), "selectFrameScale");
-            for (int i = 0; i < 9; i++)
-            {
-                Child(prefab, "stone" + i);
-            }
-            Wake<DrawStonePage>(prefab).SendMessage("OnGetBtn");
+            DrawStonePage page = StonePage();
+            UILabel stoneCountLabel = Part<UILabel>(page, "stoneCountLabel");
+            page.SendMessage("OnGetBtn");
             Assert.True(Engine.RunUntil(() => GameManager.instance.GetPlayerData().strStoneCount != stones, 60), "no stones");
 
             Assert.True(GameManager.instance.GetPlayerData().strStoneCount > stones);
             Assert.Equal(GameManager.instance.GetPlayerData().strStoneCount.ToString(), stoneCountLabel.text);
             Assert.Equal(0, Assert.IsType<SMStoneDrawState>(host.Send(new CMStoneDrawState()).message).index);
+        }
+    }
+
+    [Fact]
+    public void ChangeOfLuckWithTooLittleGoldKeepsTheDraw()
+    {
+        using (GameHost host = new GameHost())
+        {
+            Enter(host, "luckless");
+            // A draw at the third stone, the free change of luck used, less gold than a paid one.
+            AfterLongPlay(host, "luckless", a => { a.stoneIndex = 3; a.stoneAdjustsLeft = 0; a.gold = 0; });
+            DrawStonePage page = StonePage();
+            Animation frame = Part<Animation>(page, "selectFrame");
+            page.ShowPageInfo();
+            Assert.True(Engine.RunUntil(() => frame.IsPlaying("selectFrameScale"), 60), "no draw state");
+
+            // OnDrawButton (the change of luck) offers the recharge and sends nothing: the draw stays on.
+            page.SendMessage("OnDrawButton");
+            Engine.Step();
+
+            Assert.True(frame.IsPlaying("selectFrameScale"));
         }
     }
 
@@ -313,17 +374,10 @@ public class HeroTests
         }
     }
 
-    // The heroItem row template (PageItems/heroItem) and the head icon it makes (its Resources template).
+    // The heroItem row template (PageItems/heroItem).
     static GameObject HeroRow()
     {
-        GameObject templates = new GameObject("templates");
-        templates.SetActive(false);
-        GameObject icon = Child(templates, "headIcon");
-        HeadIcon head = icon.AddComponent<HeadIcon>();
-        head.uvIcon = Widget<UITexture>(icon, "uvIcon");
-        head.frameIcon = Widget<UISprite>(icon, "frameIcon");
-        typeof(HeadIcon).GetField("headIcon2", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, icon);
-        GameObject row = Child(templates, "heroItem");
+        GameObject row = RowTemplate("heroItem");
         HeroItem item = row.AddComponent<HeroItem>();
         item.jobSprite = Widget<UISprite>(row, "jobSprite");
         item.itemInfo = new HeroItem.HeroItemInfo();
