@@ -228,11 +228,7 @@ public class FragCombinePage : ScrollPage
 
         item.jobSprite.spriteName = HeroHeadItem.Job2Sprite(data.job);
 
-        UIButtonMessage bm = item.gameObject.GetComponent<UIButtonMessage>();
-        if (bm == null)
-        {
-            bm = item.gameObject.AddComponent<UIButtonMessage>();
-        }
+        UIButtonMessage bm = item.gameObject.AddComponent<UIButtonMessage>();
         bm.target = this.gameObject;
         bm.functionName = "OnItemClicked";
 

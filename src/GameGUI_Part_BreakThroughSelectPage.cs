@@ -87,11 +87,7 @@ public class BreakThroughSelectPage : ScrollPage
         itemScript.headIcon.heroInfo = itemScript.heroInfo;
 
         itemScript.levelLabel.text = GetQualityMaxLevel(itemScript.heroInfo.quality).ToString();
-        UIButtonMessage btnSendFunction = itemScript.gameObject.GetComponent<UIButtonMessage>();
-        if (btnSendFunction == null)
-        {
-            btnSendFunction = itemScript.gameObject.AddComponent<UIButtonMessage>();
-        }
+        UIButtonMessage btnSendFunction = itemScript.gameObject.AddComponent<UIButtonMessage>();
         btnSendFunction.target = gameObject;
 
         if (itemScript.heroInfo.isMaxLevel)

@@ -46,11 +46,7 @@ public class MeltedPage : ScrollPage
 	{
 		HeroStrSelectItem component = itemObjs[itemIndex].GetComponent<HeroStrSelectItem>();
 		component.heroInfo = grossItems[infoIndex];
-		UIButtonMessage uIButtonMessage = itemObjs[itemIndex].GetComponent<UIButtonMessage>();
-		if (uIButtonMessage == null)
-		{
-			uIButtonMessage = itemObjs[itemIndex].AddComponent<UIButtonMessage>();
-		}
+		UIButtonMessage uIButtonMessage = itemObjs[itemIndex].AddComponent<UIButtonMessage>();
 		uIButtonMessage.target = base.gameObject;
 		uIButtonMessage.functionName = "OnItemClicked";
 	}

@@ -62,10 +62,7 @@ public class StrengthenListPage : ScrollPage {
 
 		item.heroInfo = heroInfo;
 
-		UIButtonMessage message = itemObjs [itemIndex].GetComponent<UIButtonMessage> ();
-		if (message == null) {
-			message = itemObjs [itemIndex].AddComponent<UIButtonMessage> ();
-		}
+		UIButtonMessage message = itemObjs [itemIndex].AddComponent<UIButtonMessage> ();
 		message.target = this.gameObject;
 		message.functionName = "OnItemClicked";
 	}

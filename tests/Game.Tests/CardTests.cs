@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using GameNetwork;
 using Xunit;
@@ -38,6 +39,19 @@ public class CardTests
         return heroes[heroes.Length - 1];
     }
 
+    // The fragCombineItem row template (PageItems/fragCombineItem).
+    static GameObject FragRow()
+    {
+        GameObject row = RowTemplate("fragCombineItem");
+        FragCombineItem item = row.AddComponent<FragCombineItem>();
+        item.jobSprite = Widget<UISprite>(row, "jobSprite");
+        item.nameLabel = Widget<UILabel>(row, "nameLabel");
+        item.fragInfo = Widget<UILabel>(row, "fragInfo");
+        item.collected = Child(row, "collected");
+        item.uncollected = Child(row, "uncollected");
+        return row;
+    }
+
     [Fact]
     public void CombineFragmentsThenDecomposeTheCard()
     {
@@ -49,7 +63,8 @@ public class CardTests
             int money = player.money;
             int heroes = GameManager.instance.GetHeroesInfo().Length;
 
-            // FragCombinePage with the children its InitializeVariables finds, and the item ShowItemsInfo fills.
+            // FragCombinePage with the children its InitializeVariables finds, shown by GameGUI with its rows.
+            GameObject gui = GameHost.ListGUI();
             GameObject go = PageObject("fragCombinePage");
             foreach (string label in new[] { "useOrbsLabel", "switchBtnLabel", "noOfSoulsLabel", "nameLabel", "soulsNameLabel" })
             {
@@ -61,16 +76,13 @@ public class CardTests
             Head(go, "headIcon");
             FragCombinePage combine = go.AddComponent<FragCombinePage>();
             go.SetActive(true);
-            FragCombineItem item = Item<FragCombineItem>("fragCombineItem");
-            item.fragInfo = Widget<UILabel>(item.gameObject, "fragInfo");
-            item.collected = new GameObject("collected");
-            item.uncollected = new GameObject("uncollected");
-            item.headIcon.cardData = held.cardData;
-            item.cardFragmentId = held.cardFragmentData.cardFragmentId;
-            item.countRequired = held.cardFragmentData.fragmentCount;
-            item.sumCount = held.cardFragmentCount;
+            go.SetActive(false);
+            SetItemTemplate(combine, FragRow());
+            gui.SendMessage("ToFragCombinePage");
+            FragCombineItem item = null;
+            Assert.True(Engine.RunUntil(() => (item = ScrollPage.mountPt.GetComponentsInChildren<FragCombineItem>().FirstOrDefault()) != null, 5), "rows not shown");
 
-            combine.SendMessage("OnItemClicked", item.gameObject);
+            item.SendMessage("OnClick");
             ClickOk();
             HeroInfo hero = WaitForNewHero(heroes);
 
@@ -79,8 +91,9 @@ public class CardTests
             Assert.Equal(money - 120000, player.money);
             Assert.Empty(GameManager.instance.cardFragmentManager.GetFragments());
             Assert.Equal(50, player.soulsCount);
+            // The row shows no fragment left, and another card to combine with the 50 soul stones (10 are needed).
             Assert.Equal(0, item.sumCount);
-            Assert.False(item.canCombine);
+            Assert.True(item.canCombine);
 
             // FragDecomposePage: an R card gives the 10 soul stones its dialog offers.
             GameObject page = PageObject("fragDecomposePage");
@@ -139,6 +152,64 @@ public class CardTests
             host.Logout();
             host.LoginAndEnter("regist", "secret");
             Assert.Equal(1, GameManager.instance.cardRegistManager.GetQualityData(1).datas[0].exchangeCount);
+        }
+    }
+
+    // The heroSelectItem row template (PageItems/heroSelectItem), with its own button message.
+    static GameObject SelectRow()
+    {
+        GameObject row = RowTemplate("heroSelectItem");
+        row.AddComponent<UIButtonMessage>();
+        HeroSelectItem item = row.AddComponent<HeroSelectItem>();
+        item.jobSprite = Widget<UISprite>(row, "jobSprite");
+        item.check = Widget<UIToggle>(row, "check");
+        item.label = Widget<UILabel>(row, "label");
+        item.atkLabel = Widget<UILabel>(row, "atkLabel");
+        item.defLabel = Widget<UILabel>(row, "defLabel");
+        item.hpLabel = Widget<UILabel>(row, "hpLabel");
+        item.governingLabel = Widget<UILabel>(row, "governingLabel");
+        return row;
+    }
+
+    [Fact]
+    public void ChosenCardStaysCheckedOnItsNextShowing()
+    {
+        using (GameHost host = new GameHost())
+        {
+            host.LoginAndEnter("chooser", "secret");
+            Data.CardData kind = GameManager.instance.GetTeamInfo()[1].cardData;
+            // 21 more cards of a team member's kind: GeneralSelectPage lists them on two pages of 20.
+            host.server.ChangeAccount(GameNetwork.Server.instance.accountId, a =>
+            {
+                for (int uid = 900000; uid < 900021; uid++)
+                {
+                    a.cards[uid] = new GameServer.Account.Card { uid = uid, cardId = kind.id };
+                }
+            });
+            host.LoginAndEnter("chooser", "secret");
+            GameHost.ListGUI();
+            GameObject go = PageObject("generalSelectPage");
+            GeneralSelectPage page = go.AddComponent<GeneralSelectPage>();
+            go.SetActive(true);
+            go.SetActive(false);
+            SetItemTemplate(page, SelectRow());
+            GeneralSelectPage.selectedCard = kind;
+            GameGUI.instance.ShowPage(page);
+            HeroSelectItem[] rows = new HeroSelectItem[0];
+            Func<HeroSelectItem[], bool> shown = last => Engine.RunUntil(() => (rows = ScrollPage.mountPt.GetComponentsInChildren<HeroSelectItem>()).Length > 0 && rows[0] != last.FirstOrDefault(), 5);
+            Assert.True(shown(rows), "rows not shown");
+
+            // The first card is chosen, the next page shown, then this one again.
+            HeroInfo chosen = rows[0].heroInfo;
+            rows[0].SendMessage("OnClick");
+            Assert.True(rows[0].check.isChecked);
+            page.CheckFlipPage(ScrollPage.FlipType.Next);
+            Assert.True(shown(rows), "next page not shown");
+            page.CheckFlipPage(ScrollPage.FlipType.Previous);
+            Assert.True(shown(rows), "first page not shown again");
+
+            Assert.Same(chosen, rows[0].heroInfo);
+            Assert.True(rows[0].check.isChecked);
         }
     }
 
