@@ -342,6 +342,7 @@ public class FragCombinePage : ScrollPage
         {
             selectedItem.sumCount = message.fragmentCount;
         }
+        UpdateItemState();
     }
 
     public override float HidePageInfo()
