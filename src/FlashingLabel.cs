@@ -28,7 +28,7 @@ public class FlashingLabel : MonoBehaviour{
 			label.alpha-=0.1f;
 			yield return wfs;
 		}
-		label.color=Color.red;
+		label.color=new Color(1f,0f,0f,label.alpha);
 		while(label.alpha<1){
 			label.alpha+=0.1f;
 			yield return wfs;
@@ -37,7 +37,7 @@ public class FlashingLabel : MonoBehaviour{
 			label.alpha-=0.1f;
 			yield return wfs;
 		}
-		label.color=initColor;
+		label.color=new Color(initColor.r,initColor.g,initColor.b,label.alpha);
 		while(label.alpha<1){
 			label.alpha+=0.1f;
 			yield return wfs;

@@ -160,7 +160,7 @@ public class FriendDrawPlayPage : Page {
                 cardData = DAO.CardTable.GetCardData(card.cardId);
             } else {
                 var fragment = items[i].GetItem<FragmentInfo>();
-                cardData = DAO.CardTable.GetCardData(fragment.fragmentId);
+                cardData = DAO.CardTable.GetCardData(DAO.CardFragmentListTable.GetCardData(fragment.fragmentId).cardId);
                 hero.isFragment = true;
             }
             NGUITools.AddChild(hero.transform.parent.gameObject, Effect_FriendDrop);
@@ -175,6 +175,7 @@ public class FriendDrawPlayPage : Page {
             tween.ResetToBeginning();
             tween.Play(true);
             particle.Play();
+            myAS.Play();
 
             drawComplete = true;
             yield return new WaitForSeconds(delay);
@@ -197,7 +198,7 @@ public class FriendDrawPlayPage : Page {
             NGUITools.AddChild(hero.transform.parent.gameObject, Effect_FriendDrop);
         } else if (item.itemType == (int)ITEM_TYPE.IT_FRAGMENT) {
             var fragment = items[index].item as FragmentInfo;
-            cardFragment.cardData = DAO.CardTable.GetCardData(fragment.fragmentId);
+            cardFragment.cardData = DAO.CardTable.GetCardData(DAO.CardFragmentListTable.GetCardData(fragment.fragmentId).cardId);
             cardFragment.gameObject.SetActive(true);
             hero.gameObject.SetActive(false);
             heroNameLabel.text = cardFragment.cardData.name;

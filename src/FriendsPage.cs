@@ -395,7 +395,7 @@ public class FriendsPage : ScrollPage
         totalItemsCount = friends.Count;
         pagesCount = 1;
         int mod = totalItemsCount;
-        while (mod >= noOfItemsPerPage)
+        while (mod > noOfItemsPerPage)
         {
             mod -= noOfItemsPerPage;
             pagesCount++;

@@ -45,6 +45,7 @@ public class GameGUI : MonoBehaviour
 	public FormatIcons newFormationInfo;
 
 	private Page _currPage;
+	private Page _rankPage;
 	private Transform _guideArrowParent;
 	private float _blackMaskAlpha;
 	private int _guideGirlInitOffset;
@@ -576,7 +577,11 @@ public class GameGUI : MonoBehaviour
 
 	void ToRankPage()
 	{
-		ShowPage(LoadPage("rankPage"));
+		if (!_rankPage)
+		{
+			_rankPage = LoadPage("rankPage");
+		}
+		ShowPage(_rankPage);
 	}
 	#endregion
 
@@ -830,6 +835,7 @@ public class GameGUI : MonoBehaviour
 		go.transform.localPosition = new Vector3(0f, 0f, -500f);
 		MessageDialog dialog = go.AddComponent<MessageDialog>();
 		dialog.text = msg;
+		dialog.buttonText = buttonText;
 		dialog.onOk = onOk;
 	}
 

@@ -72,6 +72,8 @@ public class GoldDrawPage : Page {
             return;
         }
 
+        drawTime = msg.drawTime;
+        needGold = msg.needGold;
         label2.text = string.Format(StringResource.TEXT_GOLD_DRAW_TIME, msg.drawTime);
         label3.text = string.Format(StringResource.TEXT_GOLD_DRAW_NEED_GOLD, msg.needGold);
 

@@ -344,6 +344,8 @@ public class GoldDrawPlayPage : Page
 
         if (msg.errCode != 0)
         {
+            drawBtn.SendMessage(LSString.EnableBtn);
+            closeBtn.SendMessage(LSString.EnableBtn);
             FeedBack(StringResource.ERROR_STRING[msg.errCode]);
             return;
         }
@@ -492,6 +494,8 @@ public class GoldDrawPlayPage : Page
 
         if (msg.errCode != 0)
         {
+            drawBtn.SendMessage(LSString.EnableBtn);
+            closeBtn.SendMessage(LSString.EnableBtn);
             FeedBack(StringResource.ERROR_STRING[msg.errCode]);
             return;
         }
@@ -606,7 +610,7 @@ public class GoldDrawPlayPage : Page
             else if (drawTime2 >= 30 && drawTime2 < 40)
                 instruLabel.text = string.Format(StringResource.MUST_COME_OVER_QUALITY, 41 - drawTime2, "S");
             else if (drawTime2 == 40)
-                instruLabel.text = string.Format(StringResource.MUST_COME_AT_QUALITY_THIS_TIME, "S");
+                instruLabel.text = string.Format(StringResource.MUST_COME_OVER_QUALITY_THIS_TIME, "S");
             else if (drawTime2 > 40 && drawTime2 < 50)
                 instruLabel.text = string.Format(StringResource.MUST_COME_AT_QUALITY, 51 - drawTime2, "S");
             else if (drawTime2 == 50)

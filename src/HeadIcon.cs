@@ -14,7 +14,7 @@ public class HeadIcon : MonoBehaviour {
 
 	public bool showLock = false;
 
-	private static bool _click2ShowInfo = true;
+	private bool _click2ShowInfo = true;
 	
 	public static GameObject headIcon {
 		get{

@@ -299,6 +299,7 @@ public class HeroSelectPage : ScrollPage
 			for (int i = 0; i < 4; i++) {
 				if(myTeamArrCopy[i] == null){
 					myTeamArrCopy[i] = GameManager.instance.heroManager.GetHeroInfo(item.heroId);
+					auxHeroes.Add(item.heroInfo);
 					break;
 				}
 			}

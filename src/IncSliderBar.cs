@@ -102,7 +102,7 @@ public class IncSliderBar : MonoBehaviour
             }
             else
             {
-                extent = (this.barEnd + (1 - this.barStart) + this.times);
+                extent = (this.barEnd + (1 - this.barStart) + this.times - 1);
             }
             //首先根据滑动进度 和 滑动完成时间，算出滑动距离插值时间
             var tmp = (0.01f / (extent / this.slidingTime));
@@ -177,7 +177,7 @@ public class IncSliderBar : MonoBehaviour
         {
             FinishPlaying();
         }
-        if (Input.touches.Length > 0)
+        else if (Input.touches.Length > 0)
         {
             if (Input.touches[0].phase == TouchPhase.Began || Input.touches[0].phase == TouchPhase.Ended)
             {

@@ -34,7 +34,7 @@ public class MailItemIcon : MonoBehaviour
 
             case 6:
                 this.headIcon.gameObject.SetActive(true);
-                this.headIcon.cardData = DAO.CardTable.GetCardData(mail.itemId);
+                this.headIcon.cardData = DAO.CardTable.GetCardData(DAO.CardFragmentListTable.GetCardData(mail.itemId).cardId);
                 this.headIcon.isFrag = true;
                 this.itemIcon.gameObject.SetActive(false);
                 break;

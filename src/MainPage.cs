@@ -358,6 +358,7 @@ public partial class MainPage : Page
 		{
 			HeadIcon icon = NGUITools.AddChild(gameObject, Page.headIconPrefab).GetComponent<HeadIcon>();
 			heroIcons[i] = icon;
+			icon.name = heroIconsPoses[i].name;
 			heroIcons[i].click2ShowInfo = false;
 			UIButtonMessage iconMsg = icon.gameObject.AddComponent<UIButtonMessage>();
 			iconMsg.target = gameObject;
@@ -367,12 +368,12 @@ public partial class MainPage : Page
 		}
 		heroIcons[0].name = "leadHero";
 
+		m_LeaderImage = NGUITools.AddChild(gameObject, Hero_Dock.prefab).GetComponent<Hero_Dock>();
+		m_LeaderImage.GetComponent<Transform>().localPosition = leaderPos;
+		m_LeaderImage.magnifier = 1f;
 		if (GlobalInfo.myTeamArr[0] != null)
 		{
 			Texture2D leaderTexture = Resources.Load(GlobalInfo.cardsPath + GlobalInfo.myTeamArr[0].bigImg) as Texture2D;
-			m_LeaderImage = NGUITools.AddChild(gameObject, Hero_Dock.prefab).GetComponent<Hero_Dock>();
-			m_LeaderImage.GetComponent<Transform>().localPosition = leaderPos;
-			m_LeaderImage.magnifier = 1f;
 			m_LeaderImage.fullImg.mainTexture = leaderTexture;
 			NGUITools.SetActive(m_LeaderImage.gameObject, true);
 		}
@@ -823,7 +824,7 @@ public partial class MainPage : Page
 			}
 			else
 			{
-				diff -= 180f;
+				diff = 360f - diff;
 			}
 		}
 		if (Mathf.Abs(diff) > 180f)
@@ -1003,11 +1004,11 @@ public partial class MainPage : Page
 		{
 			if (btnsAngle > 340f && lastBtnsAngle2 < 100f)
 			{
-				autoRotatingSpd = 100f * (360f - btnsAngle + lastBtnsAngle2);
+				autoRotatingSpd = -100f * (360f - btnsAngle + lastBtnsAngle2);
 			}
 			else if (btnsAngle < 100f && lastBtnsAngle2 > 340f)
 			{
-				autoRotatingSpd = -100f * (btnsAngle + 360f - lastBtnsAngle2);
+				autoRotatingSpd = 100f * (btnsAngle + 360f - lastBtnsAngle2);
 			}
 			else
 			{

@@ -116,7 +116,11 @@ public class MallPage : ScrollPage
 			gameGUI.SetGuideGirlActive(true);
 			guidingInfoOverCallBack = SetBlackMaskMsg;
 		}
-		AudioSource audioSource = base.gameObject.AddComponent<AudioSource>();
+		AudioSource audioSource = base.gameObject.GetComponent<AudioSource>();
+		if (audioSource == null)
+		{
+			audioSource = base.gameObject.AddComponent<AudioSource>();
+		}
 		audioSource.playOnAwake = false;
 		audioSource.loop = false;
 		audioSource.clip = (Resources.Load(LSString.audioPath + "mallPage") as AudioClip);

@@ -6,6 +6,7 @@ using UnityEngine;
 public class MessageDialog : MonoBehaviour
 {
     public string text;
+    public string buttonText;
     public MessageReceiver onOk;
 
     void Awake()

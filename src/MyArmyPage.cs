@@ -537,6 +537,7 @@ public class MyArmyPage : Page
             currFormatIndex--;
 
         StartCoroutine(func_SliderReleased2, true);
+        formatInfoLabel.GetComponent<AlphaTextTweener>().StartEffect(DAO.FormationTable.GetOneFormation(formatIds[currFormatIndex]).information);
     }
 
     void OnRightClick()
@@ -545,6 +546,7 @@ public class MyArmyPage : Page
             currFormatIndex++;
 
         StartCoroutine(func_SliderReleased2, true);
+        formatInfoLabel.GetComponent<AlphaTextTweener>().StartEffect(DAO.FormationTable.GetOneFormation(formatIds[currFormatIndex]).information);
     }
 
     protected IEnumerator FadeArrowSprite()

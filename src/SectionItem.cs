@@ -55,6 +55,7 @@ public class SectionItem : Item
             }
             else
             {
+                NGUITools.SetActive(itemInfo.newClearSprite.gameObject, true);
                 itemInfo.newClearSprite.spriteName = "clear";
             }
         }

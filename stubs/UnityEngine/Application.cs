@@ -156,13 +156,12 @@ namespace UnityEngine
         }
     }
 
-    // No touch screen, keyboard, mouse or accelerometer.
+    // No touch screen, keyboard, mouse or accelerometer: only the touches and the mouse button a host sets.
     public sealed class Input
     {
-        public static Touch[] touches
-        {
-            get { return new Touch[0]; }
-        }
+        public static Touch[] touches = new Touch[0];
+
+        public static bool mouseButtonDown;
 
         public static Vector3 acceleration
         {
@@ -176,7 +175,7 @@ namespace UnityEngine
 
         public static bool GetMouseButtonDown(int button)
         {
-            return false;
+            return mouseButtonDown;
         }
     }
 

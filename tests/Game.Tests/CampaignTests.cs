@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using GameNetwork;
 using UnityEngine;
 using Xunit;
@@ -81,6 +82,34 @@ public class CampaignTests
             rows[0].SendMessage("OnClick");
             Assert.Equal(rows[0].levelData.levelId, LevelPage.lastAccomplishedLevelId);
             Assert.Equal(0, FightFriendsPage.friendId);
+        }
+    }
+
+    [Fact]
+    public void ArmyPageArrowShowsTheChosenFormationsInformation()
+    {
+        using (GameHost host = new GameHost())
+        {
+            // A level 5 player: two formations.
+            host.LoginAndEnter("army", "secret");
+            host.server.ChangeAccount(GameNetwork.Server.instance.accountId, a => a.level = 5);
+            host.LoginAndEnter("army", "secret");
+            GameObject go = PageObject("myArmyPage");
+            MyArmyPage page = go.AddComponent<MyArmyPage>();
+            page.formatsMt = Child(go, "formatsMt").transform;
+            page.formatsAnim = page.formatsMt.gameObject.AddComponent<Animation>();
+            UILabel info = Widget<UILabel>(go, "formatInfoLabel");
+            go.SetActive(true);
+            // The player's formations, as ShowPageInfo takes them (its formats template is a Resources prefab).
+            int[] formations = GameManager.instance.playerManager.GetFormations();
+            typeof(MyArmyPage).GetField("formatIds", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(page, formations);
+            typeof(MyArmyPage).GetField("noOfFormations", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(page, formations.Length);
+
+            // The right arrow chooses the next formation (the one CMStartFight will send) and shows its information.
+            page.SendMessage("OnRightClick");
+
+            Assert.True(Engine.RunUntil(() => info.text != "" && info.alpha >= 1f, 5), "no information shown");
+            Assert.Equal(DAO.FormationTable.GetOneFormation(GameManager.instance.GetPlayerData().formation).information, info.text);
         }
     }
 

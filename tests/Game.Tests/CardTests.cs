@@ -10,7 +10,7 @@ using static Host;
 public class CardTests
 {
     // The lsTemplate headIcon prefab's widgets.
-    static HeadIcon Head(GameObject parent, string name)
+    public static HeadIcon Head(GameObject parent, string name)
     {
         HeadIcon head = Widget<HeadIcon>(parent, name);
         head.uvIcon = Widget<UITexture>(head.gameObject, "uvIcon");

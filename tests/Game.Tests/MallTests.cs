@@ -53,6 +53,63 @@ public class MallTests
         }
     }
 
+    // A button's own script (not in these sources) as far as the pages use it: EnableBtn / DisableBtn.
+    class Btn : MonoBehaviour
+    {
+        public bool on = true;
+
+        void EnableBtn()
+        {
+            on = true;
+        }
+
+        void DisableBtn()
+        {
+            on = false;
+        }
+    }
+
+    [Fact]
+    public void RefusedDrawLeavesTheDrawAndCloseButtonsEnabled()
+    {
+        using (GameHost host = new GameHost())
+        {
+            // A level 2 player at the guide's draw step, whose guide card was taken already (an earlier session).
+            host.LoginAndEnter("drawer", "secret");
+            host.server.ChangeAccount(GameNetwork.Server.instance.accountId, a => { a.level = 2; a.guideStep = NEWER.LEVEL2_DRAWCARD; a.guideCardTaken = true; });
+            host.LoginAndEnter("drawer", "secret");
+            GameGUI.instance.guideArrowTrans = GameHost.Child(GameGUI.instance.gameObject, "guideArrow").transform;
+            // GoldDrawPlayPage as its prefab holds it: the named children its Awake binds.
+            GameObject go = GameHost.PageObject("goldDrawPlayPage");
+            go.AddComponent<Animation>().AddClip(new AnimationClip(), "goldDrawPlayPageAppear");
+            GoldDrawPlayPage page = go.AddComponent<GoldDrawPlayPage>();
+            Animation scaler = Widget<Animation>(go, "scaler");
+            scaler.AddClip(new AnimationClip(), "scalerLabelAnim");
+            page.scalerLabel = Widget<UILabel>(scaler.gameObject, "scalerLabel");
+            Widget<Animation>(go, "door").AddClip(new AnimationClip(), "drawPageDoorOpen");
+            Hero_Dock dock = Widget<Hero_Dock>(go, "hero_dock");
+            dock.fullImg = Widget<UITexture>(dock.gameObject, "fullImg");
+            foreach (string name in new[] { "crystalCountLabel", "crystalCostLabel", "instruLabel" }) Widget<UILabel>(go, name);
+            Btn draw = Widget<Btn>(go, "drawBtn");
+            Btn close = Widget<Btn>(go, "closeBtn");
+            go.SetActive(true);
+            // ShowPageInfo's CMGoldCardDrawState.
+            page.SendMessage("OnStateResponse", host.Send(new CMGoldCardDrawState()));
+
+            // The guide's draw (CMNewerGuideDrawCard) is refused.
+            page.SendMessage("OnDrawClick");
+            Assert.False(draw.on);
+            Assert.True(Engine.RunUntil(() => draw.on && close.on, 10), "guide draw: buttons left disabled");
+
+            // Past the guide, with the gold spent meanwhile: CMGoldCardDraw is refused.
+            NEWER.InitGuideStep(NEWER.LEVEL5_NEW_FORMATION);
+            host.server.ChangeAccount(GameNetwork.Server.instance.accountId, a => a.gold = 0);
+            page.SendMessage("OnDrawClick");
+            Assert.False(draw.on);
+            Assert.True(Engine.RunUntil(() => draw.on && close.on, 10), "draw: buttons left disabled");
+        }
+    }
+
     [Fact]
     public void RechargeLeavesGoldUnchanged()
     {

@@ -1,6 +1,8 @@
 using System.Linq;
 using GameNetwork;
+using UnityEngine;
 using Xunit;
+using static Host;
 
 // Friends, fight friends, mail, bonuses, the random bonus, events and the invite code: each request as its page
 // builds it, against the stand-in, then what the reply leaves in GameManager. Jobs with another player log in
@@ -111,6 +113,47 @@ public class SocialTests
 
             Assert.False(gm.haveMail);
             Assert.Empty(Assert.IsType<SMMailBox>(host.Send(new CMMailBox()).message).mailList);
+        }
+    }
+
+    // The mailItem row template (PageItems/mailItem): its labels, item icon and delete button.
+    static GameObject MailRow()
+    {
+        GameObject templates = new GameObject("templates");
+        templates.SetActive(false);
+        MailListItem row = Widget<MailListItem>(templates, "mailItem");
+        row.label = Widget<UILabel>(row.gameObject, "label");
+        row.deleteTimeLabel = Widget<UILabel>(row.gameObject, "deleteTimeLabel");
+        row.delBtn = Widget<UIButtonMessage>(row.gameObject, "delBtn").gameObject;
+        MailItemIcon icon = Widget<MailItemIcon>(row.gameObject, "icon");
+        icon.headIcon = CardTests.Head(icon.gameObject, "headIcon");
+        icon.itemIcon = Widget<UISprite>(icon.gameObject, "itemIcon");
+        icon.itemIcon.atlas = icon.itemIcon.gameObject.AddComponent<UIAtlas>();
+        row.icon = icon.gameObject;
+        return row.gameObject;
+    }
+
+    [Fact]
+    public void MailListShowsTheCardOfAFragmentMail()
+    {
+        using (GameHost host = new GameHost())
+        {
+            host.LoginAndEnter("alice", "secret");
+            // A second mail, with a card fragment (37 in the fragment table).
+            host.server.ChangeAccount(GameNetwork.Server.instance.accountId, a => a.mails.Add(new GameServer.Account.Mail { id = a.nextMailId++, title = "fragment", content = "", itemKind = 6, itemId = 37, itemCount = 1 }));
+            GameObject gui = GameHost.ListGUI();
+            GameObject go = GameHost.PageObject("mailListPage");
+            MailListPage page = go.AddComponent<MailListPage>();
+            go.SetActive(true);     // Awake: Resources.Load finds no row template
+            go.SetActive(false);
+            GameHost.SetItemTemplate(page, MailRow());
+
+            // The main page's mail box button: CMMailBox, then a row for each mail.
+            gui.SendMessage("ToMailBoxPage");
+            MailListItem[] rows = new MailListItem[0];
+            Assert.True(Engine.RunUntil(() => (rows = ScrollPage.mountPt.GetComponentsInChildren<MailListItem>()).Length == 2, 10), "no mails");
+
+            Assert.Equal(DAO.CardFragmentListTable.GetCardData(37).cardId, rows[1].icon.GetComponent<MailItemIcon>().headIcon.cardData?.id);
         }
     }
 
