@@ -168,16 +168,16 @@ namespace UnityEngine
         }
     }
 
-    // No touch screen, mouse or accelerometer; a key the host presses (Engine.PressKey) is down for one frame.
+    // No accelerometer; the touches and the mouse button a host sets, and a key the host presses (Engine.PressKey) is
+    // down for one frame.
     public sealed class Input
     {
         internal static KeyCode keyPressed;
         internal static int keyFrame = -1;
 
-        public static Touch[] touches
-        {
-            get { return new Touch[0]; }
-        }
+        public static Touch[] touches = new Touch[0];
+
+        public static bool mouseButtonDown;
 
         public static Vector3 acceleration
         {
@@ -191,7 +191,7 @@ namespace UnityEngine
 
         public static bool GetMouseButtonDown(int button)
         {
-            return false;
+            return mouseButtonDown;
         }
     }
 
