@@ -117,6 +117,7 @@ public class Hero_Dock : MonoBehaviour{
 			if(!temp)
 			{
 				Log_QL.Warn(value.bigImg+" +card not found");
+				return;
 			}
 			fullImg.mainTexture=temp;
 			SetDockSprite(value.quality);

@@ -215,10 +215,10 @@ namespace GameNetwork
                 int n = PlayerPrefs.GetInt("T4", 0);
                 _accountType = n;
 
-                if (n == 1 && this._password != null)
+                if (n == 1)
                 {
                     string id = PlayerPrefs.GetString("U8");
-                    string password = this._password;
+                    string password = PlayerPrefs.GetString("P8");
                     this.Login(id, password, eventReceiver);
 
                     return;
@@ -238,8 +238,8 @@ namespace GameNetwork
             if (this.accountType != 0)
             {
                 PlayerPrefs.SetInt("T4", 0);
+                PlayerPrefs.DeleteKey("P8");
                 PlayerPrefs.Save();
-                this._password = null;
             }
             
             {
@@ -275,7 +275,13 @@ namespace GameNetwork
         // 게임 서버에서 나가기 
         public void LogoutFromGameServer(EventReceiver eventReceiver)
         {
-            this.Send(new CMExitGame(), eventReceiver);
+            if (this.Send(new CMExitGame(), eventReceiver))
+                return;
+
+            if (eventReceiver != null)
+            {
+                eventReceiver.Send();
+            }
         }
 
         public void EnterGameServer(int serverId, EventReceiver eventReceiver)
@@ -561,10 +567,12 @@ namespace GameNetwork
                     if (_accountType != 0)
                     {
                         PlayerPrefs.SetString("U8", this._id);
-                        PlayerPrefs.DeleteKey("P8");
+                        PlayerPrefs.SetString("P8", this._password);
 
                         PlayerPrefs.SetInt("T4", _accountType);
                         PlayerPrefs.Save();
+
+                        this._password = null;
                     }
                     else
                     {
@@ -584,6 +592,7 @@ namespace GameNetwork
                 if (this.accountType != 0)
                 {
                     PlayerPrefs.SetInt("T4", 0);
+                    PlayerPrefs.DeleteKey("P8");
                     PlayerPrefs.Save();
                 }
 

@@ -185,8 +185,14 @@ public sealed class GameHost : IDisposable
         Assert.True(Engine.RunUntil(() => Application.loadedLevelName == Host.LoginScene, 10), "login scene not loaded");
         // The first reply can come while LogoutFromGameServer still runs (loopback is fast); LoadMainScene's CMExitGame
         // then goes out too, and its reply would reach the next login's receiver: wait until it came.
+        WaitIdle();
+    }
+
+    // Runs frames until the client has no request out: one sent meanwhile would wait for a retry that nothing sends.
+    public static void WaitIdle()
+    {
         System.Reflection.FieldInfo requesting = typeof(GameNetwork.Server).GetField("_requesting", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-        Assert.True(Engine.RunUntil(() => !(bool)requesting.GetValue(GameNetwork.Server.instance), 10), "exit not answered");
+        Assert.True(Engine.RunUntil(() => !(bool)requesting.GetValue(GameNetwork.Server.instance), 10), "client busy");
     }
 
     // Logs in and enters the game server through GameManager, as the login scripts do; a new player names the

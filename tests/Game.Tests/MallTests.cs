@@ -97,6 +97,7 @@ public class MallTests
             page.SendMessage("OnStateResponse", host.Send(new CMGoldCardDrawState()));
 
             // The guide's draw (CMNewerGuideDrawCard) is refused.
+            GameHost.WaitIdle();
             page.SendMessage("OnDrawClick");
             Assert.False(draw.on);
             Assert.True(Engine.RunUntil(() => draw.on && close.on, 10), "guide draw: buttons left disabled");
@@ -104,6 +105,7 @@ public class MallTests
             // Past the guide, with the gold spent meanwhile: CMGoldCardDraw is refused.
             NEWER.InitGuideStep(NEWER.LEVEL5_NEW_FORMATION);
             host.server.ChangeAccount(GameNetwork.Server.instance.accountId, a => a.gold = 0);
+            GameHost.WaitIdle();
             page.SendMessage("OnDrawClick");
             Assert.False(draw.on);
             Assert.True(Engine.RunUntil(() => draw.on && close.on, 10), "draw: buttons left disabled");

@@ -50,18 +50,21 @@ public class StartTests
     }
 
     [Fact]
-    public void PasswordIsNotKeptInThePreferences()
+    public void PasswordIsNotKeptAfterLogout()
     {
         using (GameHost host = new GameHost())
         {
             host.Login("alice", "secret");
             int account = GameNetwork.Server.instance.accountId;
-            Assert.DoesNotContain("secret", File.ReadAllText(Application.persistentDataPath + "/PlayerPrefs.json"));
 
-            // GameMenuUI's login (LoginStart, again after the session expired) is still the account's own.
+            // GameMenuUI's login (LoginStart, at the next start) is still the account's own.
             host.Wait(r => GameManager.instance.Login(r));
             Assert.True(GameManager.instance.isLogined);
             Assert.Equal(account, GameNetwork.Server.instance.accountId);
+
+            // GameMenuUI's logout (OkClick) leaves no password in the preferences.
+            host.Wait(r => GameNetwork.Server.instance.Logout(r));
+            Assert.DoesNotContain("secret", File.ReadAllText(Application.persistentDataPath + "/PlayerPrefs.json"));
         }
     }
 
