@@ -3,6 +3,7 @@
 // as the scene holds them. A test makes one (using), and is then in the login scene.
 using System;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using GameNetwork;
 using Xunit;
@@ -27,6 +28,9 @@ public sealed class GameHost : IDisposable
 
     public GameHost()
     {
+        // The test's thread holds a pool thread while it runs frames; on a small machine the client's socket callbacks
+        // would wait for the pool to grow (up to a second), past the client's own time-out counted in frames.
+        ThreadPool.SetMinThreads(16, 16);
         Engine.Reset();
         _dataFolder = Directory.CreateTempSubdirectory("game-tests-").FullName;
         server = new GameServer.StandInServer(AppContext.BaseDirectory + "GameData/assets/dolDB.db", 0, 0, 12);

@@ -103,9 +103,9 @@ public class MallTests
             Assert.True(Engine.RunUntil(() => draw.on && close.on, 10), "guide draw: buttons left disabled");
 
             // Past the guide, with the gold spent meanwhile: CMGoldCardDraw is refused.
+            GameHost.WaitIdle();
             NEWER.InitGuideStep(NEWER.LEVEL5_NEW_FORMATION);
             host.server.ChangeAccount(GameNetwork.Server.instance.accountId, a => a.gold = 0);
-            GameHost.WaitIdle();
             page.SendMessage("OnDrawClick");
             Assert.False(draw.on);
             Assert.True(Engine.RunUntil(() => draw.on && close.on, 10), "draw: buttons left disabled");
