@@ -155,22 +155,6 @@ public class CardTests
         }
     }
 
-    // The heroSelectItem row template (PageItems/heroSelectItem), with its own button message.
-    static GameObject SelectRow()
-    {
-        GameObject row = RowTemplate("heroSelectItem");
-        row.AddComponent<UIButtonMessage>();
-        HeroSelectItem item = row.AddComponent<HeroSelectItem>();
-        item.jobSprite = Widget<UISprite>(row, "jobSprite");
-        item.check = Widget<UIToggle>(row, "check");
-        item.label = Widget<UILabel>(row, "label");
-        item.atkLabel = Widget<UILabel>(row, "atkLabel");
-        item.defLabel = Widget<UILabel>(row, "defLabel");
-        item.hpLabel = Widget<UILabel>(row, "hpLabel");
-        item.governingLabel = Widget<UILabel>(row, "governingLabel");
-        return row;
-    }
-
     [Fact]
     public void ChosenCardStaysCheckedOnItsNextShowing()
     {
@@ -192,7 +176,7 @@ public class CardTests
             GeneralSelectPage page = go.AddComponent<GeneralSelectPage>();
             go.SetActive(true);
             go.SetActive(false);
-            SetItemTemplate(page, SelectRow());
+            SetItemTemplate(page, HeroSelectRow());
             GeneralSelectPage.selectedCard = kind;
             GameGUI.instance.ShowPage(page);
             HeroSelectItem[] rows = new HeroSelectItem[0];

@@ -101,6 +101,25 @@ public sealed class GameHost : IDisposable
         return Child(templates, name);
     }
 
+    // The heroSelectItem row template (PageItems/heroSelectItem), with its own button message, and the highlight
+    // template that Item.Awake lays over its background.
+    public static GameObject HeroSelectRow()
+    {
+        GameObject row = RowTemplate("heroSelectItem");
+        Item.highLight = Host.Widget<UITexture>(row.transform.parent.gameObject, "highLight").gameObject;
+        row.AddComponent<UIButtonMessage>();
+        HeroSelectItem item = row.AddComponent<HeroSelectItem>();
+        item.bkGnd = Host.Widget<UISprite>(row, "bkGnd");
+        item.jobSprite = Host.Widget<UISprite>(row, "jobSprite");
+        item.check = Host.Widget<UIToggle>(row, "check");
+        item.label = Host.Widget<UILabel>(row, "label");
+        item.atkLabel = Host.Widget<UILabel>(row, "atkLabel");
+        item.defLabel = Host.Widget<UILabel>(row, "defLabel");
+        item.hpLabel = Host.Widget<UILabel>(row, "hpLabel");
+        item.governingLabel = Host.Widget<UILabel>(row, "governingLabel");
+        return row;
+    }
+
     public static GameObject Child(GameObject parent, string name)
     {
         GameObject go = new GameObject(name);

@@ -144,24 +144,6 @@ public class UiTests
         }
     }
 
-    // The heroSelectItem row template (PageItems/heroSelectItem); its head icon comes from the headIcon template.
-    static GameObject HeroSelectRow()
-    {
-        GameObject templates = new GameObject("templates");
-        templates.SetActive(false);
-        HeroSelectItem row = Widget<HeroSelectItem>(templates, "heroSelectItem");
-        row.gameObject.AddComponent<UIButtonMessage>();
-        row.bkGnd = Widget<UISprite>(row.gameObject, "bkGnd");
-        row.jobSprite = Widget<UISprite>(row.gameObject, "jobSprite");
-        row.check = Widget<UIToggle>(row.gameObject, "check");
-        row.label = Widget<UILabel>(row.gameObject, "label");
-        row.atkLabel = Widget<UILabel>(row.gameObject, "atkLabel");
-        row.defLabel = Widget<UILabel>(row.gameObject, "defLabel");
-        row.hpLabel = Widget<UILabel>(row.gameObject, "hpLabel");
-        row.governingLabel = Widget<UILabel>(row.gameObject, "governingLabel");
-        return row.gameObject;
-    }
-
     [Fact]
     public void HeroChosenAsMemberStaysCheckedWhenItsRowIsShownAgain()
     {
