@@ -140,7 +140,6 @@ namespace UnityEngine
         public static void DeleteKey(string key)
         {
             Remove(key);
-            Save();
         }
 
         static void Remove(string key)
