@@ -11,7 +11,7 @@ public class GlobalInfo
 	public static bool inBattle = false; // indicates when the user quits the Offline Battle Page 	
 	public static int[] cardIndices = new int[5]; // index is local index
 	
-    static HeroInfo[] heroesInfo2 = null;
+    static HeroInfo[] _heroesInfo = null;
 	
 	public static int currFormat = 2;//1 for 3v3 and 2 for 5v5
 
@@ -19,7 +19,7 @@ public class GlobalInfo
 	
 	public static void Initialize()
 	{
-        GlobalInfo.heroesInfo2 = GameManager.instance.GetHeroesInfo();
+        GlobalInfo._heroesInfo = GameManager.instance.GetHeroesInfo();
         cardIndices = GameManager.instance.GetCampData();
 	}
     public static HeroInfo[] heroesInfo
@@ -32,7 +32,7 @@ public class GlobalInfo
     }
 
     public static void UpdateHeroesInfo() {
-        GlobalInfo.heroesInfo2 = GameManager.instance.GetHeroesInfo();
+        GlobalInfo._heroesInfo = GameManager.instance.GetHeroesInfo();
     }
 
 	
