@@ -110,7 +110,7 @@ public class HeroInfo
 			return 0;
 		}
 		StrengthenData data = DAO.StrengthenTable.GetStrengthenData((int)strType, strLevel);
-		return (int)(baseValue * data.perAdd / 100 + data.absAdd);
+		return baseValue * data.perAdd / 100 + data.absAdd;
 	}
 
 	int RuneAdd(RuneType runeType)
