@@ -16,16 +16,15 @@ public class JSON
 
 	public static ComplexTextDataItem[] FromJson(string strJson)
 	{
-		object o = JsonConvert.DeserializeObject(strJson);
-		JToken token = o as JToken;
+		JToken token = JsonConvert.DeserializeObject(strJson) as JToken;
 
 		if (token == null)
 			return null;
 		
-		List<ComplexTextDataItem> tokens = new List<ComplexTextDataItem>();
+		List<ComplexTextDataItem> items = new List<ComplexTextDataItem>();
 		foreach (var i in (token as IEnumerable<JToken>))
         {
-            var task = new ComplexTextDataItem()
+            var item = new ComplexTextDataItem()
             {
                 text = i.SelectToken("text") == null ? string.Empty : i.SelectToken("text").ToString(),
                 offsetY = JTokenToInt(i.SelectToken("offsetY")),
@@ -34,9 +33,9 @@ public class JSON
                 forceSize = JTokenToInt(i.SelectToken("forceSize")),
                 alignment = i.SelectToken("alignment") == null ? string.Empty : i.SelectToken("alignment").ToString(),
             };
-            tokens.Add(task);
+            items.Add(item);
 		}
-		return tokens.ToArray();
+		return items.ToArray();
 	}
 
 	public static int JTokenToInt(JToken t)
