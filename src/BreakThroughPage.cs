@@ -182,16 +182,16 @@ public class BreakThroughPage : Page
 		}
 	}
 
-	int moneyRequired2;
+	int _moneyRequired;
 	int moneyRequired
 	{
 		get
 		{
-			return moneyRequired2;
+			return _moneyRequired;
 		}
 		set
 		{
-			moneyRequired2 = value;
+			_moneyRequired = value;
 			moneyLabel.text = value.ToString();
 		}
 	}

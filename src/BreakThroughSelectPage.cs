@@ -154,22 +154,22 @@ public class DrawStonePage : Page {
 
     private int _maxDrawTime = 0;
     private int _maxAdjTime = 0;
-    private int _drawTime2 = 0;
-    private int _adjTime2 = 0;
+    private int _drawTime = 0;
+    private int _adjTime = 0;
 
     private int drawTime {
-        get { return _drawTime2; }
+        get { return _drawTime; }
         set { 
-            _drawTime2 = value;
-            pageInfo.chouqucishuLable.text = string.Format("{0}/{1}", _drawTime2, _maxDrawTime );
+            _drawTime = value;
+            pageInfo.chouqucishuLable.text = string.Format("{0}/{1}", _drawTime, _maxDrawTime );
         }
     }
 
     private int adjTime {
-        get { return _adjTime2 ; }
+        get { return _adjTime ; }
         set {
-            _adjTime2 = value;
-            pageInfo.gaiyunLabel.text = string.Format("{0}/{1}", _adjTime2, _maxAdjTime);
+            _adjTime = value;
+            pageInfo.gaiyunLabel.text = string.Format("{0}/{1}", _adjTime, _maxAdjTime);
         }
     }
 
@@ -472,12 +472,12 @@ public class DrawStonePage : Page {
 
     }
 
-    int frameIndex2 = 0;
+    int _frameIndex = 0;
 
     int frameIndex {
-        get{ return frameIndex2; }
+        get{ return _frameIndex; }
 		set {
-			frameIndex2 = value;
+			_frameIndex = value;
 			Vector3 relativePosBetweenFrameAndGrid;
 			relativePosBetweenFrameAndGrid.x = 0;
 			relativePosBetweenFrameAndGrid.y = 0;
@@ -749,7 +749,7 @@ public class DrawStonePage : Page {
 
     void ResetUseStoneLabel()
     {
-        if ( !_drawing || _adjTime2 > 0 || frameIndex2 == 8)
+        if ( !_drawing || _adjTime > 0 || _frameIndex == 8)
         {
             NGUITools.SetActive(useStoneLabel.gameObject, false);
         }

@@ -21,7 +21,7 @@ public class FragCombinePage : ScrollPage
 
     private List<CardFragmentInfo> grossItems = new List<CardFragmentInfo>();
 
-    private int soulsCount2 = 0;
+    private int _soulsCount = 0;
     private FragCombineItem selectedItem = null;
 
     private int moneyNeed = 0;
@@ -61,18 +61,18 @@ public class FragCombinePage : ScrollPage
     {
         set
         {
-            if (soulsCount2 != value)
+            if (_soulsCount != value)
             {
                 gameGUI.FlashLabel(noOfSoulsLabel);
             }
 
-            soulsCount2 = value;
+            _soulsCount = value;
             noOfSoulsLabel.text = value.ToString();
         }
 
         get
         {
-            return soulsCount2;
+            return _soulsCount;
         }
     }
 
@@ -199,12 +199,12 @@ public class FragCombinePage : ScrollPage
 
         if (filter == Filter.AB)
         {
-            soulsCount2 = GameManager.instance.playerManager.playerData.soulsCount;
-            noOfSoulsLabel.text = soulsCount2.ToString();
+            _soulsCount = GameManager.instance.playerManager.playerData.soulsCount;
+            noOfSoulsLabel.text = _soulsCount.ToString();
         }
         else
         {
-            soulsCount2 = GameManager.instance.playerManager.playerData.spiritStoneCount;
+            _soulsCount = GameManager.instance.playerManager.playerData.spiritStoneCount;
             noOfSoulsLabel.text = GameManager.instance.playerManager.playerData.spiritStoneCount.ToString();
         }
     }

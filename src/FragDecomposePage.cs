@@ -12,8 +12,8 @@ public class FragDecomposePage : ScrollPage
 
     private List<HeroInfo> grossInfoes = new List<HeroInfo>();
 
-    private int soulsCount2 = 0;
-    private int spiritCount2 = 0;
+    private int _soulsCount = 0;
+    private int _spiritCount = 0;
 
     protected override void InitializeVariables()
     {
@@ -57,9 +57,9 @@ public class FragDecomposePage : ScrollPage
         totalItemsCount = grossInfoes.Count;
 
         soulsLabel.text = GameManager.instance.playerManager.playerData.soulsCount.ToString();
-        soulsCount2 = GameManager.instance.playerManager.playerData.soulsCount;
+        _soulsCount = GameManager.instance.playerManager.playerData.soulsCount;
         spiritLabel.text = GameManager.instance.playerManager.playerData.spiritStoneCount.ToString();
-        spiritCount2 = GameManager.instance.playerManager.playerData.spiritStoneCount;
+        _spiritCount = GameManager.instance.playerManager.playerData.spiritStoneCount;
     }
 
     protected override void ShowItemsInfo(int itemIndex, int infoIndex)
@@ -171,28 +171,28 @@ public class FragDecomposePage : ScrollPage
     {
         set
         {
-            if (soulsCount2 != value)
+            if (_soulsCount != value)
             {
                 soulsLabel.text = GameManager.instance.playerManager.playerData.soulsCount.ToString();
 
                 gameGUI.FlashLabel(soulsLabel);
             }
 
-            soulsCount2 = value;
+            _soulsCount = value;
         }
     }
     int spiritCount
     {
         set
         {
-            if (spiritCount2 != value)
+            if (_spiritCount != value)
             {
                 spiritLabel.text = GameManager.instance.playerManager.playerData.spiritStoneCount.ToString();
 
                 gameGUI.FlashLabel(spiritLabel);
             }
 
-            spiritCount2 = value;
+            _spiritCount = value;
         }
     }
 

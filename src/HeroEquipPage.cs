@@ -7,11 +7,11 @@ public class HeroEquipPage : Page {
 	{
 		get
 		{
-			return hero2Show2;
+			return _hero2Show;
 		}
 		set
 		{
-			hero2Show2 = value;
+			_hero2Show = value;
 		}
 	}
 	
@@ -45,7 +45,7 @@ public class HeroEquipPage : Page {
 	public static HeroEquipPage instance;
 	private Hero_Dock heroDock;
 	
-	static HeroInfo hero2Show2;
+	static HeroInfo _hero2Show;
 	
 	void Awake()
 	{
@@ -222,35 +222,35 @@ public class HeroEquipPage : Page {
 		{
 		case RuneType.RUNE_TYPE_ATK:
 			gongjiliAddLabel.text =  "+" + runeTmp.runeValue;
-			gongjiliLabel.text = (hero2Show2.attackPoint - runeTmp.runeValue).ToString();
+			gongjiliLabel.text = (_hero2Show.attackPoint - runeTmp.runeValue).ToString();
 			break;
 		case RuneType.RUNE_TYPE_DEF:
 			fangyuliAddLabel.text =  "+" + runeTmp.runeValue;
-			fangyuliLabel.text = (hero2Show2.defencePoint - runeTmp.runeValue).ToString();
+			fangyuliLabel.text = (_hero2Show.defencePoint - runeTmp.runeValue).ToString();
 			break;
 		case RuneType.RUNE_TYPE_HP:
 			shengmingliAddLabel.text = "+" + runeTmp.runeValue;
-			shengmingliLabel.text = (hero2Show2.HP - runeTmp.runeValue).ToString();
+			shengmingliLabel.text = (_hero2Show.HP - runeTmp.runeValue).ToString();
 			break;
 		case RuneType.RUNE_TYPE_HITRATE:
 			mingzhongAddLabel.text =  "+" + runeTmp.runeValue;
-			mingzhongLabel.text = (hero2Show2.Hit - runeTmp.runeValue).ToString();
+			mingzhongLabel.text = (_hero2Show.Hit - runeTmp.runeValue).ToString();
 			break;
 		case RuneType.RUNE_TYPE_DODGERATE:
 			shanbiAddLabel.text = "+" + runeTmp.runeValue;
-			shanbiLabel.text = (hero2Show2.dodge - runeTmp.runeValue).ToString();
+			shanbiLabel.text = (_hero2Show.dodge - runeTmp.runeValue).ToString();
 			break;
 		case RuneType.RUNE_TYPE_CRIT:
 			baojiAddLabel.text = "+" + runeTmp.runeValue;
-			baojiLabel.text = (hero2Show2.critical - runeTmp.runeValue).ToString();
+			baojiLabel.text = (_hero2Show.critical - runeTmp.runeValue).ToString();
 			break;
 		case RuneType.RUNE_TYPE_TOUGHRATE:
 			renxingAddLabel.text = "+" + runeTmp.runeValue;
-			renxingLabel.text = (hero2Show2.tenacity - runeTmp.runeValue).ToString();
+			renxingLabel.text = (_hero2Show.tenacity - runeTmp.runeValue).ToString();
 			break;
 		case RuneType.RUNE_TYPE_STAR:
 			skillAddLabel.text = "+" + runeTmp.runeValue;
-			skillLabel.text = hero2Show2.cardData.initialStar.ToString();
+			skillLabel.text = _hero2Show.cardData.initialStar.ToString();
 			break;
 		
 		}

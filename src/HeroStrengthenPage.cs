@@ -590,19 +590,19 @@ public class HeroStrengthenPage : Page
         }
     }
 
-    StrTarget strTarget2;
+    StrTarget _strTarget;
     /// <summary>
     /// 从点击的强化按键颜色改变
     /// </summary>
     StrTarget strTarget
     {
-        get { return strTarget2; }
+        get { return _strTarget; }
         set
         {
             HideWarningStr();
             (GameGUI.rightBtn).SendMessage("EnableBtn");
-            strTarget2 = value;
-            if (strTarget2 == StrTarget.Atk)
+            _strTarget = value;
+            if (_strTarget == StrTarget.Atk)
             {
                 atkBtnBkSprite.SendMessage("SetActive", true);
                 defBtnBkSprite.SendMessage("SetActive", false);
@@ -612,7 +612,7 @@ public class HeroStrengthenPage : Page
 
                 UpdateAtk(hero2Strengthen.atkStrLevel);
             }
-            else if (strTarget2 == StrTarget.Def)
+            else if (_strTarget == StrTarget.Def)
             {
                 atkBtnBkSprite.SendMessage("SetActive", false);
                 defBtnBkSprite.SendMessage("SetActive", true);
@@ -622,7 +622,7 @@ public class HeroStrengthenPage : Page
 
                 UpdateDef(hero2Strengthen.defStrLevel);
             }
-            else if (strTarget2 == StrTarget.Hp)
+            else if (_strTarget == StrTarget.Hp)
             {
                 atkBtnBkSprite.SendMessage("SetActive", false);
                 defBtnBkSprite.SendMessage("SetActive", false);

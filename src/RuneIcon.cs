@@ -9,7 +9,7 @@ public class RuneIcon : MonoBehaviour
     public UISprite headIcon;
     public UISprite frameIcon;
     public UILabel levelLabel;
-    private bool isFrag2;
+    private bool _isFrag;
     private Data.RuneTmp _rune;
 
     public string getFrameName(int type)
@@ -49,11 +49,11 @@ public class RuneIcon : MonoBehaviour
     {
         get
         {
-            return this.isFrag2;
+            return this._isFrag;
         }
         set
         {
-            this.isFrag2 = value;
+            this._isFrag = value;
         }
     }
 
