@@ -322,14 +322,14 @@ public class HeroSelectPage : ScrollPage
 	void OK()
 	{
 		int sum = 0;//所有四个上阵的武将管辖力之和，不减去主角的，此时主角已经换上了
-		int[] ints = new int[3];//还有挑选的其他三位武将,
+		int[] memberIds = new int[3];//还有挑选的其他三位武将,
 		if(myTeamArrCopy[0] != null){
 			sum += myTeamArrCopy[0].governing;
 		}
 		for (int i = 1; i < myTeamArrCopy.Length; i++) {
 			if(myTeamArrCopy[i] != null){
 				sum += myTeamArrCopy[i].governing;
-				ints[i-1] = myTeamArrCopy[i].heroId;
+				memberIds[i-1] = myTeamArrCopy[i].heroId;
 			}
 		}
 		
@@ -343,7 +343,7 @@ public class HeroSelectPage : ScrollPage
 				Server.instance.Send(message, new EventReceiver(gameObject, "GetSMTeamLeader"));
 			}else if(currSelectMode == SelectMode.AuxHero){
 				Log_QL.Debug("send message");
-				Server.instance.Send(new CMTeamMember(ints[0],ints[1],ints[2]), new EventReceiver(gameObject, "GetSMTeamMember"));
+				Server.instance.Send(new CMTeamMember(memberIds[0],memberIds[1],memberIds[2]), new EventReceiver(gameObject, "GetSMTeamMember"));
 			}
 			
 		}else{

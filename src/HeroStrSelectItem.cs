@@ -59,7 +59,7 @@ public class HeroStrSelectItem : HeroHeadItem
         }
         string initStr = countLabel.text;
         UnityEngine.Color initColor = lvLabel.color;
-        UnityEngine.WaitForSeconds o5Wfs = new UnityEngine.WaitForSeconds(0.9f);
+        UnityEngine.WaitForSeconds holdWfs = new UnityEngine.WaitForSeconds(0.9f);
         while (true)
         {
             countLabel.color = UnityEngine.Color.white;
@@ -74,7 +74,7 @@ public class HeroStrSelectItem : HeroHeadItem
                 yield return wfs;
             }
             countLabel.alpha = 1f;
-            yield return o5Wfs;
+            yield return holdWfs;
             while (countLabel.alpha > 0f)
             {
                 countLabel.alpha -= 0.1f;
@@ -92,7 +92,7 @@ public class HeroStrSelectItem : HeroHeadItem
                 yield return wfs;
             }
             lvLabel.alpha = 1f;
-            yield return o5Wfs;
+            yield return holdWfs;
             while (lvLabel.alpha > 0f)
             {
                 lvLabel.alpha -= 0.1f;

@@ -85,13 +85,13 @@ public class HeroesSalePage : ScrollPage {
 		item.heroInfo = grossItems[infoIndex];
 		item.nameLabel.text = grossItems[infoIndex].name;
 		
-		CardExpData carp = DAO.CardExpTable.GetCardData(grossItems[infoIndex].quality, grossItems[infoIndex].level);
+		CardExpData cardExpData = DAO.CardExpTable.GetCardData(grossItems[infoIndex].quality, grossItems[infoIndex].level);
 		if(GameDataManager.IsCowCard(item.heroInfo))
 		{
-			CardExpSpData carpSp = DAO.CardExpSpTable.GetCardData(item.heroInfo.heroDataId);
-			item.moneyLabel.text = carpSp.price.ToString();
+			CardExpSpData cardExpSpData = DAO.CardExpSpTable.GetCardData(item.heroInfo.heroDataId);
+			item.moneyLabel.text = cardExpSpData.price.ToString();
 		}else{
-			item.moneyLabel.text = carp.price.ToString();
+			item.moneyLabel.text = cardExpData.price.ToString();
 		}
 		
 

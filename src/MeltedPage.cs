@@ -28,9 +28,9 @@ public class MeltedPage : ScrollPage
 		stoneLabel.text = GameManager.instance.playerManager.playerData.strStoneCount.ToString();
 		base.okFunc = "OnOkBtn";
 		HeroInfo[] heroesInfo = GlobalInfo.heroesInfo;
-		int num = heroesInfo.Length;
+		int heroesCount = heroesInfo.Length;
 		grossItems.Clear();
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < heroesCount; i++)
 		{
 			HeroInfo heroInfo = heroesInfo[i];
 			if (!GameDataManager.IsLocked(heroInfo) && !GameDataManager.IsTeamHero(heroInfo) && (heroInfo.atkStrLevel > 0 || heroInfo.defStrLevel > 0 || heroInfo.hpStrLevel > 0))
@@ -44,11 +44,11 @@ public class MeltedPage : ScrollPage
 
 	protected override void ShowItemsInfo(int itemIndex, int infoIndex)
 	{
-		HeroStrSelectItem component = itemObjs[itemIndex].GetComponent<HeroStrSelectItem>();
-		component.heroInfo = grossItems[infoIndex];
-		UIButtonMessage uIButtonMessage = itemObjs[itemIndex].AddComponent<UIButtonMessage>();
-		uIButtonMessage.target = base.gameObject;
-		uIButtonMessage.functionName = "OnItemClicked";
+		HeroStrSelectItem item = itemObjs[itemIndex].GetComponent<HeroStrSelectItem>();
+		item.heroInfo = grossItems[infoIndex];
+		UIButtonMessage btnMsg = itemObjs[itemIndex].AddComponent<UIButtonMessage>();
+		btnMsg.target = base.gameObject;
+		btnMsg.functionName = "OnItemClicked";
 	}
 
 	private void OnItemClicked(GameObject go)
@@ -57,20 +57,20 @@ public class MeltedPage : ScrollPage
 		{
 			HeroInfo heroInfo = go.GetComponent<HeroStrSelectItem>().heroInfo;
 			hero2BeMelted = heroInfo;
-			int num = 0;
+			int stoneCount = 0;
 			if (heroInfo.atkStrLevel > 0)
 			{
-				num += StrengthenTable.GetStrengthenData(0, heroInfo.atkStrLevel).decomCount;
+				stoneCount += StrengthenTable.GetStrengthenData(0, heroInfo.atkStrLevel).decomCount;
 			}
 			if (heroInfo.defStrLevel > 0)
 			{
-				num += StrengthenTable.GetStrengthenData(1, heroInfo.defStrLevel).decomCount;
+				stoneCount += StrengthenTable.GetStrengthenData(1, heroInfo.defStrLevel).decomCount;
 			}
 			if (heroInfo.hpStrLevel > 0)
 			{
-				num += StrengthenTable.GetStrengthenData(2, heroInfo.hpStrLevel).decomCount;
+				stoneCount += StrengthenTable.GetStrengthenData(2, heroInfo.hpStrLevel).decomCount;
 			}
-			ModelDialog(string.Format(StringResource.TEXT_MELTED_STR, num));
+			ModelDialog(string.Format(StringResource.TEXT_MELTED_STR, stoneCount));
 		}
 	}
 
@@ -88,25 +88,25 @@ public class MeltedPage : ScrollPage
 		{
 			Log_QL.Debug("in melting over");
 			HideModelDialog();
-			SMCardUnStrengthen sMCardUnStrengthen = eventReceiver.message as SMCardUnStrengthen;
-			if (sMCardUnStrengthen.errCode != 0)
+			SMCardUnStrengthen message = eventReceiver.message as SMCardUnStrengthen;
+			if (message.errCode != 0)
 			{
-				FeedBack(sMCardUnStrengthen.errCode.ToString());
+				FeedBack(message.errCode.ToString());
 			}
 			else
 			{
 				Log_QL.Debug("in melting later");
-				HeroInfo heroInfo = GameManager.instance.heroManager.GetHeroInfo(sMCardUnStrengthen.cardUid);
+				HeroInfo heroInfo = GameManager.instance.heroManager.GetHeroInfo(message.cardUid);
 				if (heroInfo == null)
 				{
-					Log_QL.Warn("Hero not found. " + sMCardUnStrengthen.cardUid);
+					Log_QL.Warn("Hero not found. " + message.cardUid);
 				}
 				else
 				{
 					heroInfo.Unstrengthen();
 				}
 				hero2BeMelted = null;
-				GameManager.instance.playerManager.playerData.strStoneCount = sMCardUnStrengthen.stoneCount;
+				GameManager.instance.playerManager.playerData.strStoneCount = message.stoneCount;
 				stoneLabel.text = GameManager.instance.playerManager.playerData.strStoneCount.ToString();
 				RefreshCurrPage();
 			}

@@ -14,13 +14,13 @@ public class RuneEquipItem : HeroHeadItem
             Log_QL.Error("haha");
         }
         base.Init();
-        UIButtonMessage component = this.headIcon.GetComponent<UIButtonMessage>();
-        if (component == null)
+        UIButtonMessage btnMsg = this.headIcon.GetComponent<UIButtonMessage>();
+        if (btnMsg == null)
         {
-            component = this.headIcon.gameObject.AddComponent<UIButtonMessage>();
+            btnMsg = this.headIcon.gameObject.AddComponent<UIButtonMessage>();
         }
-        component.target = base.gameObject;
-        component.functionName = "OnHeadIconClick";
+        btnMsg.target = base.gameObject;
+        btnMsg.functionName = "OnHeadIconClick";
         UIPanel panel = this.headIcon.GetComponent<UIPanel>();
         UnityEngine.Object.DestroyImmediate(panel);
     }

@@ -13,8 +13,8 @@ public class RuneFragmentItem : RuneHeadItem
     protected override void Init()
     {
         base.Init();
-        UIPanel component = base.runeIcon.GetComponent<UIPanel>();
-        UnityEngine.Object.DestroyImmediate(component);
+        UIPanel panel = base.runeIcon.GetComponent<UIPanel>();
+        UnityEngine.Object.DestroyImmediate(panel);
     }
 
     private void OnCombineBtn()

@@ -102,19 +102,19 @@ public class RunePackagePage : ScrollPage
 
     private void OnRuneLocked(lsGameMessage msg)
     {
-        LockRuneMessage mg = msg as LockRuneMessage;
+        LockRuneMessage lockMsg = msg as LockRuneMessage;
         RuneItem itemInfo;
         int k = 0;
         while (k < itemObjs.Count)
         {
             itemInfo = itemObjs[k].GetComponent<RuneItem>();
-            if (itemInfo.runeData.uid == mg.uId)
+            if (itemInfo.runeData.uid == lockMsg.uId)
             {
-                if (mg.lockUnlock == 0)
+                if (lockMsg.lockUnlock == 0)
                 {
                     NGUITools.SetActive(itemInfo.itemInfo.lockIcon.gameObject, true);
                 }
-                else if (mg.lockUnlock == 1)
+                else if (lockMsg.lockUnlock == 1)
                 {
                     NGUITools.SetActive(itemInfo.itemInfo.lockIcon.gameObject, false);
                 }

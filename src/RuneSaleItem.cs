@@ -11,10 +11,10 @@ public class RuneSaleItem : RuneHeadItem
     protected override void Init()
     {
         base.Init();
-        UIPanel component = base.runeIcon.GetComponent<UIPanel>();
-        if (component)
+        UIPanel panel = base.runeIcon.GetComponent<UIPanel>();
+        if (panel)
         {
-            UnityEngine.Object.DestroyImmediate(component);
+            UnityEngine.Object.DestroyImmediate(panel);
         }
     }
 

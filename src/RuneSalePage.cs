@@ -41,20 +41,20 @@ public class RuneSalePage : ScrollPage
 
     protected override void ShowItemsInfo(int itemIndex, int infoIndex)
     {
-        RuneSaleItem RuneSaleItem = itemObjs[itemIndex].GetComponent<RuneSaleItem>();
-        RuneSaleItem.runeData = grossItems[infoIndex];
+        RuneSaleItem runeSaleItem = itemObjs[itemIndex].GetComponent<RuneSaleItem>();
+        runeSaleItem.runeData = grossItems[infoIndex];
 
         UIButtonMessage btnMsg = itemObjs[itemIndex].AddComponent<UIButtonMessage>();
         btnMsg.target = gameObject;
         btnMsg.functionName = "OnItemChecked";
 
-        if (runesSold.Contains(RuneSaleItem.runeData.uid))
+        if (runesSold.Contains(runeSaleItem.runeData.uid))
         {
-            RuneSaleItem.check.isChecked = true;
+            runeSaleItem.check.isChecked = true;
         }
         else
         {
-            RuneSaleItem.check.isChecked = false;
+            runeSaleItem.check.isChecked = false;
         }
     }
 

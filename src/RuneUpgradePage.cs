@@ -286,16 +286,16 @@ public class RuneUpgradePage : Page {
         matsList.Clear();
 
         runesSelected.Clear();
-        GameNetwork.SMRuneLevelUp kLev = eventReceiver.message as GameNetwork.SMRuneLevelUp;
+        GameNetwork.SMRuneLevelUp levelUpMsg = eventReceiver.message as GameNetwork.SMRuneLevelUp;
         
-        if (runeBeUpgraded.runeId != kLev.runeId)
+        if (runeBeUpgraded.runeId != levelUpMsg.runeId)
         {
-            runeBeUpgraded.runeId = kLev.runeId;
-            runeBeUpgraded.runeTmp = DAO.RuneTable.GetRuneTmp(kLev.runeId);
+            runeBeUpgraded.runeId = levelUpMsg.runeId;
+            runeBeUpgraded.runeTmp = DAO.RuneTable.GetRuneTmp(levelUpMsg.runeId);
         }
-        runeBeUpgraded.runeExp = kLev.runedExp;
+        runeBeUpgraded.runeExp = levelUpMsg.runedExp;
 
-        GameManager.instance.runeManager.RemoveRunes(kLev.addRuneUids);
+        GameManager.instance.runeManager.RemoveRunes(levelUpMsg.addRuneUids);
         _expGot = 0;
         StopCoroutine("_GhostAddLabel");
         StopCoroutine("_GhostExpBar");
@@ -461,10 +461,9 @@ public class RuneUpgradePage : Page {
         barFullAS.Play();
         levelLabel.text = levelLabelValue.ToString();
         // 这里执行的是升级的逻辑，
-        int ii = nextLevelRune.upgradeId;
         if (nextLevelRune.upgradeId != 0)
         {
-            nextLevelRune = DAO.RuneTable.GetRuneTmp(ii);
+            nextLevelRune = DAO.RuneTable.GetRuneTmp(nextLevelRune.upgradeId);
             attrValueLabel.text = nextLevelRune.runeValue.ToString();
             levelLabel.text = nextLevelRune.level.ToString();
         }

@@ -15,8 +15,8 @@ public class RuneUpgradeSelectItem : RuneHeadItem
     protected override void Init()
     {
         base.Init();
-        UIPanel component = base.runeIcon.GetComponent<UIPanel>();
-        UnityEngine.Object.DestroyImmediate(component);
+        UIPanel panel = base.runeIcon.GetComponent<UIPanel>();
+        UnityEngine.Object.DestroyImmediate(panel);
     }
 
     public Data.RuneData runeData

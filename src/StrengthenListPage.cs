@@ -70,8 +70,7 @@ public class StrengthenListPage : ScrollPage {
 	private void OnItemClicked (GameObject go) {
 		if (ScrollPage.itemFuncNotResponsable) {return;}
 
-		HeroInfo ob = go.GetComponent<HeroStrSelectItem> ().heroInfo;
-		HeroStrengthenPage.hero2Strengthen = ob;
+		HeroStrengthenPage.hero2Strengthen = go.GetComponent<HeroStrSelectItem> ().heroInfo;
 		GameGUI.instance.SendMessage ("ToHeroStrengthenPage");
 	}
 }
