@@ -216,7 +216,7 @@ public class BreakThroughPage : Page
 		hero_Dock.Float();
 		hero_Dock.heroInfo = hero2BreakThrough;
 
-		mat1 = NGUITools.AddChild(leftAnim, matHeadIconPrefab).GetComponent<HeadIcon>().GetComponent<HeadIcon>();
+		mat1 = NGUITools.AddChild(leftAnim, matHeadIconPrefab).GetComponent<HeadIcon>();
 		mat1.GetComponent<Transform>().localPosition = mat1Pos;
 		mat1.heroInfo = hero2BreakThrough;
 		mat1.isMono = true;
@@ -235,7 +235,7 @@ public class BreakThroughPage : Page
 			case "A":
 			case "S":
 				NGUITools.SetActive(sPlusCard, false);
-				mat2 = NGUITools.AddChild(leftAnim, matHeadIconPrefab).GetComponent<HeadIcon>().GetComponent<HeadIcon>();
+				mat2 = NGUITools.AddChild(leftAnim, matHeadIconPrefab).GetComponent<HeadIcon>();
 				mat2.GetComponent<Transform>().localPosition = new Vector3(mat2PosX, mat1Pos.y, 0);
 				mat2.heroInfo = hero2BreakThrough;
 				mat2.isMono = true;

@@ -888,8 +888,6 @@ public class GeneralRecordPage : ScrollPage
 		AnimationClip curClip = new AnimationClip ();
 		curClip.legacy = true;
 		
-		curClip.legacy = true;
-		
 		Type type = typeof(Transform);
 		
 		curClip.SetCurve (string.Empty, type, LSString.LocalPositionX, curveAnimationX);

@@ -142,8 +142,8 @@ public class HeroEquipPage : Page {
 		this.skillLabel.text = hero2Show.cardData.initialStar.ToString ();
 
 		if (this.heroDock == null) {
-			GameObject heroDock = Resources.Load(lsTemplate + "hero_dock") as GameObject;
-			this.heroDock = (NGUITools.AddChild(this.heroDockPos.gameObject, heroDock)).GetComponent<Hero_Dock>();
+			GameObject heroDockPrefab = Resources.Load(lsTemplate + "hero_dock") as GameObject;
+			this.heroDock = NGUITools.AddChild(this.heroDockPos.gameObject, heroDockPrefab).GetComponent<Hero_Dock>();
 			this.heroDock.magnifier = 0.78125f;
 		}
 		

@@ -59,8 +59,7 @@ public class RuneIcon : MonoBehaviour
 
     private void OnPressed()
     {
-        Vector3 vector = new Vector3(1.2f, 1.2f, 1f);
-        base.GetComponent<Transform>().localScale = vector;
+        base.GetComponent<Transform>().localScale = new Vector3(1.2f, 1.2f, 1f);
     }
 
     private void OnReleased()
@@ -86,7 +85,7 @@ public class RuneIcon : MonoBehaviour
         {
             if (matRuneIcon2 == null)
             {
-                matRuneIcon2 = Resources.Load(LSString.lsTemplate + ("matRuneIcon")) as GameObject;
+                matRuneIcon2 = Resources.Load(LSString.lsTemplate + "matRuneIcon") as GameObject;
             }
             return matRuneIcon2;
         }
@@ -120,7 +119,7 @@ public class RuneIcon : MonoBehaviour
         {
             if (runeIcon2 == null)
             {
-                runeIcon2 = Resources.Load(LSString.lsTemplate + ("runeIcon")) as GameObject;
+                runeIcon2 = Resources.Load(LSString.lsTemplate + "runeIcon") as GameObject;
             }
             return runeIcon2;
         }

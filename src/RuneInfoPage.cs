@@ -104,7 +104,7 @@ public class RuneInfoPage : Page
             upgradeExp = runeUpgradeTmp.exp;
         }
         lsExpLabel.text = runeShow.runeExp.ToString() + "/" + upgradeExp.ToString();
-        expBar.sliderValue = (float)((float)runeShow.runeExp / (float)upgradeExp);
+        expBar.sliderValue = (float)runeShow.runeExp / upgradeExp;
 
         bool isEquip = false;
         HeroInfo[] heroes = GlobalInfo.heroesInfo;

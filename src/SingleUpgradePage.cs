@@ -185,7 +185,7 @@ public class SingleUpgradePage : Page {
 		}
 
 		for(int i = 0; i < matHeadIcons.Count; i++) {
-			DestroyImmediate(((HeadIcon)matHeadIcons[i]).gameObject);
+			DestroyImmediate(matHeadIcons[i].gameObject);
 		}
 		matHeadIcons.Clear();
 
