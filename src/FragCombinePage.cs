@@ -161,13 +161,13 @@ public class FragCombinePage : ScrollPage
         {
             for (int i = 0; i < len; i++)
             {
-                if (cardFragments[i].cardData.quality == 4
-                    || cardFragments[i].cardData.quality == 3)
+                if (cardFragments[i].cardData.quality == (int)CardData.QUALITY.SR
+                    || cardFragments[i].cardData.quality == (int)CardData.QUALITY.R)
                 {
                     grossItems.Add(cardFragments[i]);
                 }
 
-                if (cardFragments[i].cardData.quality == 5)
+                if (cardFragments[i].cardData.quality == (int)CardData.QUALITY.SSR)
                 {
                     cSR = true;
                 }
@@ -188,7 +188,7 @@ public class FragCombinePage : ScrollPage
 
             for (int i = 0; i < len; i++)
             {
-                if (cardFragments[i].cardData.quality == 5)
+                if (cardFragments[i].cardData.quality == (int)CardData.QUALITY.SSR)
                 {
                     grossItems.Add(cardFragments[i]);
                 }

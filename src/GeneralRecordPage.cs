@@ -376,7 +376,7 @@ public class GeneralRecordPage : ScrollPage
 		cardData = DAO.CardTable.GetCardData (cards [infoIndex].itemId);
 		item.heads [3].cardData = cardData;
 		item.heads [3].name = "3";
-		item.heads [3].isFrag = cards [infoIndex].itemKind == 6;
+		item.heads [3].isFrag = cards [infoIndex].itemKind == (int)ItemKind.FRAGMENT;
 
 		item.row = data.row;
 

@@ -340,7 +340,7 @@ public class HeroStrengthenPage : Page
             }
             else
             {
-                int addValue = CalcAddValue(atkNextData, hero2Strengthen.cardData.atk, 0, atkStrLevel);
+                int addValue = CalcAddValue(atkNextData, hero2Strengthen.cardData.atk, (int)StrType.strTypeAtk, atkStrLevel);
 
                 strResult.addLabel.text = "+" + addValue.ToString();
 
@@ -403,7 +403,7 @@ public class HeroStrengthenPage : Page
             }
             else
             {
-                int addValue = CalcAddValue(defNextData, hero2Strengthen.cardData.def, 1, defStrLevel);
+                int addValue = CalcAddValue(defNextData, hero2Strengthen.cardData.def, (int)StrType.strTypeDef, defStrLevel);
 
                 strResult.addLabel.text = "+" + addValue.ToString();
 
@@ -465,7 +465,7 @@ public class HeroStrengthenPage : Page
             }
             else
             {
-                int addValue = CalcAddValue(hpNextData, hero2Strengthen.cardData.hp, 2, hpStrLevel);
+                int addValue = CalcAddValue(hpNextData, hero2Strengthen.cardData.hp, (int)StrType.strTypeHp, hpStrLevel);
 
                 strResult.addLabel.text = "+" + addValue.ToString();
 

@@ -60,15 +60,15 @@ public class MeltedPage : ScrollPage
 			int stoneCount = 0;
 			if (heroInfo.atkStrLevel > 0)
 			{
-				stoneCount += StrengthenTable.GetStrengthenData(0, heroInfo.atkStrLevel).decomCount;
+				stoneCount += StrengthenTable.GetStrengthenData((int)StrType.strTypeAtk, heroInfo.atkStrLevel).decomCount;
 			}
 			if (heroInfo.defStrLevel > 0)
 			{
-				stoneCount += StrengthenTable.GetStrengthenData(1, heroInfo.defStrLevel).decomCount;
+				stoneCount += StrengthenTable.GetStrengthenData((int)StrType.strTypeDef, heroInfo.defStrLevel).decomCount;
 			}
 			if (heroInfo.hpStrLevel > 0)
 			{
-				stoneCount += StrengthenTable.GetStrengthenData(2, heroInfo.hpStrLevel).decomCount;
+				stoneCount += StrengthenTable.GetStrengthenData((int)StrType.strTypeHp, heroInfo.hpStrLevel).decomCount;
 			}
 			ModelDialog(string.Format(StringResource.TEXT_MELTED_STR, stoneCount));
 		}

@@ -84,7 +84,7 @@ public class StrengthenPage : Page {
 		StartCoroutine ("RotateInBtns");
 		drawStoneHint.SetActive (GameManager.instance.drawStone);
 		
-		if (NEWER.guideStep >= NEWER.LEVEL25_BREAKTHROUGH && playerLevel >= 25) {
+		if (NEWER.guideStep >= NEWER.LEVEL25_BREAKTHROUGH && playerLevel >= GameConfig.OPEN_LEVEL_CARD_TUPO) {
 			if (!breakThroughPageEntered) {
 				NGUITools.SetActive (newIcon, true);}
 			else {NGUITools.SetActive (newIcon, false);}
@@ -161,7 +161,7 @@ public class StrengthenPage : Page {
 			return;
 		}
 		
-		if (NEWER.guideStep >= NEWER.LEVEL25_BREAKTHROUGH && playerLevel >= 25) {
+		if (NEWER.guideStep >= NEWER.LEVEL25_BREAKTHROUGH && playerLevel >= GameConfig.OPEN_LEVEL_CARD_TUPO) {
 			if (!breakThroughPageEntered) {
 				breakThroughPageEntered = true;
 			}
