@@ -80,10 +80,10 @@ public class BreakThroughSelectPage : ScrollPage
         BreakThroughItem itemScript = itemObjs[itemIndex].GetComponent<BreakThroughItem>();
         itemScript.heroInfo = grossItems[infoIndex];
         itemScript.nameLabel.text = itemScript.heroInfo.name;
-        string maxStrLABEL = "/" + itemScript.heroInfo.maxStrLevel;
-        itemScript.atkLabel.text = "Lv:" + itemScript.heroInfo.atkStrLevel + maxStrLABEL;
-        itemScript.defLabel.text = "Lv:" + itemScript.heroInfo.defStrLevel + maxStrLABEL;
-        itemScript.hpLabel.text = "Lv:" + itemScript.heroInfo.hpStrLevel + maxStrLABEL;
+        string maxStrText = "/" + itemScript.heroInfo.maxStrLevel;
+        itemScript.atkLabel.text = "Lv:" + itemScript.heroInfo.atkStrLevel + maxStrText;
+        itemScript.defLabel.text = "Lv:" + itemScript.heroInfo.defStrLevel + maxStrText;
+        itemScript.hpLabel.text = "Lv:" + itemScript.heroInfo.hpStrLevel + maxStrText;
         itemScript.headIcon.heroInfo = itemScript.heroInfo;
 
         itemScript.levelLabel.text = GetQualityMaxLevel(itemScript.heroInfo.quality).ToString();
@@ -417,7 +417,7 @@ public class DrawStonePage : Page {
     }
 
     private bool stoneCountMax {
-        get { if (GameManager.instance.playerManager.playerData.strStoneCount >= 999) { return true; } return false;}
+        get { if (GameManager.instance.playerManager.playerData.strStoneCount >= GameConfig.MAX_STONE) { return true; } return false;}
     }
 
     private void OnDrawButton() {

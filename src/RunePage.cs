@@ -8,7 +8,7 @@ using System.Collections;
 public class RunePage : Page 
 {
     private GameObject[] btns = new GameObject[4];
-    private AudioSource mmAS;
+    private AudioSource runePageAS;
     private AudioClip runePageClip;
 
     void Awake()
@@ -17,11 +17,11 @@ public class RunePage : Page
         title = "fuwen";
 
         Transform[] srt = gameObject.GetComponentsInChildren<Transform>();
-        mmAS = gameObject.AddComponent<AudioSource>();
-        mmAS.loop = false;
-        mmAS.playOnAwake = false;
+        runePageAS = gameObject.AddComponent<AudioSource>();
+        runePageAS.loop = false;
+        runePageAS.playOnAwake = false;
         runePageClip = Resources.Load(LSString.audioPath + "runePage") as AudioClip;
-        mmAS.clip = runePageClip;
+        runePageAS.clip = runePageClip;
         foreach (Transform s in srt)
         {
             if ("chouqufuwen" == s.name)
@@ -48,7 +48,7 @@ public class RunePage : Page
         RuneUpgradePage.runeBeUpgraded = null;
         RuneUpgradePage.runesSelected.Clear();
         StartCoroutine("RotateInBtns");
-        mmAS.Play();
+        runePageAS.Play();
         return 0.5f;
     }
 
