@@ -376,7 +376,7 @@ public class GeneralRecordPage : ScrollPage
 		cardData = DAO.CardTable.GetCardData (cards [infoIndex].itemId);
 		item.heads [3].cardData = cardData;
 		item.heads [3].name = "3";
-		item.heads [3].isFrag = cards [infoIndex].itemKind == 6;
+		item.heads [3].isFrag = cards [infoIndex].itemKind == (int)ItemKind.FRAGMENT;
 
 		item.row = data.row;
 
@@ -886,8 +886,6 @@ public class GeneralRecordPage : ScrollPage
 		AnimationCurve curveAnimationZ = new AnimationCurve (keyAnimationZ);
 		// And they are going to be bundled into this.
 		AnimationClip curClip = new AnimationClip ();
-		curClip.legacy = true;
-		
 		curClip.legacy = true;
 		
 		Type type = typeof(Transform);

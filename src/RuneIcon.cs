@@ -9,7 +9,7 @@ public class RuneIcon : MonoBehaviour
     public UISprite headIcon;
     public UISprite frameIcon;
     public UILabel levelLabel;
-    private bool isFrag2;
+    private bool _isFrag;
     private Data.RuneTmp _rune;
 
     public string getFrameName(int type)
@@ -49,18 +49,17 @@ public class RuneIcon : MonoBehaviour
     {
         get
         {
-            return this.isFrag2;
+            return this._isFrag;
         }
         set
         {
-            this.isFrag2 = value;
+            this._isFrag = value;
         }
     }
 
     private void OnPressed()
     {
-        Vector3 vector = new Vector3(1.2f, 1.2f, 1f);
-        base.GetComponent<Transform>().localScale = vector;
+        base.GetComponent<Transform>().localScale = new Vector3(1.2f, 1.2f, 1f);
     }
 
     private void OnReleased()
@@ -86,7 +85,7 @@ public class RuneIcon : MonoBehaviour
         {
             if (matRuneIcon2 == null)
             {
-                matRuneIcon2 = Resources.Load(LSString.lsTemplate + ("matRuneIcon")) as GameObject;
+                matRuneIcon2 = Resources.Load(LSString.lsTemplate + "matRuneIcon") as GameObject;
             }
             return matRuneIcon2;
         }
@@ -120,7 +119,7 @@ public class RuneIcon : MonoBehaviour
         {
             if (runeIcon2 == null)
             {
-                runeIcon2 = Resources.Load(LSString.lsTemplate + ("runeIcon")) as GameObject;
+                runeIcon2 = Resources.Load(LSString.lsTemplate + "runeIcon") as GameObject;
             }
             return runeIcon2;
         }

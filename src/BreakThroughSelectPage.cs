@@ -80,10 +80,10 @@ public class BreakThroughSelectPage : ScrollPage
         BreakThroughItem itemScript = itemObjs[itemIndex].GetComponent<BreakThroughItem>();
         itemScript.heroInfo = grossItems[infoIndex];
         itemScript.nameLabel.text = itemScript.heroInfo.name;
-        string maxStrLABEL = "/" + itemScript.heroInfo.maxStrLevel;
-        itemScript.atkLabel.text = "Lv:" + itemScript.heroInfo.atkStrLevel + maxStrLABEL;
-        itemScript.defLabel.text = "Lv:" + itemScript.heroInfo.defStrLevel + maxStrLABEL;
-        itemScript.hpLabel.text = "Lv:" + itemScript.heroInfo.hpStrLevel + maxStrLABEL;
+        string maxStrText = "/" + itemScript.heroInfo.maxStrLevel;
+        itemScript.atkLabel.text = "Lv:" + itemScript.heroInfo.atkStrLevel + maxStrText;
+        itemScript.defLabel.text = "Lv:" + itemScript.heroInfo.defStrLevel + maxStrText;
+        itemScript.hpLabel.text = "Lv:" + itemScript.heroInfo.hpStrLevel + maxStrText;
         itemScript.headIcon.heroInfo = itemScript.heroInfo;
 
         itemScript.levelLabel.text = GetQualityMaxLevel(itemScript.heroInfo.quality).ToString();
@@ -154,22 +154,22 @@ public class DrawStonePage : Page {
 
     private int _maxDrawTime = 0;
     private int _maxAdjTime = 0;
-    private int _drawTime2 = 0;
-    private int _adjTime2 = 0;
+    private int _drawTime = 0;
+    private int _adjTime = 0;
 
     private int drawTime {
-        get { return _drawTime2; }
+        get { return _drawTime; }
         set { 
-            _drawTime2 = value;
-            pageInfo.chouqucishuLable.text = string.Format("{0}/{1}", _drawTime2, _maxDrawTime );
+            _drawTime = value;
+            pageInfo.chouqucishuLable.text = string.Format("{0}/{1}", _drawTime, _maxDrawTime );
         }
     }
 
     private int adjTime {
-        get { return _adjTime2 ; }
+        get { return _adjTime ; }
         set {
-            _adjTime2 = value;
-            pageInfo.gaiyunLabel.text = string.Format("{0}/{1}", _adjTime2, _maxAdjTime);
+            _adjTime = value;
+            pageInfo.gaiyunLabel.text = string.Format("{0}/{1}", _adjTime, _maxAdjTime);
         }
     }
 
@@ -417,7 +417,7 @@ public class DrawStonePage : Page {
     }
 
     private bool stoneCountMax {
-        get { if (GameManager.instance.playerManager.playerData.strStoneCount >= 999) { return true; } return false;}
+        get { if (GameManager.instance.playerManager.playerData.strStoneCount >= GameConfig.MAX_STONE) { return true; } return false;}
     }
 
     private void OnDrawButton() {
@@ -472,12 +472,12 @@ public class DrawStonePage : Page {
 
     }
 
-    int frameIndex2 = 0;
+    int _frameIndex = 0;
 
     int frameIndex {
-        get{ return frameIndex2; }
+        get{ return _frameIndex; }
 		set {
-			frameIndex2 = value;
+			_frameIndex = value;
 			Vector3 relativePosBetweenFrameAndGrid;
 			relativePosBetweenFrameAndGrid.x = 0;
 			relativePosBetweenFrameAndGrid.y = 0;
@@ -749,7 +749,7 @@ public class DrawStonePage : Page {
 
     void ResetUseStoneLabel()
     {
-        if ( !_drawing || _adjTime2 > 0 || frameIndex2 == 8)
+        if ( !_drawing || _adjTime > 0 || _frameIndex == 8)
         {
             NGUITools.SetActive(useStoneLabel.gameObject, false);
         }
