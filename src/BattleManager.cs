@@ -1,4 +1,11 @@
-using System.Collections; using System.Collections.Generic; using System; using System.Linq; using System.Reflection; using UnityEngine; using System.Linq.Expressions; using System.IO; using GameNetwork; using Newtonsoft.Json; using Newtonsoft.Json.Linq; using Newtonsoft.Json.Serialization; using Data; using System.Text.RegularExpressions; using System.Text; namespace CallaBex{
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using GameNetwork;
+using Data;
+
+namespace CallaBex
+{
 /// <summary>
 /// 战斗管理器.在战斗场景
 /// </summary>
@@ -22,16 +29,16 @@ public class BattleManager:Page{
     /// </summary>
     static string roundStrPath="RoundPics/";
 
-    private static int currWaveIndex2=0;
+    private static int _currWaveIndex=0;
 
     public static int currWaveIndex
     {
         get{
-            Log_QL.Debug("currWaveIndex:"+currWaveIndex2);
-            return currWaveIndex2;
+            Log_QL.Debug("currWaveIndex:"+_currWaveIndex);
+            return _currWaveIndex;
         }
         set{
-            currWaveIndex2=value;
+            _currWaveIndex=value;
             Log_QL.Debug("currWaveIndex:"+value);
         }
     }
@@ -109,13 +116,13 @@ public class BattleManager:Page{
 
     public static int currR=0;
 
-    float cdTime2;
+    float _cdTime;
     float nextTime;
     public float cdTime
 	{
 		get
 		{
-			return cdTime2;
+			return _cdTime;
 		}
 		set
 		{
@@ -125,7 +132,7 @@ public class BattleManager:Page{
             }
 
 			nextTime=Time.time+value;
-			cdTime2=value;
+			_cdTime=value;
 
 			string func="HoldAttack";
 
@@ -273,7 +280,7 @@ public class BattleManager:Page{
 
     IEnumerator HoldAttack()
     {
-        yield return new WaitForSeconds(cdTime2);
+        yield return new WaitForSeconds(_cdTime);
 
         suspendAttack=false;
     }

@@ -1487,13 +1487,13 @@ public class FightingPage : Page
 		TrophyOver
 	}
 	
-	private CountStep countStep2;
+	private CountStep _countStep;
 	CountStep countStep
 	{
-		get{return countStep2;}
+		get{return _countStep;}
 		set
 		{
-			countStep2 = value;
+			_countStep = value;
 			Log_QL.Debug(value.ToString());
 		}
 	}

@@ -30,8 +30,8 @@ public class Hero_Dock : MonoBehaviour{
 	private GameObject tempEffect_Fk;
 	private bool isSPlusCard;
 	
-	private HeroInfo heroInfo2;
-	private Data.CardData cardData2;
+	private HeroInfo _heroInfo;
+	private Data.CardData _cardData;
 	private static string floatAnim="float";
 	private static float floatCycle=1;
 	private static string lsTemplate="lsTemplate/";
@@ -82,9 +82,9 @@ public class Hero_Dock : MonoBehaviour{
 				cardData=value.cardData;
 			isFragment=false;
 			
-			heroInfo2=value;
+			_heroInfo=value;
 		}
-		get{return heroInfo2;}
+		get{return _heroInfo;}
 	}
 	
 	public CardFragmentInfo fragmentInfo{
@@ -110,8 +110,8 @@ public class Hero_Dock : MonoBehaviour{
 				return;
 			}
 			
-			cardData2=value;
-			heroInfo2=new HeroInfo(cardData2);
+			_cardData=value;
+			_heroInfo=new HeroInfo(_cardData);
 			
 			Texture2D temp= Resources.Load(GlobalInfo.cardsPath + value.bigImg) as Texture2D;
 			if(!temp)
@@ -186,7 +186,7 @@ public class Hero_Dock : MonoBehaviour{
 			#endregion
 		}
 		get{
-			return cardData2;
+			return _cardData;
 		}
 	}
 	

@@ -88,11 +88,11 @@ public class lsEnermy : lsHero {
 		}
 	}
 
-	private bool isBoss2 = false;
+	private bool _isBoss = false;
 	public bool isBoss{
-		get{ return isBoss2; }
+		get{ return _isBoss; }
 		set{
-			isBoss2 = value;
+			_isBoss = value;
 			if (value) {
 				Transform dockTrans = dock.transform;
 				if (!string.IsNullOrEmpty (heroInfo.cardData.baseBehind)) {

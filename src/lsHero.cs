@@ -21,11 +21,11 @@ public class lsHero : MonoBehaviour
     {
         get
         {
-            if (shadowObj2 == null)
+            if (_shadowObj == null)
             {
-                shadowObj2 = Resources.Load(LSString.lsTemplate + heroShadow) as GameObject;
+                _shadowObj = Resources.Load(LSString.lsTemplate + heroShadow) as GameObject;
             }
-            return shadowObj2;
+            return _shadowObj;
         }
     }
     
@@ -33,11 +33,11 @@ public class lsHero : MonoBehaviour
     {
         get
         {
-            if (deathTalkPrefab2 == null)
+            if (_deathTalkPrefab == null)
             {
-                deathTalkPrefab2 = (Resources.Load(LSString.lsTemplate + "deathTalk") as GameObject);
+                _deathTalkPrefab = Resources.Load(LSString.lsTemplate + "deathTalk") as GameObject;
             }
-            return deathTalkPrefab2;
+            return _deathTalkPrefab;
         }
     }
     
@@ -45,11 +45,11 @@ public class lsHero : MonoBehaviour
     {
         get
         {
-            if (buffIcon2 == null)
+            if (_buffIcon == null)
             {
-                buffIcon2 = (Resources.Load(LSString.lsTemplate + buffIconStr) as GameObject);
+                _buffIcon = Resources.Load(LSString.lsTemplate + buffIconStr) as GameObject;
             }
-            return buffIcon2;
+            return _buffIcon;
         }
     }
     
@@ -57,11 +57,11 @@ public class lsHero : MonoBehaviour
     {
         get
         {
-            if (buffInfo2 == null)
+            if (_buffInfo == null)
             {
-                buffInfo2 = (Resources.Load(LSString.lsTemplate + "buffInfo") as GameObject);
+                _buffInfo = Resources.Load(LSString.lsTemplate + "buffInfo") as GameObject;
             }
-            return buffInfo2;
+            return _buffInfo;
         }
     }
     
@@ -69,11 +69,11 @@ public class lsHero : MonoBehaviour
     {
         get
         {
-            if (dieClip2 == null)
+            if (_dieClip == null)
             {
-                dieClip2 = (Resources.Load(LSString.audioPath + "die") as AudioClip);
+                _dieClip = Resources.Load(LSString.audioPath + "die") as AudioClip;
             }
-            return dieClip2;
+            return _dieClip;
         }
     }
     
@@ -81,11 +81,11 @@ public class lsHero : MonoBehaviour
     {
         get
         {
-            if (dodgeClip2 == null)
+            if (_dodgeClip == null)
             {
-                dodgeClip2 = (Resources.Load(LSString.audioPath + dodge) as AudioClip);
+                _dodgeClip = Resources.Load(LSString.audioPath + dodge) as AudioClip;
             }
-            return dodgeClip2;
+            return _dodgeClip;
         }
     }
     
@@ -93,11 +93,11 @@ public class lsHero : MonoBehaviour
     {
         get
         {
-            return name2Spell2;
+            return _name2Spell;
         }
         set
         {
-            name2Spell2 = value;
+            _name2Spell = value;
         }
     }
     
@@ -105,11 +105,11 @@ public class lsHero : MonoBehaviour
     {
         get
         {
-            return heroInfo2;
+            return _heroInfo;
         }
         set
         {
-            heroInfo2 = value;
+            _heroInfo = value;
             this.isDead = false;
             NGUITools.SetActive(this.image.GetComponent<Transform>().parent.gameObject, value != null);
             if (value != null)
@@ -231,7 +231,7 @@ public class lsHero : MonoBehaviour
     {
         set
         {
-            this.walkSoundEnabled2 = value;
+            this._walkSoundEnabled = value;
         }
     }
     
@@ -1744,19 +1744,19 @@ public class lsHero : MonoBehaviour
         yield break;
     }
     
-    private static GameObject shadowObj2 = null;
+    private static GameObject _shadowObj = null;
     
-    private static GameObject deathTalkPrefab2 = null;
+    private static GameObject _deathTalkPrefab = null;
     
-    private static GameObject buffIcon2 = null;
+    private static GameObject _buffIcon = null;
     
-    private static GameObject buffInfo2 = null;
+    private static GameObject _buffInfo = null;
     
-    private static AudioClip dieClip2 = null;
+    private static AudioClip _dieClip = null;
     
-    private static AudioClip dodgeClip2 = null;
+    private static AudioClip _dodgeClip = null;
     
-    private static Dictionary<string, GameObject> name2Spell2 = new Dictionary<string, GameObject>();
+    private static Dictionary<string, GameObject> _name2Spell = new Dictionary<string, GameObject>();
     
     public static Vector3 dockEffectFkPos = new Vector3(0f, -130f, -15f);
     
@@ -1831,9 +1831,9 @@ public class lsHero : MonoBehaviour
     
     public UISlider hpSlider;
     
-    private HeroInfo heroInfo2;
+    private HeroInfo _heroInfo;
     
-    private bool walkSoundEnabled2;
+    private bool _walkSoundEnabled;
     
     protected int _teamIndex;
     

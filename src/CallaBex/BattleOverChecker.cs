@@ -1,11 +1,12 @@
-using System.Collections.Generic;
-namespace CallaBex{public class BattleOverChecker
+namespace CallaBex
 {
-    private static int levelId2;
+public class BattleOverChecker
+{
+    private static int _levelId;
     public static int levelId
     {
-        get{return levelId2;}
-        set{levelId2=value;}
+        get{return _levelId;}
+        set{_levelId=value;}
     }
 
     public static bool lastBattleIsOver=true;
