@@ -125,22 +125,22 @@ public class lsHero : MonoBehaviour
                     this.myUIPanel.alpha = 1f;
                 }
                 this.image.mainTexture = texture;
-                string str = "job_";
+                string jobPrefix = "job_";
                 if (value.cardData.job == 0)
                 {
-                    this.type.spriteName = str + "str";
+                    this.type.spriteName = jobPrefix + "str";
                 }
                 else if (value.cardData.job == 1)
                 {
-                    this.type.spriteName = str + "dod";
+                    this.type.spriteName = jobPrefix + "dod";
                 }
                 else if (value.cardData.job == 2)
                 {
-                    this.type.spriteName = str + "int";
+                    this.type.spriteName = jobPrefix + "int";
                 }
                 this.type.MakePixelPerfect();
-                string text = "dock_" + this.heroInfo.quality.ToString();
-                string text2 = "gloriousBk_";
+                string dockName = "dock_" + this.heroInfo.quality.ToString();
+                string bkPrefix = "gloriousBk_";
                 this.isSPlusCard = false;
                 if (this.mySPlusBk != null)
                 {
@@ -151,15 +151,15 @@ public class lsHero : MonoBehaviour
                 {
                     if (value.quality == 4)
                     {
-                        this.dock_Bk.spriteName = text2 + "A";
+                        this.dock_Bk.spriteName = bkPrefix + "A";
                     }
                     else if (value.quality == 5)
                     {
-                        this.dock_Bk.spriteName = text2 + "S";
+                        this.dock_Bk.spriteName = bkPrefix + "S";
                     }
                     else if (value.quality == 6)
                     {
-                        this.dock_Bk.spriteName = text2 + "S+";
+                        this.dock_Bk.spriteName = bkPrefix + "S+";
                         if (this.mySPlusBk == null)
                         {
                             this.mySPlusBk = NGUITools.AddChild(this.dock.transform.parent.gameObject, lsHero.effect_sPlusBkPrefab);
@@ -192,14 +192,14 @@ public class lsHero : MonoBehaviour
                 {
                     NGUITools.SetActive(this.dock_Bk.gameObject, false);
                 }
-                if (this.dock.atlas.GetSprite(text) == null)
+                if (this.dock.atlas.GetSprite(dockName) == null)
                 {
                     this.dock.enabled = false;
                 }
                 else
                 {
                     this.dock.enabled = true;
-                    this.dock.spriteName = text;
+                    this.dock.spriteName = dockName;
                     this.dock.MakePixelPerfect();
                 }
                 if (this.hpSlider != null)
@@ -318,7 +318,7 @@ public class lsHero : MonoBehaviour
         {
             this._anim = base.gameObject.AddComponent<Animation>();
         }
-        (this.imageHolderAnim["dodge"]).weight = 10f;
+        this.imageHolderAnim["dodge"].weight = 10f;
         if (!GlobalInfo.inBattle)
         {
             UnityEngine.Object.DestroyImmediate(this.hpSlider.gameObject);
@@ -326,11 +326,11 @@ public class lsHero : MonoBehaviour
         }
         if (lsHero.bossEffect_bkPrefab == null)
         {
-            string str = "effect_";
-            lsHero.bossEffect_bkPrefab = (Resources.Load(LSString.lsTemplate + str + "bossBk") as GameObject);
-            lsHero.dockEffect_fkPrefab = (Resources.Load(LSString.lsTemplate + str + "dockFk") as GameObject);
-            lsHero.effect_sPlusBkPrefab = (Resources.Load(LSString.lsTemplate + str + "sPlusBk") as GameObject);
-            lsHero.effect_sPlusFkPrefab = (Resources.Load(LSString.lsTemplate + str + "sPlusFk") as GameObject);
+            string effectPrefix = "effect_";
+            lsHero.bossEffect_bkPrefab = Resources.Load(LSString.lsTemplate + effectPrefix + "bossBk") as GameObject;
+            lsHero.dockEffect_fkPrefab = Resources.Load(LSString.lsTemplate + effectPrefix + "dockFk") as GameObject;
+            lsHero.effect_sPlusBkPrefab = Resources.Load(LSString.lsTemplate + effectPrefix + "sPlusBk") as GameObject;
+            lsHero.effect_sPlusFkPrefab = Resources.Load(LSString.lsTemplate + effectPrefix + "sPlusFk") as GameObject;
         }
         this.HideHp();
         NGUITools.SetActive(this.dock_Bk.gameObject, false);
@@ -356,8 +356,7 @@ public class lsHero : MonoBehaviour
     private void RecoverSelf()
     {
         this.image.color = Color.white;
-        UITexture component = this.image.GetComponent<UITexture>();
-        component.color = Color.white;
+        this.image.GetComponent<UITexture>().color = Color.white;
         AnimationClip animationClip = new AnimationClip();
         animationClip.legacy = true;
         Vector3 battlePos;
@@ -536,18 +535,18 @@ public class lsHero : MonoBehaviour
             int buffCount = 0;
             for (int i = 0; i < targetData.attachBuff.Length; i++)
             {
-                Data.SkillData skillData2 = DAO.SkillTable.GetSkillData(targetData.attachBuff[i]);
-                this.Buff(skillData2.buffIcon1);
-                this.Buff(skillData2.buffIcon2);
-                if (!string.IsNullOrEmpty(skillData2.buffIcon1))
+                Data.SkillData buffSkillData = DAO.SkillTable.GetSkillData(targetData.attachBuff[i]);
+                this.Buff(buffSkillData.buffIcon1);
+                this.Buff(buffSkillData.buffIcon2);
+                if (!string.IsNullOrEmpty(buffSkillData.buffIcon1))
                 {
                     buffCount++;
                 }
-                if (!string.IsNullOrEmpty(skillData2.buffIcon2))
+                if (!string.IsNullOrEmpty(buffSkillData.buffIcon2))
                 {
                     buffCount++;
                 }
-                this.SteadyGenerate(this.trans, skillData2.buffEffect);
+                this.SteadyGenerate(this.trans, buffSkillData.buffEffect);
             }
             if (skillData.isSkillStar != 0)
             {
@@ -728,7 +727,7 @@ public class lsHero : MonoBehaviour
                 this.SteadyGenerate(this.trans, attkRes, 0.2f);
                 this.SkillFlash();
                 Log_QL.Debug(this.heroInfo.name + "--------------------------------melee skill one by one hit");
-                this.cdTime = this.skillFlashTime + 0.2f + actionTime * (float)noOfTargets + 0.3f;
+                this.cdTime = this.skillFlashTime + 0.2f + actionTime * noOfTargets + 0.3f;
                 yield return new WaitForSeconds(this.skillFlashTime);
                 this.RecoverVector();
                 this.RecoverImageHolder();
@@ -741,7 +740,7 @@ public class lsHero : MonoBehaviour
                 this.SkillFlash();
                 this.SteadyGenerate(this.trans, attkRes, 0f);
                 yield return new WaitForSeconds(0.5f);
-                this.cdTime = actionTime * (float)noOfTargets;
+                this.cdTime = actionTime * noOfTargets;
             }
             for (int j = 0; j < noOfTargets; j++)
             {
@@ -778,7 +777,7 @@ public class lsHero : MonoBehaviour
             }
             if (skillData.skillAction == "action_arrow_interval")
             {
-                this.cdTime = (float)noOfTargets * Arrow.arrowTime + 0.15f;
+                this.cdTime = noOfTargets * Arrow.arrowTime + 0.15f;
                 Arrow.flyMode = FlyMode.Arrow;
                 for (int j = 0; j < noOfTargets; j++)
                 {
@@ -804,10 +803,10 @@ public class lsHero : MonoBehaviour
                 float lag = 0f;
                 if (lsHero.name2Spell.ContainsKey(sceneRes))
                 {
-                    SceneSpell component = lsHero.name2Spell[sceneRes].GetComponent<SceneSpell>();
-                    if (component != null)
+                    SceneSpell sceneSpell = lsHero.name2Spell[sceneRes].GetComponent<SceneSpell>();
+                    if (sceneSpell != null)
                     {
-                        lag = component.attackLag;
+                        lag = sceneSpell.attackLag;
                     }
                     else
                     {
@@ -859,7 +858,7 @@ public class lsHero : MonoBehaviour
             }
             else if (skillData.skillAction == "action_magic_interval")
             {
-                this.cdTime = (float)noOfTargets * Arrow.magicTime + 0.7f;
+                this.cdTime = noOfTargets * Arrow.magicTime + 0.7f;
                 Arrow.flyMode = FlyMode.Magic;
                 for (int j = 0; j < noOfTargets; j++)
                 {
@@ -939,7 +938,7 @@ public class lsHero : MonoBehaviour
     private IEnumerator GenerateShadow2(AnimationClip moveClip)
     {
         int count = 3;
-        float alphaInterval = 0.8f / (float)(count + 1);
+        float alphaInterval = 0.8f / (count + 1);
         string shadowMove = "shadowMove";
         for (int i = count; i >= 0; i--)
         {
@@ -949,7 +948,7 @@ public class lsHero : MonoBehaviour
             shadow.icon.mainTexture = this.image.mainTexture;
             shadow.trans.localPosition = this.trans.localPosition;
             shadow.anim.AddClip(moveClip, shadowMove);
-            shadow.imageAlpha = alphaInterval * (float)i;
+            shadow.imageAlpha = alphaInterval * i;
             shadow.anim.Play(shadowMove);
             yield return new WaitForSeconds(0.03f);
         }
@@ -998,7 +997,7 @@ public class lsHero : MonoBehaviour
                 clone = NGUITools.AddChild(this.trans.parent.gameObject, lsHero.name2Spell[type]);
                 this.faintEffect = clone;
                 cloneTrans = clone.GetComponent<Transform>();
-                cloneTrans.localPosition = target.localPosition + Spells.offsetVec + new Vector3(0f, 70f * x, (float)this.spellOffset);
+                cloneTrans.localPosition = target.localPosition + Spells.offsetVec + new Vector3(0f, 70f * x, this.spellOffset);
             }
             yield break;
         }
@@ -1006,11 +1005,11 @@ public class lsHero : MonoBehaviour
         {
             if (this.silenceEffect == null)
             {
-                float x2 = (!(this is lsMyHero)) ? (this as lsEnermy).magnifier.localScale.x : 1f;
+                float x = (!(this is lsMyHero)) ? (this as lsEnermy).magnifier.localScale.x : 1f;
                 clone = NGUITools.AddChild(this.trans.parent.gameObject, lsHero.name2Spell[type]);
                 this.silenceEffect = clone;
                 cloneTrans = clone.GetComponent<Transform>();
-                cloneTrans.localPosition = target.localPosition + Spells.offsetVec + new Vector3(0f, 70f * x2, (float)this.spellOffset);
+                cloneTrans.localPosition = target.localPosition + Spells.offsetVec + new Vector3(0f, 70f * x, this.spellOffset);
                 cloneTrans.parent = this.trans;
             }
             yield break;
@@ -1078,8 +1077,7 @@ public class lsHero : MonoBehaviour
             GameObject spell = NGUITools.AddChild(this.trans.parent.gameObject, lsHero.name2Spell[spellName]);
             Transform spTrans = spell.GetComponent<Transform>();
             spTrans.localPosition = this.trans.localPosition + Spells.offsetVec;
-            Arrow component = spell.GetComponent<Arrow>();
-            component.Fly2Target(targetLocal + Spells.offsetVec);
+            spell.GetComponent<Arrow>().Fly2Target(targetLocal + Spells.offsetVec);
         }
         yield break;
     }
@@ -1203,7 +1201,7 @@ public class lsHero : MonoBehaviour
         {
             this.GenerateShadow(moveClip);
         }
-        (this._anim[action_melee]).weight = 10f;
+        this._anim[action_melee].weight = 10f;
         this._anim.CrossFade(action_melee, lsHero.recoverTime, PlayMode.StopAll);
         base.Invoke("InvokeDust", actionTime);
         yield break;
@@ -1373,7 +1371,7 @@ public class lsHero : MonoBehaviour
         {
             if (this.buffIconList[i].GetComponent<BuffIcon>().iconSprite.spriteName == buffIconName)
             {
-                (this.buffIconList[i].GetComponent<BuffIcon>()).count++;
+                this.buffIconList[i].GetComponent<BuffIcon>().count++;
             }
         }
         for (int i = 0; i < this.buffIconList.Count; i++)
@@ -1401,21 +1399,15 @@ public class lsHero : MonoBehaviour
         this.buffIconList.Add(tempObj);
         for (int i = 0; i < this.buffIconList.Count; i++)
         {
-            Log_QL.Warn(string.Concat(new object[]
-            {
-                "buff icon:",
-                this.buffIconList[i].GetComponent<BuffIcon>().iconSprite.spriteName,
-                " at ",
-                i
-            }));
+            Log_QL.Warn("buff icon:" + this.buffIconList[i].GetComponent<BuffIcon>().iconSprite.spriteName + " at " + i);
             float x = (!(this is lsMyHero)) ? (this as lsEnermy).magnifier.localScale.x : 1f;
             if (i < 5)
             {
-                this.buffIconList[i].GetComponent<Transform>().localPosition = new Vector3((float)(-30 + 23 * i), -160f * x, 0f);
+                this.buffIconList[i].GetComponent<Transform>().localPosition = new Vector3(-30 + 23 * i, -160f * x, 0f);
             }
             else
             {
-                this.buffIconList[i].GetComponent<Transform>().localPosition = new Vector3((float)(-30 + 23 * (i - 5)), -160f * x - 40f, 0f);
+                this.buffIconList[i].GetComponent<Transform>().localPosition = new Vector3(-30 + 23 * (i - 5), -160f * x - 40f, 0f);
             }
         }
         yield break;
@@ -1478,12 +1470,12 @@ public class lsHero : MonoBehaviour
         Log_QL.Warn("Removing buff:" + buff);
         for (int i = 0; i < this.buffIconList.Count; i++)
         {
-            BuffIcon component = this.buffIconList[i].GetComponent<BuffIcon>();
-            if (component.iconSprite.spriteName == buff)
+            BuffIcon icon = this.buffIconList[i].GetComponent<BuffIcon>();
+            if (icon.iconSprite.spriteName == buff)
             {
-                component.count--;
+                icon.count--;
             }
-            if (component.count == 0)
+            if (icon.count == 0)
             {
                 UnityEngine.Object.DestroyImmediate(this.buffIconList[i]);
                 this.buffIconList.RemoveAt(i);
@@ -1495,11 +1487,11 @@ public class lsHero : MonoBehaviour
         {
             if (i < 5)
             {
-                this.buffIconList[i].GetComponent<Transform>().localPosition = new Vector3((float)(-30 + 23 * i), -160f * x, 0f);
+                this.buffIconList[i].GetComponent<Transform>().localPosition = new Vector3(-30 + 23 * i, -160f * x, 0f);
             }
             else
             {
-                this.buffIconList[i].GetComponent<Transform>().localPosition = new Vector3((float)(-30 + 23 * (i - 5)), -200f * x, 0f);
+                this.buffIconList[i].GetComponent<Transform>().localPosition = new Vector3(-30 + 23 * (i - 5), -200f * x, 0f);
             }
         }
     }
@@ -1542,7 +1534,7 @@ public class lsHero : MonoBehaviour
         BattleBkGnd.instance.SendMessage("MaskBkGnd", true);
         yield return new WaitForSeconds(delay);
         GameObject spell = NGUITools.AddChild(this.transform.parent.gameObject, lsHero.name2Spell[spellName]);
-        Transform trans = spell.GetComponent<Transform>();
+        Transform spellTrans = spell.GetComponent<Transform>();
         lsHero[] heros;
         if (this is lsMyHero)
         {
@@ -1555,7 +1547,7 @@ public class lsHero : MonoBehaviour
         if (target == 1)
         {
             string func_StartEffect = "StartEffect";
-            trans.localPosition = new Vector3(lsHero.targetPosXAtSceneSpellTargetOne, (float)((!(this is lsMyHero)) ? ((MyTroop.foreY + MyTroop.behindY) / 2) : ((EnermyTroop.foreY + EnermyTroop.behindY) / 2)), -100f);
+            spellTrans.localPosition = new Vector3(lsHero.targetPosXAtSceneSpellTargetOne, (!(this is lsMyHero)) ? (MyTroop.foreY + MyTroop.behindY) / 2 : (EnermyTroop.foreY + EnermyTroop.behindY) / 2, -100f);
             if (this is lsMyHero)
             {
                 spell.SendMessage(func_StartEffect, true);
@@ -1578,11 +1570,11 @@ public class lsHero : MonoBehaviour
             }
             if (foreExist)
             {
-                trans.localPosition = new Vector3(0f, (float)((!(this is lsMyHero)) ? MyTroop.foreY : EnermyTroop.foreY), -100f);
+                spellTrans.localPosition = new Vector3(0f, (!(this is lsMyHero)) ? MyTroop.foreY : EnermyTroop.foreY, -100f);
             }
             else
             {
-                trans.localPosition = new Vector3(0f, (float)((!(this is lsMyHero)) ? MyTroop.behindY : EnermyTroop.behindY), -100f);
+                spellTrans.localPosition = new Vector3(0f, (!(this is lsMyHero)) ? MyTroop.behindY : EnermyTroop.behindY, -100f);
             }
         }
         else if (target == 4)
@@ -1592,11 +1584,7 @@ public class lsHero : MonoBehaviour
             {
                 if (heros[i] != null)
                 {
-                    Log_QL.Debug(string.Concat(new object[]
-                    {
-                        i,
-                        heros[i].isDead
-                    }));
+                    Log_QL.Debug(i.ToString() + heros[i].isDead);
                     if (!heros[i].isDead)
                     {
                         behindExist = true;
@@ -1606,16 +1594,16 @@ public class lsHero : MonoBehaviour
             }
             if (behindExist)
             {
-                trans.localPosition = new Vector3(0f, (float)((!(this is lsMyHero)) ? MyTroop.behindY : EnermyTroop.behindY), -100f);
+                spellTrans.localPosition = new Vector3(0f, (!(this is lsMyHero)) ? MyTroop.behindY : EnermyTroop.behindY, -100f);
             }
             else
             {
-                trans.localPosition = new Vector3(0f, (float)((!(this is lsMyHero)) ? MyTroop.foreY : EnermyTroop.foreY), -100f);
+                spellTrans.localPosition = new Vector3(0f, (!(this is lsMyHero)) ? MyTroop.foreY : EnermyTroop.foreY, -100f);
             }
         }
         else if (target >= 7 && target <= 10)
         {
-            trans.localPosition = new Vector3(0f, (float)((!(this is lsMyHero)) ? ((MyTroop.foreY + MyTroop.behindY) / 2) : ((EnermyTroop.foreY + EnermyTroop.behindY) / 2)), -100f);
+            spellTrans.localPosition = new Vector3(0f, (!(this is lsMyHero)) ? (MyTroop.foreY + MyTroop.behindY) / 2 : (EnermyTroop.foreY + EnermyTroop.behindY) / 2, -100f);
         }
         yield break;
     }
@@ -1662,8 +1650,7 @@ public class lsHero : MonoBehaviour
         }
         if (!lsHero.name2Spell.ContainsKey(spellName))
         {
-            GameObject value = Resources.Load(Spells.spellsPath + spellName) as GameObject;
-            lsHero.name2Spell.Add(spellName, value);
+            lsHero.name2Spell.Add(spellName, Resources.Load(Spells.spellsPath + spellName) as GameObject);
         }
     }
     
@@ -1718,7 +1705,7 @@ public class lsHero : MonoBehaviour
             lsHero.walkRanMin = 5;
         }
         float originLength = this.imageHolderAnim["Walk"].length;
-        float setLength = 1.9f / (float)walkCycle;
+        float setLength = 1.9f / walkCycle;
         this.imageHolderAnim["Walk"].speed = originLength / setLength;
         this.hpSlider.value = 1f;
         this.hpRedBk.value = 1f;
