@@ -86,13 +86,13 @@ public class BattleManager:Page{
     /// 我的对象数组
     /// </summary>
     [HideInInspector]
-    public static lsMyHero[] myHeroes=new lsMyHero[10];
+    public static lsMyHero[] myHeroes=new lsMyHero[Troop.MAX_POS];
 
     /// <summary>
     /// 敌人对象数组
     /// </summary>
     [HideInInspector]
-    public static lsEnermy[] enermyHeroes=new lsEnermy[10];
+    public static lsEnermy[] enermyHeroes=new lsEnermy[Troop.MAX_POS];
 
     public static BattleManager instance;
 
@@ -185,10 +185,10 @@ public class BattleManager:Page{
 
         if (round1==null)
         {
-            round1=Resources.Load(roundStrPath+(fileName+"1").ToString()) as UnityEngine.Texture2D;
-            round2=Resources.Load(roundStrPath+(fileName+"2").ToString()) as UnityEngine.Texture2D;
-            round3=Resources.Load(roundStrPath+(fileName+"3").ToString()) as UnityEngine.Texture2D;
-            bossTex=Resources.Load(roundStrPath+"boss") as UnityEngine.Texture2D;
+            round1=Resources.Load(roundStrPath+(fileName+"1")) as Texture2D;
+            round2=Resources.Load(roundStrPath+(fileName+"2")) as Texture2D;
+            round3=Resources.Load(roundStrPath+(fileName+"3")) as Texture2D;
+            bossTex=Resources.Load(roundStrPath+"boss") as Texture2D;
         }
        
         NGUITools.SetActive(roundLabel.gameObject, false);
@@ -533,7 +533,7 @@ public class BattleManager:Page{
 
     void CheckBufferredSkill(FightData.BattleSkillStateData battleSkillState)
     {
-        for(int i=0;i<10;i++)
+        for(int i=0;i<Troop.MAX_POS;i++)
         {
             if(myHeroes[i]!=null)
             {
@@ -753,7 +753,7 @@ public class BattleManager:Page{
 
                 Log_QL.Debug((arg.message as SMStartFight).errCode);
 
-                if(message.errCode==1)
+                if(message.errCode==SMStartFight.ERR_ALREADY_IN_BATTLE)
                 {
                     Server.instance.Send(new CMContinueFight()
                         {
@@ -767,7 +767,7 @@ public class BattleManager:Page{
                             }
                         },new EventReceiver(gameObject,"GetFightData"));
                 }
-                else if(message.errCode==3)
+                else if(message.errCode==SMStartFight.ERR_CARD_BAG_FULL)
                 {
                     FeedBack(StringResource.MSG_CARDBAG_IS_FULL);
                     GameGUI.instance.SendMessage("ToMainPage");
@@ -793,11 +793,11 @@ public class BattleManager:Page{
             {
                 Log_QL.Warn("Continue fight fail. errCode="+message.errCode);
                 
-                if(message.errCode==21)
+                if(message.errCode==SMContinueFight.ERR_NOT_IN_BATTLE)
                 {
                     GameGUI.instance.SendMessage("ToMainPage");
                 }
-                else if(message.errCode==22)
+                else if(message.errCode==SMContinueFight.ERR_HAVE_NOT_NEXT_WAVE)
                 {
                     Server.instance.Send(new CMFightEnd(),new EventReceiver(FightingPage.instanceOfThisType.gameObject,"GetRewardMsg"));
                 }

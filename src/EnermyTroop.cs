@@ -40,7 +40,7 @@ public class EnermyTroop : Troop{
 	}
 	
 	public void SetFormation(){
-		for(int i=0;i<10;i++){
+		for(int i=0;i<MAX_POS;i++){
 			BattleManager.enermyHeroes[i]=null;
 		}
 		

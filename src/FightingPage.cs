@@ -689,8 +689,7 @@ public class FightingPage : Page
 		GameObject prefab = Resources.Load(lsTemplate + "lsFightingUI") as GameObject;	
 		clone = NGUITools.AddChild(gameObject, prefab);
 		clone.transform.localPosition = new Vector3(0, 0, 500);
-		CallaBex.BattleManager _Instance = clone.GetComponent<CallaBex.BattleManager>();
-		CallaBex.BattleManager.instance =  _Instance;
+		CallaBex.BattleManager.instance = clone.GetComponent<CallaBex.BattleManager>();
 		if(CallaBex.BattleOverChecker.lastBattleIsOver)
 		{
 			CallaBex.BattleManager.instance.StartFirstFight();
@@ -807,9 +806,9 @@ public class FightingPage : Page
 		GameNetwork.SMRevive tmpMsg = arg.message as GameNetwork.SMRevive;
 		switch (tmpMsg.errCode)
 		{
-		case 0:
+		case GameNetwork.SMRevive.ERR_OK:
 			break;
-		case 1:
+		case GameNetwork.SMRevive.ERR_MONEY_NOT_ENOUGH:
 			FeedBack(StringResource.MONEY_NOT_ENOUGH);
 			break;
 		}
@@ -876,11 +875,11 @@ public class FightingPage : Page
 		if (msg.errCode != 0)
 		{
 			Log_QL.Warn("Fight end fail. errCode=" + msg.errCode);
-			if (msg.errCode == 21)
+			if (msg.errCode == GameNetwork.SMFightEnd.ERR_NOT_IN_BATTLE)
 			{
 				ReturnToMainPage();
 			}
-			else if (msg.errCode == 31)
+			else if (msg.errCode == GameNetwork.SMFightEnd.ERR_BATTLE_NOT_END)
 			{
 				CallaBex.BattleManager.SendContinueFightMessage();
 			}
@@ -1081,12 +1080,12 @@ public class FightingPage : Page
 		{
 			BonusIcon tempBonusIcon = NGUITools.AddChild(levelCountPanel.gameObject, BonusIcon.BonusIconPrefab).GetComponent<BonusIcon>();
 			rewardObjs.Add(tempBonusIcon.gameObject);
-			if (fightEndMsg.dropItems[i].itemType == 9)
+			if (fightEndMsg.dropItems[i].itemType == (int)GameNetwork.ItemType.StrStone)
 			{
 				int tempInt = fightEndMsg.dropItems[i].GetItem<GameNetwork.IntValueItem>().itemValue;
 				tempBonusIcon.SetIconAndCount("Icon_StrengthenStone", StringResource.STRENGTHEN_STONE, tempInt);
 			}
-			else if (fightEndMsg.dropItems[i].itemType == 1)
+			else if (fightEndMsg.dropItems[i].itemType == (int)GameNetwork.ItemType.Gold)
 			{
 				int tempInt = fightEndMsg.dropItems[i].GetItem<GameNetwork.IntValueItem>().itemValue;
 				tempBonusIcon.SetIconAndCount("Icon_gold", StringResource.GOLD, tempInt);
@@ -1707,7 +1706,7 @@ public class FightingPage : Page
 		yield return new WaitForSeconds(startDelay);
  		if (!string.IsNullOrEmpty(fullResource) && lsHero.name2Spell.ContainsKey(fullResource))
 		{
-			GameObject clone = NGUITools.AddChild(skillEffectParent.gameObject, lsHero.name2Spell[fullResource]);
+			NGUITools.AddChild(skillEffectParent.gameObject, lsHero.name2Spell[fullResource]);
 		}
 	}
 	
