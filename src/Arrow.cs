@@ -27,7 +27,7 @@ public class Arrow : MonoBehaviour {
 		Destroy (gameObject, time2Fly);
 
 		Vector3 direction = targetPos - myTransform.localPosition;
-		float xZ = 57.29578f * Mathf.Atan2 (direction.y, direction.x);
+		float xZ = Mathf.Rad2Deg * Mathf.Atan2 (direction.y, direction.x);
 		myTransform.localEulerAngles = new Vector3 (0, 0, xZ);
 		
 		AnimationCurve curveX = AnimationCurve.Linear(

@@ -35,12 +35,12 @@ public class Chain : MonoBehaviour {
 		Vector3 vecInterval = me2Target * interval;
 		List<GameObject> chains = new List<GameObject> ();
 		
-		float angleZ = Mathf.Atan2 (me2Target.y, me2Target.x) * 57.29578f;
-		GameObject chainHead = Object.Instantiate (chainHeadPrefab, myPos, Quaternion.identity) as GameObject;
+		float angleZ = Mathf.Atan2 (me2Target.y, me2Target.x) * Mathf.Rad2Deg;
+		GameObject chainHead = Object.Instantiate (chainHeadPrefab, myPos, Quaternion.identity);
 		chainHead.transform.eulerAngles = new Vector3 (0, 0, angleZ);
 		while (Vector3.Dot (targetPos - myPos, targetPos - lerpPos) >= 0) {
 			lerpPos += vecInterval;
-			GameObject currObj = Object.Instantiate (chain, lerpPos, Quaternion.identity) as GameObject;
+			GameObject currObj = Object.Instantiate (chain, lerpPos, Quaternion.identity);
 
 			chainHead.transform.position = lerpPos + vecInterval;
 			

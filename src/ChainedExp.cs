@@ -27,7 +27,7 @@ public class ChainedExp : MonoBehaviour {
 		WaitForSeconds wfs = new WaitForSeconds (0.020f);
 		while (Vector3.Dot (targetPos - myPos, targetPos - lerpPos) >= 0) {
 			lerpPos += me2Target * interval;
-			Object.Destroy (Object.Instantiate (expPrefab, lerpPos, Quaternion.identity) as GameObject, 0.9f);
+			Object.Destroy (Object.Instantiate (expPrefab, lerpPos, Quaternion.identity), 0.9f);
 			yield return wfs;
 		}
 	}

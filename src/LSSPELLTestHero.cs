@@ -85,7 +85,7 @@ public class LSSPELLTestHero : MonoBehaviour {
         string down = type.Substring(0, 4);
         if (down != "down") {
             GameObject go = Resources.Load(Spells.spellsPath + type) as GameObject;
-            GameObject clone = go == null ? null : (GameObject)Instantiate(go, originLocal, Quaternion.identity);
+            GameObject clone = go == null ? null : Instantiate(go, originLocal, Quaternion.identity);
             if (clone == null) {
                 Log_QL.Error("instantiating failed");
                 yield break;

@@ -85,7 +85,7 @@ public class MyTroop : Troop {
             LoadFiveHeroes();
             heroesLoaded = true;
         }
-        for (int i = 0; i < 5; i++) {
+        for (int i = 0; i < PlayerInfo.teamSize; i++) {
             formatPosesTrans[i].GetComponent<UITexture>().MakePixelPerfect();
             formatPosesTrans[i].localScale *= .5f;
         }

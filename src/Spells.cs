@@ -91,7 +91,7 @@ public class Spells : MonoBehaviour
             Log_QL.Error("callabex null reference:" + type);
             return;
         }
-        GameObject Spell = GameObject.Instantiate(SpellObj, Vector3.zero,Quaternion.identity)as GameObject;
+        GameObject Spell = GameObject.Instantiate(SpellObj, Vector3.zero,Quaternion.identity);
         Transform transSpell = Spell.GetComponent<Transform>();
         transSpell.parent = target.parent;
         transSpell.localPosition = target.localPosition + offsetVec;

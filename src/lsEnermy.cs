@@ -176,10 +176,10 @@ public class lsEnermy : lsHero {
 	public Transform magnifier;
 	public int imageSize{
 		set{
-			float puls = ((float)value)/256;
+			float scale = ((float)value)/256;
 			magnifier.localScale = Vector3.one * ((float)value) / 256;
-			holderSizeX = puls;
-			holderSizeY = puls;
+			holderSizeX = scale;
+			holderSizeY = scale;
 		}
 	}
 	IEnumerator LineFilter(){

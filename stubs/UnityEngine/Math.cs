@@ -316,6 +316,8 @@ namespace UnityEngine
 
     public struct Mathf
     {
+        public const float Rad2Deg = 57.29578f;
+
         public static float Abs(float f)
         {
             return Math.Abs(f);
