@@ -368,9 +368,9 @@ public class BattleManager:Page{
 
         if(currWaveIndex==2 && hasBoss)
         {
-            float round=FightingPage.instanceOfThisType.AngryEyesFlash();
+            float angryEyesTime=FightingPage.instanceOfThisType.AngryEyesFlash();
 
-            yield return new WaitForSeconds(round*0.2f+0.3f);
+            yield return new WaitForSeconds(angryEyesTime*0.2f+0.3f);
         }
 
         ShowRound(hasBoss);

@@ -1155,14 +1155,14 @@ public class FightingPage : Page
 		scaleXCurve = new AnimationCurve(localScaleXKfs);
 		scaleYCurve = new AnimationCurve(localScaleYKfs);
 
-		System.Type rotType = typeof(Transform);
-		tempClip.SetCurve("", rotType, LSString.LocalPositionX, xCurve);
-		tempClip.SetCurve("", rotType, LSString.LocalPositionY, yCurve);
-		tempClip.SetCurve("", rotType, LSString.LocalPositionZ, zCurve);
+		System.Type transformType = typeof(Transform);
+		tempClip.SetCurve("", transformType, LSString.LocalPositionX, xCurve);
+		tempClip.SetCurve("", transformType, LSString.LocalPositionY, yCurve);
+		tempClip.SetCurve("", transformType, LSString.LocalPositionZ, zCurve);
 		
-		tempClip.SetCurve("", rotType, LSString.LocalScaleX, scaleXCurve);
-		tempClip.SetCurve("", rotType, LSString.LocalScaleY, scaleXCurve);
-		tempClip.SetCurve("", rotType, LSString.LocalScaleZ, scaleYCurve);
+		tempClip.SetCurve("", transformType, LSString.LocalScaleX, scaleXCurve);
+		tempClip.SetCurve("", transformType, LSString.LocalScaleY, scaleXCurve);
+		tempClip.SetCurve("", transformType, LSString.LocalScaleZ, scaleYCurve);
 		
 		tempAnim.AddClip(tempClip, animationName);
 		tempAnim.Play(animationName);
@@ -1657,12 +1657,12 @@ public class FightingPage : Page
 
 	public float AngryEyesFlash()
 	{
-		string anim = "angryEyes";
+		string animName = "angryEyes";
 		SetAngryEyesActive(true);
-		bossEyesAnim.Play(anim);
-		myEyesAnim.Play(anim);
-		float tmp = myEyesAnim[anim].length;
-		Invoke("HideAngryEyes", tmp);
+		bossEyesAnim.Play(animName);
+		myEyesAnim.Play(animName);
+		float length = myEyesAnim[animName].length;
+		Invoke("HideAngryEyes", length);
 		if (angryEyesAS == null)
 		{
 			angryEyesAS = gameObject.AddComponent<AudioSource>();
@@ -1671,7 +1671,7 @@ public class FightingPage : Page
 			angryEyesAS.clip = angryEyesClip;
 		}				
 		angryEyesAS.Play();
-		return tmp;
+		return length;
 	}
 
 	void HideAngryEyes()

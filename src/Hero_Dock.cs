@@ -129,15 +129,15 @@ public class Hero_Dock : MonoBehaviour{
 				if(tempEffect_Bk==null)
 				{
 					tempEffect_Bk=NGUITools.AddChild(magnifierTrans.gameObject,effect_sPlusBkPrefab);
-					var pos=tempEffect_Bk.GetComponent<Transform>();
-					pos.localPosition=lsHero.effectBkPos;
+					var effectTrans=tempEffect_Bk.GetComponent<Transform>();
+					effectTrans.localPosition=lsHero.effectBkPos;
 				}
 				
 				if(tempEffect_Fk==null)
 				{
 					tempEffect_Fk=NGUITools.AddChild(magnifierTrans.gameObject,effect_sPlusFkPrefab);
-					var pos=tempEffect_Fk.GetComponent<Transform>();
-					pos.localPosition=lsHero.dockEffectFkPos;
+					var effectTrans=tempEffect_Fk.GetComponent<Transform>();
+					effectTrans.localPosition=lsHero.dockEffectFkPos;
 				}
 				
 				NGUITools.SetActive(tempEffect_Bk,true);
@@ -230,10 +230,10 @@ public class Hero_Dock : MonoBehaviour{
 		var curveZ=new AnimationCurve(keysZ); 	
 		var floatClip=new AnimationClip();
 		floatClip.legacy=true;
-		var type=typeof(Transform);
-		floatClip.SetCurve("",type,LSString.LocalPositionX,curveX);
-		floatClip.SetCurve("",type,LSString.LocalPositionY,curveY);
-		floatClip.SetCurve("",type,LSString.LocalPositionZ,curveZ);
+		var transformType=typeof(Transform);
+		floatClip.SetCurve("",transformType,LSString.LocalPositionX,curveX);
+		floatClip.SetCurve("",transformType,LSString.LocalPositionY,curveY);
+		floatClip.SetCurve("",transformType,LSString.LocalPositionZ,curveZ);
 		anim.AddClip(floatClip,floatAnim);
 		anim[floatAnim].wrapMode=WrapMode.Loop;
 		anim.Play(floatAnim);
@@ -264,10 +264,10 @@ public class Hero_Dock : MonoBehaviour{
 		var curveZ=new AnimationCurve(keysZ); 
 		var floatClip=new AnimationClip();
 		floatClip.legacy=true;
-		var type=typeof(Transform);
-		floatClip.SetCurve("",type,LSString.LocalPositionX,curveX);
-		floatClip.SetCurve("",type,LSString.LocalPositionY,curveY);
-		floatClip.SetCurve("",type,LSString.LocalPositionZ,curveZ);
+		var transformType=typeof(Transform);
+		floatClip.SetCurve("",transformType,LSString.LocalPositionX,curveX);
+		floatClip.SetCurve("",transformType,LSString.LocalPositionY,curveY);
+		floatClip.SetCurve("",transformType,LSString.LocalPositionZ,curveZ);
 		anim.AddClip(floatClip,floatAnim);
 		anim[floatAnim].wrapMode=WrapMode.Loop;
 		anim.CrossFade(floatAnim,1);

@@ -91,7 +91,7 @@ public class MyTroop : Troop {
         }
         int formaIndex = GameManager.instance.GetPlayerData().formation;
 
-        int[] hajimeArray = FormationTable.GetOneFormation(formaIndex).position;
+        int[] formationPositions = FormationTable.GetOneFormation(formaIndex).position;
         Vector3[] poses;
         if (!GlobalInfo.inBattle) {
             poses = distriPoses;
@@ -122,7 +122,7 @@ public class MyTroop : Troop {
                 info = myHeroesArray[campData[i]];
             }
 
-            fiveHeroes[i].teamIndex = hajimeArray[i] == 0 ? fiveHeroes[i].distriIndex : fiveHeroes[i].distriIndex + PlayerInfo.teamSize;
+            fiveHeroes[i].teamIndex = formationPositions[i] == 0 ? fiveHeroes[i].distriIndex : fiveHeroes[i].distriIndex + PlayerInfo.teamSize;
 
             fiveHeroes[i].trans.localPosition = poses[fiveHeroes[i].teamIndex];
             if (!GlobalInfo.inBattle) {

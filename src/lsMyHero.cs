@@ -146,7 +146,6 @@ public class lsMyHero : lsHero {
     public void OnCeaseTime(lsGameMessage msg) {
         if (isDead) {
             image.mainTexture = Resources.Load(GlobalInfo.cardsPath + heroInfo.bigImg) as Texture2D;
-            Transform myTrans = image.GetComponent<Transform>();
 
             image.SetDimensions(initImageSizeX, initImageSizeY);
             ShowDock();
