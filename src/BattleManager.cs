@@ -1,4 +1,11 @@
-using System.Collections; using System.Collections.Generic; using System; using System.Linq; using System.Reflection; using UnityEngine; using System.Linq.Expressions; using System.IO; using GameNetwork; using Newtonsoft.Json; using Newtonsoft.Json.Linq; using Newtonsoft.Json.Serialization; using Data; using System.Text.RegularExpressions; using System.Text; namespace CallaBex{
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using GameNetwork;
+using Data;
+
+namespace CallaBex
+{
 /// <summary>
 /// 战斗管理器.在战斗场景
 /// </summary>
@@ -22,16 +29,16 @@ public class BattleManager:Page{
     /// </summary>
     static string roundStrPath="RoundPics/";
 
-    private static int currWaveIndex2=0;
+    private static int _currWaveIndex=0;
 
     public static int currWaveIndex
     {
         get{
-            Log_QL.Debug("currWaveIndex:"+currWaveIndex2);
-            return currWaveIndex2;
+            Log_QL.Debug("currWaveIndex:"+_currWaveIndex);
+            return _currWaveIndex;
         }
         set{
-            currWaveIndex2=value;
+            _currWaveIndex=value;
             Log_QL.Debug("currWaveIndex:"+value);
         }
     }
@@ -79,13 +86,13 @@ public class BattleManager:Page{
     /// 我的对象数组
     /// </summary>
     [HideInInspector]
-    public static lsMyHero[] myHeroes=new lsMyHero[10];
+    public static lsMyHero[] myHeroes=new lsMyHero[Troop.MAX_POS];
 
     /// <summary>
     /// 敌人对象数组
     /// </summary>
     [HideInInspector]
-    public static lsEnermy[] enermyHeroes=new lsEnermy[10];
+    public static lsEnermy[] enermyHeroes=new lsEnermy[Troop.MAX_POS];
 
     public static BattleManager instance;
 
@@ -109,13 +116,13 @@ public class BattleManager:Page{
 
     public static int currR=0;
 
-    float cdTime2;
+    float _cdTime;
     float nextTime;
     public float cdTime
 	{
 		get
 		{
-			return cdTime2;
+			return _cdTime;
 		}
 		set
 		{
@@ -125,7 +132,7 @@ public class BattleManager:Page{
             }
 
 			nextTime=Time.time+value;
-			cdTime2=value;
+			_cdTime=value;
 
 			string func="HoldAttack";
 
@@ -178,10 +185,10 @@ public class BattleManager:Page{
 
         if (round1==null)
         {
-            round1=Resources.Load(roundStrPath+(fileName+"1").ToString()) as UnityEngine.Texture2D;
-            round2=Resources.Load(roundStrPath+(fileName+"2").ToString()) as UnityEngine.Texture2D;
-            round3=Resources.Load(roundStrPath+(fileName+"3").ToString()) as UnityEngine.Texture2D;
-            bossTex=Resources.Load(roundStrPath+"boss") as UnityEngine.Texture2D;
+            round1=Resources.Load(roundStrPath+(fileName+"1")) as Texture2D;
+            round2=Resources.Load(roundStrPath+(fileName+"2")) as Texture2D;
+            round3=Resources.Load(roundStrPath+(fileName+"3")) as Texture2D;
+            bossTex=Resources.Load(roundStrPath+"boss") as Texture2D;
         }
        
         NGUITools.SetActive(roundLabel.gameObject, false);
@@ -273,7 +280,7 @@ public class BattleManager:Page{
 
     IEnumerator HoldAttack()
     {
-        yield return new WaitForSeconds(cdTime2);
+        yield return new WaitForSeconds(_cdTime);
 
         suspendAttack=false;
     }
@@ -361,9 +368,9 @@ public class BattleManager:Page{
 
         if(currWaveIndex==2 && hasBoss)
         {
-            float round=FightingPage.instanceOfThisType.AngryEyesFlash();
+            float angryEyesTime=FightingPage.instanceOfThisType.AngryEyesFlash();
 
-            yield return new WaitForSeconds(round*0.2f+0.3f);
+            yield return new WaitForSeconds(angryEyesTime*0.2f+0.3f);
         }
 
         ShowRound(hasBoss);
@@ -526,7 +533,7 @@ public class BattleManager:Page{
 
     void CheckBufferredSkill(FightData.BattleSkillStateData battleSkillState)
     {
-        for(int i=0;i<10;i++)
+        for(int i=0;i<Troop.MAX_POS;i++)
         {
             if(myHeroes[i]!=null)
             {
@@ -746,7 +753,7 @@ public class BattleManager:Page{
 
                 Log_QL.Debug((arg.message as SMStartFight).errCode);
 
-                if(message.errCode==1)
+                if(message.errCode==SMStartFight.ERR_ALREADY_IN_BATTLE)
                 {
                     Server.instance.Send(new CMContinueFight()
                         {
@@ -760,7 +767,7 @@ public class BattleManager:Page{
                             }
                         },new EventReceiver(gameObject,"GetFightData"));
                 }
-                else if(message.errCode==3)
+                else if(message.errCode==SMStartFight.ERR_CARD_BAG_FULL)
                 {
                     FeedBack(StringResource.MSG_CARDBAG_IS_FULL);
                     GameGUI.instance.SendMessage("ToMainPage");
@@ -786,11 +793,11 @@ public class BattleManager:Page{
             {
                 Log_QL.Warn("Continue fight fail. errCode="+message.errCode);
                 
-                if(message.errCode==21)
+                if(message.errCode==SMContinueFight.ERR_NOT_IN_BATTLE)
                 {
                     GameGUI.instance.SendMessage("ToMainPage");
                 }
-                else if(message.errCode==22)
+                else if(message.errCode==SMContinueFight.ERR_HAVE_NOT_NEXT_WAVE)
                 {
                     Server.instance.Send(new CMFightEnd(),new EventReceiver(FightingPage.instanceOfThisType.gameObject,"GetRewardMsg"));
                 }

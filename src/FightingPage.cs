@@ -689,8 +689,7 @@ public class FightingPage : Page
 		GameObject prefab = Resources.Load(lsTemplate + "lsFightingUI") as GameObject;	
 		clone = NGUITools.AddChild(gameObject, prefab);
 		clone.transform.localPosition = new Vector3(0, 0, 500);
-		CallaBex.BattleManager _Instance = clone.GetComponent<CallaBex.BattleManager>();
-		CallaBex.BattleManager.instance =  _Instance;
+		CallaBex.BattleManager.instance = clone.GetComponent<CallaBex.BattleManager>();
 		if(CallaBex.BattleOverChecker.lastBattleIsOver)
 		{
 			CallaBex.BattleManager.instance.StartFirstFight();
@@ -807,9 +806,9 @@ public class FightingPage : Page
 		GameNetwork.SMRevive tmpMsg = arg.message as GameNetwork.SMRevive;
 		switch (tmpMsg.errCode)
 		{
-		case 0:
+		case GameNetwork.SMRevive.ERR_OK:
 			break;
-		case 1:
+		case GameNetwork.SMRevive.ERR_MONEY_NOT_ENOUGH:
 			FeedBack(StringResource.MONEY_NOT_ENOUGH);
 			break;
 		}
@@ -876,11 +875,11 @@ public class FightingPage : Page
 		if (msg.errCode != 0)
 		{
 			Log_QL.Warn("Fight end fail. errCode=" + msg.errCode);
-			if (msg.errCode == 21)
+			if (msg.errCode == GameNetwork.SMFightEnd.ERR_NOT_IN_BATTLE)
 			{
 				ReturnToMainPage();
 			}
-			else if (msg.errCode == 31)
+			else if (msg.errCode == GameNetwork.SMFightEnd.ERR_BATTLE_NOT_END)
 			{
 				CallaBex.BattleManager.SendContinueFightMessage();
 			}
@@ -1081,12 +1080,12 @@ public class FightingPage : Page
 		{
 			BonusIcon tempBonusIcon = NGUITools.AddChild(levelCountPanel.gameObject, BonusIcon.BonusIconPrefab).GetComponent<BonusIcon>();
 			rewardObjs.Add(tempBonusIcon.gameObject);
-			if (fightEndMsg.dropItems[i].itemType == 9)
+			if (fightEndMsg.dropItems[i].itemType == (int)GameNetwork.ItemType.StrStone)
 			{
 				int tempInt = fightEndMsg.dropItems[i].GetItem<GameNetwork.IntValueItem>().itemValue;
 				tempBonusIcon.SetIconAndCount("Icon_StrengthenStone", StringResource.STRENGTHEN_STONE, tempInt);
 			}
-			else if (fightEndMsg.dropItems[i].itemType == 1)
+			else if (fightEndMsg.dropItems[i].itemType == (int)GameNetwork.ItemType.Gold)
 			{
 				int tempInt = fightEndMsg.dropItems[i].GetItem<GameNetwork.IntValueItem>().itemValue;
 				tempBonusIcon.SetIconAndCount("Icon_gold", StringResource.GOLD, tempInt);
@@ -1156,14 +1155,14 @@ public class FightingPage : Page
 		scaleXCurve = new AnimationCurve(localScaleXKfs);
 		scaleYCurve = new AnimationCurve(localScaleYKfs);
 
-		System.Type rotType = typeof(Transform);
-		tempClip.SetCurve("", rotType, LSString.LocalPositionX, xCurve);
-		tempClip.SetCurve("", rotType, LSString.LocalPositionY, yCurve);
-		tempClip.SetCurve("", rotType, LSString.LocalPositionZ, zCurve);
+		System.Type transformType = typeof(Transform);
+		tempClip.SetCurve("", transformType, LSString.LocalPositionX, xCurve);
+		tempClip.SetCurve("", transformType, LSString.LocalPositionY, yCurve);
+		tempClip.SetCurve("", transformType, LSString.LocalPositionZ, zCurve);
 		
-		tempClip.SetCurve("", rotType, LSString.LocalScaleX, scaleXCurve);
-		tempClip.SetCurve("", rotType, LSString.LocalScaleY, scaleXCurve);
-		tempClip.SetCurve("", rotType, LSString.LocalScaleZ, scaleYCurve);
+		tempClip.SetCurve("", transformType, LSString.LocalScaleX, scaleXCurve);
+		tempClip.SetCurve("", transformType, LSString.LocalScaleY, scaleXCurve);
+		tempClip.SetCurve("", transformType, LSString.LocalScaleZ, scaleYCurve);
 		
 		tempAnim.AddClip(tempClip, animationName);
 		tempAnim.Play(animationName);
@@ -1487,13 +1486,13 @@ public class FightingPage : Page
 		TrophyOver
 	}
 	
-	private CountStep countStep2;
+	private CountStep _countStep;
 	CountStep countStep
 	{
-		get{return countStep2;}
+		get{return _countStep;}
 		set
 		{
-			countStep2 = value;
+			_countStep = value;
 			Log_QL.Debug(value.ToString());
 		}
 	}
@@ -1658,12 +1657,12 @@ public class FightingPage : Page
 
 	public float AngryEyesFlash()
 	{
-		string anim = "angryEyes";
+		string animName = "angryEyes";
 		SetAngryEyesActive(true);
-		bossEyesAnim.Play(anim);
-		myEyesAnim.Play(anim);
-		float tmp = myEyesAnim[anim].length;
-		Invoke("HideAngryEyes", tmp);
+		bossEyesAnim.Play(animName);
+		myEyesAnim.Play(animName);
+		float length = myEyesAnim[animName].length;
+		Invoke("HideAngryEyes", length);
 		if (angryEyesAS == null)
 		{
 			angryEyesAS = gameObject.AddComponent<AudioSource>();
@@ -1672,7 +1671,7 @@ public class FightingPage : Page
 			angryEyesAS.clip = angryEyesClip;
 		}				
 		angryEyesAS.Play();
-		return tmp;
+		return length;
 	}
 
 	void HideAngryEyes()
@@ -1707,7 +1706,7 @@ public class FightingPage : Page
 		yield return new WaitForSeconds(startDelay);
  		if (!string.IsNullOrEmpty(fullResource) && lsHero.name2Spell.ContainsKey(fullResource))
 		{
-			GameObject clone = NGUITools.AddChild(skillEffectParent.gameObject, lsHero.name2Spell[fullResource]);
+			NGUITools.AddChild(skillEffectParent.gameObject, lsHero.name2Spell[fullResource]);
 		}
 	}
 	

@@ -85,13 +85,13 @@ public class MyTroop : Troop {
             LoadFiveHeroes();
             heroesLoaded = true;
         }
-        for (int i = 0; i < 5; i++) {
+        for (int i = 0; i < PlayerInfo.teamSize; i++) {
             formatPosesTrans[i].GetComponent<UITexture>().MakePixelPerfect();
             formatPosesTrans[i].localScale *= .5f;
         }
         int formaIndex = GameManager.instance.GetPlayerData().formation;
 
-        int[] hajimeArray = FormationTable.GetOneFormation(formaIndex).position;
+        int[] formationPositions = FormationTable.GetOneFormation(formaIndex).position;
         Vector3[] poses;
         if (!GlobalInfo.inBattle) {
             poses = distriPoses;
@@ -122,7 +122,7 @@ public class MyTroop : Troop {
                 info = myHeroesArray[campData[i]];
             }
 
-            fiveHeroes[i].teamIndex = hajimeArray[i] == 0 ? fiveHeroes[i].distriIndex : fiveHeroes[i].distriIndex + PlayerInfo.teamSize;
+            fiveHeroes[i].teamIndex = formationPositions[i] == 0 ? fiveHeroes[i].distriIndex : fiveHeroes[i].distriIndex + PlayerInfo.teamSize;
 
             fiveHeroes[i].trans.localPosition = poses[fiveHeroes[i].teamIndex];
             if (!GlobalInfo.inBattle) {

@@ -88,11 +88,11 @@ public class lsEnermy : lsHero {
 		}
 	}
 
-	private bool isBoss2 = false;
+	private bool _isBoss = false;
 	public bool isBoss{
-		get{ return isBoss2; }
+		get{ return _isBoss; }
 		set{
-			isBoss2 = value;
+			_isBoss = value;
 			if (value) {
 				Transform dockTrans = dock.transform;
 				if (!string.IsNullOrEmpty (heroInfo.cardData.baseBehind)) {
@@ -176,10 +176,10 @@ public class lsEnermy : lsHero {
 	public Transform magnifier;
 	public int imageSize{
 		set{
-			float puls = ((float)value)/256;
+			float scale = ((float)value)/256;
 			magnifier.localScale = Vector3.one * ((float)value) / 256;
-			holderSizeX = puls;
-			holderSizeY = puls;
+			holderSizeX = scale;
+			holderSizeY = scale;
 		}
 	}
 	IEnumerator LineFilter(){
