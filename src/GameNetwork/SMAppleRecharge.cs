@@ -3,7 +3,7 @@ using System.IO;
 namespace GameNetwork {
 	public class SMAppleRecharge: SMMessage {
 		public SMAppleRecharge() {
-			msgId = 770;
+			msgId = (ushort)MSGID_GAMESVR.SM_APPLE_RECHARGE;
 		}
 
         /// <summary>

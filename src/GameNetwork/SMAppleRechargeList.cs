@@ -3,7 +3,7 @@ using System.IO;
 namespace GameNetwork {
 	public class SMAppleRechargeList: SMMessage {
 		public SMAppleRechargeList() {
-			msgId = 769;
+			msgId = (ushort)MSGID_GAMESVR.SM_APPLE_RECHARGE_LIST;
 		}
 
 		public global::Data.RechargeData[] list;

@@ -3,7 +3,7 @@ using System.IO;
 namespace GameNetwork {
 	public class SMBindAccount: SMMessage {
 		public SMBindAccount() {
-			msgId = 35;
+			msgId = (ushort)MSGID_GAMESVR.SM_BIND_ACCOUNT;
 		}
 
         public const int ERR_OK = 0;

@@ -19,7 +19,7 @@ namespace GameNetwork {
 
         public SMBonusAccept()
         {
-            msgId = 130;
+            msgId = (ushort)MSGID_GAMESVR.SM_BONUS_ACCEPT;
         }
 
         public override void readFromStream(Stream stream)

@@ -45,7 +45,7 @@ namespace GameNetwork
 
         public SMBonusList()
         {
-            msgId = 129;
+            msgId = (ushort)MSGID_GAMESVR.SM_BONUS_LIST;
         }
 
         public override void readFromStream(Stream stream)

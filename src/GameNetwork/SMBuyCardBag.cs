@@ -15,7 +15,7 @@ namespace GameNetwork
 
         public SMBuyCardBag()
         {
-            msgId = 97;
+            msgId = (ushort)MSGID_GAMESVR.SM_BUY_CARDBAG;
         }
 
         public override void readFromStream(Stream stream)

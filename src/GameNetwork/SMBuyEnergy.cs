@@ -18,7 +18,7 @@ namespace GameNetwork {
         public int remainTime;
 
 		public SMBuyEnergy() {
-			msgId = 98;
+			msgId = (ushort)MSGID_GAMESVR.SM_BUY_ENERGY;
 		}
 
 		public override void readFromStream(Stream stream) {

@@ -17,7 +17,7 @@ namespace GameNetwork {
 		public int nextLevelNeedGold;
 
 		public SMBuyEnergyState() {
-			msgId = 104;
+			msgId = (ushort)MSGID_GAMESVR.SM_BUY_ENERGY_STATE;
 		}
 
 		public override void readFromStream(Stream stream) {

@@ -17,7 +17,7 @@ namespace GameNetwork {
         public int remainTime;
 
 		public SMBuyMoney() {
-			msgId = 99;
+			msgId = (ushort)MSGID_GAMESVR.SM_BUY_MONEY;
 		}
 
 		public override void readFromStream(Stream stream) {

@@ -14,7 +14,7 @@ namespace GameNetwork {
         public int money;
 
 		public SMBuyMoneyState() {
-			msgId = 105;
+			msgId = (ushort)MSGID_GAMESVR.SM_BUY_MONEY_STATE;
 		}
 
 		public override void readFromStream(Stream stream) {

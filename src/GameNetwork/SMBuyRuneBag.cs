@@ -16,7 +16,7 @@ namespace GameNetwork {
 
         public SMBuyRuneBag()
         {
-            msgId = 106;
+            msgId = (ushort)MSGID_GAMESVR.SM_BUY_RUNEBAG;
         }
 
         public override void readFromStream(Stream stream)

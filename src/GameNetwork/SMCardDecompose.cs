@@ -3,7 +3,7 @@ using System.IO;
 namespace GameNetwork {
 	public class SMCardDecompose: SMMessage {
 		public SMCardDecompose() {
-			msgId = 56;
+			msgId = (ushort)MSGID_GAMESVR.SM_CARD_DECOMPOSE;
 		}
 
         /// <summary>

@@ -19,7 +19,7 @@ namespace GameNetwork
 
         public SMCardDraw()
         {
-            msgId = 100;
+            msgId = (ushort)MSGID_GAMESVR.SM_CARD_DRAW;
         }
 
         public override void readFromStream(Stream stream)

@@ -5,7 +5,7 @@ using PersistentData;
 namespace GameNetwork {
 	public class SMCardFragmentCombine: SMMessage {
 		public SMCardFragmentCombine() {
-			msgId = 51;
+			msgId = (ushort)MSGID_GAMESVR.SM_CARDFRAGMENTCOMBINE;
 		}
         /// <summary>
         /// card fragment combine rsp code

@@ -8,7 +8,7 @@ namespace GameNetwork {
 
         public SMCardFragmentList()
         {
-            msgId = 517;
+            msgId = (ushort)MSGID_GAMESVR.SM_CARDFRAGMENTLIST;
         }
 
         public override void readFromStream(Stream stream)

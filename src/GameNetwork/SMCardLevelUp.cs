@@ -28,7 +28,7 @@ namespace GameNetwork {
 		
         public SMCardLevelUp()
         {
-            msgId = 50;
+            msgId = (ushort)MSGID_GAMESVR.SM_CARDLEVELUP;
         }
 
 	    public override void run(EventReceiver eventReceiver) {

@@ -3,7 +3,7 @@ using System.IO;
 namespace GameNetwork {
 	public class SMCardList : SMMessage {
 		public SMCardList() {
-			msgId = 514;
+			msgId = (ushort)MSGID_GAMESVR.SM_CARDLIST;
 		}
 
         public CardInfo[] cards;

@@ -20,7 +20,7 @@ namespace GameNetwork
         private SMCardRegistList.Data[] datas;
 
 		public SMCardRegist() {
-			msgId = 52;
+			msgId = (ushort)MSGID_GAMESVR.SM_CARD_REGIST;
 		}
 
 		public override void readFromStream(Stream stream) {

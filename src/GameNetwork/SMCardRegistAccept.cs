@@ -26,7 +26,7 @@ namespace GameNetwork
 
 		public SMCardRegistAccept()
 		{
-			this.msgId = 53;
+			this.msgId = (ushort)MSGID_GAMESVR.SM_CARD_REGIST_ACCEPT;
 		}
 		
 		override public void readFromStream(Stream stream)

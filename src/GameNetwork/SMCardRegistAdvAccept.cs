@@ -24,7 +24,7 @@ namespace GameNetwork
 
 		public SMCardRegistAdvAccept()
 		{
-			this.msgId = 54;
+			this.msgId = (ushort)MSGID_GAMESVR.SM_CARD_REGIST_ADVACCEPT;
 		}
 		
 		override public void readFromStream(Stream stream)

@@ -13,7 +13,7 @@ namespace GameNetwork
 
 		public SMCardRegistList()
 		{
-			this.msgId = 63;
+			this.msgId = (ushort)MSGID_GAMESVR.SM_CARD_REGIST_LIST;
 		}
 		
 		override public void readFromStream(Stream stream)

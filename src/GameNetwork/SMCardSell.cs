@@ -10,7 +10,7 @@ namespace GameNetwork
 
 		public SMCardSell()
 		{
-			msgId = 49;
+			msgId = (ushort)MSGID_GAMESVR.SM_CARDSELL;
 		}
 
 		override public void run(EventReceiver eventReceiver)

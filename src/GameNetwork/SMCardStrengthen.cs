@@ -26,7 +26,7 @@ namespace GameNetwork
 		
 		public SMCardStrengthen()
 		{
-			this.msgId = 55;
+			this.msgId = (ushort)MSGID_GAMESVR.SM_CARD_STRENGTHEN;
 		}
 		
 		override public void readFromStream(Stream stream)

@@ -31,7 +31,7 @@ namespace GameNetwork
 		
 		public SMCardTupo()
 		{
-			msgId = 61;
+			msgId = (ushort)MSGID_GAMESVR.SM_CARD_TUPO;
 		}
 		
 		override public void readFromStream(Stream stream)

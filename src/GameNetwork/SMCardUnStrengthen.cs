@@ -15,7 +15,7 @@ namespace GameNetwork
 
 		public SMCardUnStrengthen()
 		{
-			this.msgId = 60;
+			this.msgId = (ushort)MSGID_GAMESVR.SM_CARD_UNSTRENGTHEN;
 		}
 		
 		override public void readFromStream(Stream stream)

@@ -23,7 +23,7 @@ namespace GameNetwork
 
         public SMContinueFight()
 		{
-			msgId = 67;
+			msgId = (ushort)MSGID_GAMESVR.SM_CONTINUEFIGHT;
 		}
 
 		override public void run(EventReceiver eventReceiver)

@@ -21,7 +21,7 @@ namespace GameNetwork
 		
 		public SMCreateChar()
 		{
-			this.msgId = 33;
+			this.msgId = (ushort)MSGID_GAMESVR.SM_CREATECHAR;
 		}
 		
 		override public void readFromStream(Stream stream)

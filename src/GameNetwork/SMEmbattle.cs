@@ -12,7 +12,7 @@ namespace GameNetwork
 		
 		public SMEmbattle()
 		{
-			this.msgId = 516;
+			this.msgId = (ushort)MSGID_GAMESVR.SM_EMBATTLE;
 		}
 		
 		override public void readFromStream(Stream stream)

@@ -11,7 +11,7 @@ namespace GameNetwork
 		
 		public SMEnergyUpdate()
 		{
-			this.msgId = 518;
+			this.msgId = (ushort)MSGID_GAMESVR.SM_ENERGY_UPDATE;
 		}
 
 		override public void readFromStream(Stream stream)

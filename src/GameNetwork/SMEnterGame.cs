@@ -18,7 +18,7 @@ namespace GameNetwork
 		
 		public SMEnterGame()
 		{
-			this.msgId = 32;
+			this.msgId = (ushort)MSGID_GAMESVR.SM_ENTERGAME;
 		}
 		
 		override public void readFromStream(Stream stream)

@@ -9,7 +9,7 @@ namespace GameNetwork
 		
 		public SMErrorPlayerNotFound()
 		{
-			this.msgId = 34;
+			this.msgId = (ushort)MSGID_GAMESVR.SM_ERROR_PLAYER_NOT_FOUND;
 		}
 		
 		public int accountId { get{return _accountId;} }

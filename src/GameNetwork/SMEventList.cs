@@ -11,7 +11,7 @@ namespace GameNetwork
 
 
 		public SMEventList(){
-			msgId = 135;
+			msgId = (ushort)MSGID_GAMESVR.SM_EVENT_LIST;
 		}
 
 		override public void readFromStream(Stream stream)

@@ -5,7 +5,7 @@ namespace GameNetwork
     {
 		public SMExitGame()
 		{
-			this.msgId = 36;
+			this.msgId = (ushort)MSGID_GAMESVR.SM_EXITGAME;
 		}
 
 		override public void readFromStream(Stream stream)

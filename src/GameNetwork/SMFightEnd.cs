@@ -52,7 +52,7 @@ namespace GameNetwork
 
 		public SMFightEnd()
 		{
-			msgId = 68;
+			msgId = (ushort)MSGID_GAMESVR.SM_FIGHTEND;
 		}
 
 		public int levelId

@@ -17,7 +17,7 @@ namespace GameNetwork
 
 		public SMFightFriends()
 		{
-			msgId = 70;
+			msgId = (ushort)MSGID_GAMESVR.SM_FIGHTFRIENDS;
 		}
 
 		override public void readFromStream(Stream stream)

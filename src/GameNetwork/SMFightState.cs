@@ -29,7 +29,7 @@ namespace GameNetwork
 
         public SMFightState()
         {
-            msgId = 520;
+            msgId = (ushort)MSGID_GAMESVR.SM_FIGHT_STATE;
         }
 
 

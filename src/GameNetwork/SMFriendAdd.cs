@@ -26,7 +26,7 @@ namespace GameNetwork
 		
 		public SMFriendAdd()
 		{
-			this.msgId = 86;
+			this.msgId = (ushort)MSGID_GAMESVR.SM_FRIEND_ADD;
 		}
 		
 		override public void readFromStream(Stream stream)

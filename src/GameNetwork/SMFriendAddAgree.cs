@@ -22,7 +22,7 @@ namespace GameNetwork
 
 		public SMFriendAddAgree()
 		{
-			this.msgId = 89;
+			this.msgId = (ushort)MSGID_GAMESVR.SM_FRIEND_ADD_AGREE;
 		}
 
 		override public void readFromStream(Stream stream)

@@ -18,7 +18,7 @@ namespace GameNetwork
 
 		public SMStoneAdjust()
 		{
-			msgId = 58;
+			msgId = (ushort)MSGID_GAMESVR.SM_STONE_ADJUST;
 		}
 
 		public override void readFromStream(Stream stream)

@@ -17,7 +17,7 @@ namespace GameNetwork
 
 		public SMStoneDraw()
 		{
-			msgId = 57;
+			msgId = (ushort)MSGID_GAMESVR.SM_STONE_DRAW;
 		}
 
 		public override void readFromStream(Stream stream)

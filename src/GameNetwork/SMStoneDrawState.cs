@@ -13,7 +13,7 @@ namespace GameNetwork
 		public int adjTime;
 		
 		public SMStoneDrawState() {
-			msgId = 62;
+			msgId = (ushort)MSGID_GAMESVR.SM_STONE_DRAW_STATE;
 		}
 
 		public override void readFromStream(Stream stream) {

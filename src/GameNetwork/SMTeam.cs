@@ -13,7 +13,7 @@ namespace GameNetwork
 		
 		public SMTeam()
 		{
-			msgId = 515;
+			msgId = (ushort)MSGID_GAMESVR.SM_TEAM;
 		}
 		
 		public override void readFromStream(Stream stream)

@@ -20,7 +20,7 @@ namespace GameNetwork
 		
 		public SMTeamLeader()
 		{
-			msgId = 113;
+			msgId = (ushort)MSGID_GAMESVR.SM_TEAM_LEADER;
 		}
 		
 		public override void readFromStream(Stream stream)

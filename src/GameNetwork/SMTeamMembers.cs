@@ -21,7 +21,7 @@ namespace GameNetwork
 		
 		public SMTeamMembers()
 		{
-			msgId = 114;
+			msgId = (ushort)MSGID_GAMESVR.SM_TEAM_MEMBERS;
 		}
 		
 		public override void readFromStream(Stream stream)

@@ -10,7 +10,7 @@ namespace GameNetwork
 		
 		public SMTest()
 		{
-			msgId = 15;
+			msgId = (ushort)MSGID_GAMESVR.SM_TEST;
 		}
 		
 		public override void readFromStream(Stream stream)

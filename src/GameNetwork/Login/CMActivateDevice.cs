@@ -10,7 +10,7 @@ namespace GameNetwork.Login
 
 		public CMActivateDevice(int sessionId, string activateCode, string deviceId)
 		{
-			msgId = 41;
+			msgId = (ushort)MSGID_LOGIN.CM_ACTIVATE_DEVICE;
 			this.sessionId = sessionId;
 			this.activateCode = activateCode;
 			this.deviceId = deviceId;

@@ -9,7 +9,7 @@ namespace GameNetwork.Login
 
 		public CMActivateState(int sessionId, string deviceId)
 		{
-			msgId = 40;
+			msgId = (ushort)MSGID_LOGIN.CM_ACTIVATE_STATE;
 			this.sessionId = sessionId;
 			this.deviceId = deviceId;
 		}

@@ -11,7 +11,7 @@ namespace GameNetwork.Login
 
 		public CMEnterGame(int sessionId, int accountId, int accountSessionId, byte gsId)
 		{
-			msgId = 37;
+			msgId = (ushort)MSGID_LOGIN.CM_ENTER_GAME;
 			this.sessionId = sessionId;
 			this.accountId = accountId;
 			this.accountSessionId = accountSessionId;

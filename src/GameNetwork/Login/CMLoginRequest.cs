@@ -19,7 +19,7 @@ namespace GameNetwork.Login
 
 		public CMLoginRequest(int sid, string devid)
 		{
-			msgId = 33;
+			msgId = (ushort)MSGID_LOGIN.CM_LOGIN_REQUEST;
 			type = 0;
 			sessionId = sid;
 			deviceId = devid;
@@ -27,7 +27,7 @@ namespace GameNetwork.Login
 		
 		public CMLoginRequest(int sid, string un, string pwd)
 		{
-			msgId = 33;
+			msgId = (ushort)MSGID_LOGIN.CM_LOGIN_REQUEST;
 			type = 1;
 			sessionId = sid;
 			username = un;
@@ -36,7 +36,7 @@ namespace GameNetwork.Login
 
 		public CMLoginRequest(int sid, long id, int type)
 		{
-			msgId = 33;
+			msgId = (ushort)MSGID_LOGIN.CM_LOGIN_REQUEST;
 			this.type = type;
 			sessionId = sid;
 			this.id = id;

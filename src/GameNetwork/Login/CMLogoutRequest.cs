@@ -8,7 +8,7 @@ namespace GameNetwork.Login
 		int accountId;
 		
 		public CMLogoutRequest(int sid, int accountId) {
-			msgId = 34;
+			msgId = (ushort)MSGID_LOGIN.CM_LOGOUT_REQUEST;
 			sessionId = sid;
 			this.accountId = accountId;
 		}

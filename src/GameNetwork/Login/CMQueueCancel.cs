@@ -10,7 +10,7 @@ namespace GameNetwork.Login
 
 		public CMQueueCancel(int sessionId, int accountId, int accountSessionId)
 		{
-			msgId = 39;
+			msgId = (ushort)MSGID_LOGIN.CM_QUEUE_CANCEL;
 			this.sessionId = sessionId;
 			this.accountId = accountId;
 			this.accountSessionId = accountSessionId;

@@ -10,7 +10,7 @@ namespace GameNetwork.Login
 
 		public CMQueueCheck(int sessionId, int accountId, int accountSessionId)
 		{
-			msgId = 38;
+			msgId = (ushort)MSGID_LOGIN.CM_QUEUE_CHECK;
 			this.sessionId = sessionId;
 			this.accountId = accountId;
 			this.accountSessionId = accountSessionId;

@@ -4,7 +4,7 @@ namespace GameNetwork.Login
 	{
 		public CMServerInfo()
 		{
-			msgId = 32;
+			msgId = (ushort)MSGID_LOGIN.CM_SERVER_INFO;
 		}
 	}
 }

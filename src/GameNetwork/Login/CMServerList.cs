@@ -14,7 +14,7 @@ namespace GameNetwork.Login
 
 		public CMServerList(int sid, int accountId, int accSid)
 		{
-			msgId = 5;
+			msgId = (ushort)MSGID_LOGIN.CM_SERVER_LIST;
 			sessionId = sid;
 			this.accountId = accountId;
 			accountSessionId = accSid;

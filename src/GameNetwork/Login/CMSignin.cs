@@ -11,7 +11,7 @@ namespace GameNetwork.Login
 		
 		public CMSignin(int sid, string un, string pwd)
 		{
-			msgId = 35;
+			msgId = (ushort)MSGID_LOGIN.CM_SIGNIN;
 			sessionId = sid;
 			username = un;
 			password = pwd;

@@ -12,7 +12,7 @@ namespace GameNetwork.Login
 
 		public CMThirdPartyBindRequest(int sid, long id, int type, int accId, int accSid)
 		{
-			msgId = 36;
+			msgId = (ushort)MSGID_LOGIN.CM_THIRDPARTY_BIND_REQUEST;
 			this.type = type;
 			sessionId = sid;
 			this.id = id;

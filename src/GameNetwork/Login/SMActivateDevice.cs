@@ -13,7 +13,7 @@ namespace GameNetwork.Login
 		
 		public SMActivateDevice()
 		{
-			msgId = 25;
+			msgId = (ushort)MSGID_LOGIN.SM_ACTIVATE_DEVICE;
 		}
 		
 		public override void readFromStream(Stream stream)

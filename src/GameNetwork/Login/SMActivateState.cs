@@ -16,7 +16,7 @@ namespace GameNetwork.Login
 		
 		public SMActivateState()
 		{
-			msgId = 24;
+			msgId = (ushort)MSGID_LOGIN.SM_ACTIVATE_STATE;
 		}
 		
 		public override void readFromStream(Stream stream)

@@ -14,7 +14,7 @@ namespace GameNetwork.Login
 
 		public SMEnterGame()
 		{
-			msgId = 21;
+			msgId = (ushort)MSGID_LOGIN.SM_ENTER_GAME;
 		}
 		
 		public override void readFromStream(Stream stream)

@@ -9,7 +9,7 @@ namespace GameNetwork.Login
 		
 		public SMInit()
 		{
-			msgId = 0;
+			msgId = (ushort)MSGID_LOGIN.SM_INIT;
 		}
 		
 		public override void readFromStream(Stream stream)

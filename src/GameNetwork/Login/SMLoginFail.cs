@@ -11,7 +11,7 @@ namespace GameNetwork.Login
 		
 		public SMLoginFail()
 		{
-			msgId = 1;
+			msgId = (ushort)MSGID_LOGIN.SM_LOGIN_FAIL;
 		}
 		
 		public override void readFromStream(Stream stream)

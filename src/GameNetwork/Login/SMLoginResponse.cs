@@ -39,7 +39,7 @@ namespace GameNetwork.Login
 		
 		public SMLoginResponse()
 		{
-			msgId = 17;
+			msgId = (ushort)MSGID_LOGIN.SM_LOGIN_RESPONSE;
 		}
 		
 		public override void readFromStream(Stream stream)

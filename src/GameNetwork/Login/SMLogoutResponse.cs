@@ -8,7 +8,7 @@ namespace GameNetwork.Login
 		
 		public SMLogoutResponse()
 		{
-			msgId = 18;
+			msgId = (ushort)MSGID_LOGIN.SM_LOGOUT_RESPONSE;
 		}
 		
 		public override void readFromStream(Stream stream)

@@ -12,7 +12,7 @@ namespace GameNetwork.Login
 
 		public SMQueueCancel()
 		{
-			msgId = NOT_IN_QUEUE;
+			msgId = (ushort)MSGID_LOGIN.SM_QUEUE_CANCEL;
 		}
 		
 		public override void readFromStream(Stream stream)

@@ -15,7 +15,7 @@ namespace GameNetwork.Login
 		
 		public SMQueueCheck()
 		{
-			msgId = 22;
+			msgId = (ushort)MSGID_LOGIN.SM_QUEUE_CHECK;
 		}
 		
 		public override void readFromStream(Stream stream)

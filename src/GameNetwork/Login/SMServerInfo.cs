@@ -11,7 +11,7 @@ namespace GameNetwork.Login
 		
 		public SMServerInfo()
 		{
-			msgId = 16;
+			msgId = (ushort)MSGID_LOGIN.SM_SERVER_INFO;
 		}
 		
 		public override void readFromStream(Stream stream)

@@ -10,7 +10,7 @@ namespace GameNetwork.Login
 		
 		public SMServerList()
 		{
-			msgId = 4;
+			msgId = (ushort)MSGID_LOGIN.SM_SERVER_LIST;
 		}
 		
 		public override void readFromStream(Stream stream)

@@ -15,7 +15,7 @@ namespace GameNetwork.Login
 		
 		public SMSignin()
 		{
-			msgId = 19;
+			msgId = (ushort)MSGID_LOGIN.SM_SIGNIN;
 		}
 		
 		public override void readFromStream(Stream stream)

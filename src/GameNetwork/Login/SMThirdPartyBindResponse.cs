@@ -8,7 +8,7 @@ namespace GameNetwork.Login
 		
 		public SMThirdPartyBindResponse()
 		{
-			msgId = 20;
+			msgId = (ushort)MSGID_LOGIN.SM_THIRDPARTY_BIND_RESPONSE;
 		}
 		
 		public override void readFromStream(Stream stream)
