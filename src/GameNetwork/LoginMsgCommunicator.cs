@@ -85,19 +85,19 @@ namespace GameNetwork
 		protected override TCPMessage createMessage(ushort ptcl) 
 		{
 			// Loginserver message factory
-			if (ptcl == 0) { return new SMInit(); }
-			else if (ptcl == 1) { return new SMLoginFail(); }
-			else if (ptcl == 4) { return new SMServerList(); }
-			else if (ptcl == 16) { return new SMServerInfo(); }
-			else if (ptcl == 17) { return new SMLoginResponse(); }
-			else if (ptcl == 18) { return new SMLogoutResponse(); }
-			else if (ptcl == 19) { return new SMSignin(); }
-			else if (ptcl == 20) { return new SMThirdPartyBindResponse(); }
-			else if (ptcl == 21) { return new GameNetwork.Login.SMEnterGame(); }
-			else if (ptcl == 22) { return new SMQueueCheck(); }
-			else if (ptcl == 23) { return new SMQueueCancel(); }
-			else if (ptcl == 24) { return new SMActivateState(); }
-			else if (ptcl == 25) { return new SMActivateDevice(); }
+			if (ptcl == (ushort)MSGID_LOGIN.SM_INIT) { return new SMInit(); }
+			else if (ptcl == (ushort)MSGID_LOGIN.SM_LOGIN_FAIL) { return new SMLoginFail(); }
+			else if (ptcl == (ushort)MSGID_LOGIN.SM_SERVER_LIST) { return new SMServerList(); }
+			else if (ptcl == (ushort)MSGID_LOGIN.SM_SERVER_INFO) { return new SMServerInfo(); }
+			else if (ptcl == (ushort)MSGID_LOGIN.SM_LOGIN_RESPONSE) { return new SMLoginResponse(); }
+			else if (ptcl == (ushort)MSGID_LOGIN.SM_LOGOUT_RESPONSE) { return new SMLogoutResponse(); }
+			else if (ptcl == (ushort)MSGID_LOGIN.SM_SIGNIN) { return new SMSignin(); }
+			else if (ptcl == (ushort)MSGID_LOGIN.SM_THIRDPARTY_BIND_RESPONSE) { return new SMThirdPartyBindResponse(); }
+			else if (ptcl == (ushort)MSGID_LOGIN.SM_ENTER_GAME) { return new GameNetwork.Login.SMEnterGame(); }
+			else if (ptcl == (ushort)MSGID_LOGIN.SM_QUEUE_CHECK) { return new SMQueueCheck(); }
+			else if (ptcl == (ushort)MSGID_LOGIN.SM_QUEUE_CANCEL) { return new SMQueueCancel(); }
+			else if (ptcl == (ushort)MSGID_LOGIN.SM_ACTIVATE_STATE) { return new SMActivateState(); }
+			else if (ptcl == (ushort)MSGID_LOGIN.SM_ACTIVATE_DEVICE) { return new SMActivateDevice(); }
 			return null;
 		}
 	}
