@@ -24,13 +24,13 @@ namespace GameNetwork {
 
         public bool isCardBonus {
             get {
-                return itemType == 10 || itemType == 6 || itemType == 3;
+                return itemType == (int)ItemType.MainCard || itemType == (int)ItemType.CardFragment || itemType == (int)ItemType.Card;
             }
         }
 
         public bool isCardFrag {
             get {
-                return itemType ==6;
+                return itemType == (int)ItemType.CardFragment;
             }
         }
 

@@ -33,7 +33,7 @@ namespace GameNetwork
                 mainCardQuality = (curStep >> 16) & 0xffff;
                 curStep = curStep & 0xffff;
             }
-			else if(itemKind == 10){
+			else if(itemKind == (int)ItemType.MainCard){
                 mainCardQuality = 1;
             }
         }

@@ -9,25 +9,25 @@ namespace GameNetwork {
 
 		public static ItemInfo Create(int itemType) {
 			switch (itemType) {
-				case 0:
+				case (int)ItemType.Money:
 					return new ItemInfo(itemType, new IntValueItem(itemType));
-				case 1:
+				case (int)ItemType.Gold:
 					return new ItemInfo(itemType, new IntValueItem(itemType));
-				case 2:
+				case (int)ItemType.Energy:
 					return new ItemInfo(itemType, new IntValueItem(itemType));
-				case 3:
+				case (int)ItemType.Card:
 					return new ItemInfo(itemType, new CardInfo());
-				case 4:
+				case (int)ItemType.SoulStone:
 					return new ItemInfo(itemType, new IntValueItem(itemType));
-				case 5:
+				case (int)ItemType.RuneFragment:
 					return new ItemInfo(itemType, new RuneFragmentInfo());
-				case 6:
+				case (int)ItemType.CardFragment:
 					return new ItemInfo(itemType, new FragmentInfo());
-                case 7:
+                case (int)ItemType.Rune:
                     return new ItemInfo(itemType, new GameNetwork.Data.RuneInfo());
-				case 8:
+				case (int)ItemType.SpiritStone:
 					return new ItemInfo(itemType, new IntValueItem(itemType));
-				case 9:
+				case (int)ItemType.StrStone:
 					return new ItemInfo(itemType, new IntValueItem(itemType));
 				default:
 					break;
