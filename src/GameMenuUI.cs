@@ -207,11 +207,11 @@ public class GameMenuUI : MonoBehaviour
             return;
         }
         GameNetwork.Login.SMEnterGame message = param.message as GameNetwork.Login.SMEnterGame;
-        if (message.errCode == 0)
+        if (message.errCode == GameNetwork.Login.SMEnterGame.OK)
         {
             GameManager.instance.EnterGame(serverUI.curServerInfo.serverId, new EventReceiver(this.gameObject, "OnEnterGame"));
         }
-        else if (message.errCode == 15)
+        else if (message.errCode == GameNetwork.Login.SMEnterGame.SERVER_FULL)
         {
             if (message.queueNo < 0)
             {

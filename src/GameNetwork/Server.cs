@@ -200,7 +200,7 @@ namespace GameNetwork
         public void Login(string id, string password, EventReceiver eventReceiver)
         {
             this.eventReceiver = eventReceiver;
-            _accountType = 1;
+            _accountType = (int)ACCOUNT_TYPE.ACCOUNT;
             _id = id;
             _password = password;
 
@@ -215,7 +215,7 @@ namespace GameNetwork
                 int n = PlayerPrefs.GetInt("T4", 0);
                 _accountType = n;
 
-                if (n == 1)
+                if (n == (int)ACCOUNT_TYPE.ACCOUNT)
                 {
                     string id = PlayerPrefs.GetString("U8");
                     string password = PlayerPrefs.GetString("P8");
@@ -235,9 +235,9 @@ namespace GameNetwork
         public void Logout(EventReceiver eventReceiver)
         {
             // PlayerPrefs 삭제
-            if (this.accountType != 0)
+            if (this.accountType != (int)ACCOUNT_TYPE.DEVICE)
             {
-                PlayerPrefs.SetInt("T4", 0);
+                PlayerPrefs.SetInt("T4", (int)ACCOUNT_TYPE.DEVICE);
                 PlayerPrefs.DeleteKey("P8");
                 PlayerPrefs.Save();
             }
@@ -564,7 +564,7 @@ namespace GameNetwork
                     UpdateServerList(m.serverNum, m.servers);
 
                     // PlayerPrefs 추가
-                    if (_accountType != 0)
+                    if (_accountType != (int)ACCOUNT_TYPE.DEVICE)
                     {
                         PlayerPrefs.SetString("U8", this._id);
                         PlayerPrefs.SetString("P8", this._password);
@@ -589,9 +589,9 @@ namespace GameNetwork
             {
                 var m = responsedMsg as GameNetwork.Login.SMLogoutResponse;
 
-                if (this.accountType != 0)
+                if (this.accountType != (int)ACCOUNT_TYPE.DEVICE)
                 {
-                    PlayerPrefs.SetInt("T4", 0);
+                    PlayerPrefs.SetInt("T4", (int)ACCOUNT_TYPE.DEVICE);
                     PlayerPrefs.DeleteKey("P8");
                     PlayerPrefs.Save();
                 }

@@ -20,7 +20,7 @@ namespace GameNetwork.Login
 		public CMLoginRequest(int sid, string devid)
 		{
 			msgId = (ushort)MSGID_LOGIN.CM_LOGIN_REQUEST;
-			type = 0;
+			type = (int)ACCOUNT_TYPE.DEVICE;
 			sessionId = sid;
 			deviceId = devid;
 		}
@@ -28,7 +28,7 @@ namespace GameNetwork.Login
 		public CMLoginRequest(int sid, string un, string pwd)
 		{
 			msgId = (ushort)MSGID_LOGIN.CM_LOGIN_REQUEST;
-			type = 1;
+			type = (int)ACCOUNT_TYPE.ACCOUNT;
 			sessionId = sid;
 			username = un;
 			password = pwd;
@@ -47,7 +47,7 @@ namespace GameNetwork.Login
 			var writer = new BinaryWriter(stream);
 			writer.Write(sessionId);
 			writer.Write((byte)type);
-			if (type == 0) {
+			if (type == (int)ACCOUNT_TYPE.DEVICE) {
 				int len = deviceId.Length;
 				if (len > 127) { len = 127; }
 				writer.Write((byte)len);
@@ -57,7 +57,7 @@ namespace GameNetwork.Login
 				}
 				writer.Write(chars);
 			}
-			else if (type == 1) {
+			else if (type == (int)ACCOUNT_TYPE.ACCOUNT) {
 				writeFixed(writer, username, 16);
 				writeFixed(writer, password, 16);
 			}
