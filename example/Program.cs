@@ -19,7 +19,7 @@ public static class Program
         string dataFolder = Directory.CreateTempSubdirectory("game-example-").FullName;
         try
         {
-            using (GameServer.StandInServer server = new GameServer.StandInServer(AppContext.BaseDirectory + "GameData/assets/dolDB.db", 0, 0, 12))
+            using (GameServer.StandInServer server = new GameServer.StandInServer(AppContext.BaseDirectory + "GameData/assets/dolDB.db", 0, 0, GameServer.StandInServer.DefaultServerVersion))
             {
                 server.Start();
                 return Run(server, args[0], args[1], dataFolder);
