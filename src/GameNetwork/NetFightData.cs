@@ -63,7 +63,7 @@ namespace GameNetwork
 				ActionData[] actionData = new ActionData[numActions];
 				for (int j = 0; j < numActions; j++) {
 	        int actionType = reader.ReadByte();
-	        int dataSize = (int)reader.ReadUInt16();
+	        int dataSize = reader.ReadUInt16();
 	        INetActionData obj = CreateActionData(actionType);
 	        if (obj == null) {
 	          Log_QL.Error("CreateActionData fail. actiontype=" + actionType);

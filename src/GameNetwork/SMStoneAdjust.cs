@@ -25,15 +25,15 @@ namespace GameNetwork
 		{
 			var reader = new BinaryReader(stream);
 
-			errCode = (int) reader.ReadSByte();
+			errCode = reader.ReadSByte();
 			if (errCode != ERR_OK) {
 				return;
 			}
 
-			drawTime = (int)reader.ReadByte();
-			index = (int)reader.ReadByte();
-			adjTime = (int)reader.ReadByte();
-			gold = (int)reader.ReadInt32();
+			drawTime = reader.ReadByte();
+			index = reader.ReadByte();
+			adjTime = reader.ReadByte();
+			gold = reader.ReadInt32();
 		}
 
 		public override void run(EventReceiver eventReceiver)

@@ -24,14 +24,14 @@ namespace GameNetwork
 		{
 			var reader = new BinaryReader(stream);
 			
-			errCode = (int) reader.ReadSByte();
+			errCode = reader.ReadSByte();
 			if (errCode != ERR_OK) {
 				return;
 			}
 
-			drawTime = (int)reader.ReadByte();
-			index = (int)reader.ReadByte();
-			adjTime = (int)reader.ReadByte();
+			drawTime = reader.ReadByte();
+			index = reader.ReadByte();
+			adjTime = reader.ReadByte();
 		}
 
 		public override void run(EventReceiver eventReceiver)

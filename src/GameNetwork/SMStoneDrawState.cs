@@ -19,12 +19,12 @@ namespace GameNetwork
 		public override void readFromStream(Stream stream) {
 			var reader = new BinaryReader(stream);
 
-			maxDrawTime = (int) reader.ReadByte();
-			maxAdjTime = (int)reader.ReadByte();
+			maxDrawTime = reader.ReadByte();
+			maxAdjTime = reader.ReadByte();
 			
-			drawTime = (int)reader.ReadByte();
-			index = (int)reader.ReadByte();
-			adjTime = (int)reader.ReadByte();
+			drawTime = reader.ReadByte();
+			index = reader.ReadByte();
+			adjTime = reader.ReadByte();
 		}
 
 		public override void run(EventReceiver eventReceiver) {
