@@ -7,12 +7,12 @@ namespace GameNetwork
         byte quality, row, index;
         int[] cardUids;
 
-        public CMCardRegist(int quality, int row, int index, int[] arg)
+        public CMCardRegist(int quality, int row, int index, int[] cardUids)
         {
             this.quality = (byte)quality;
             this.row = (byte)row;
             this.index = (byte)index;
-            cardUids = arg;
+            this.cardUids = cardUids;
             msgId = CM_PROTOCOL.CM_CARDREGIST;
         }
 

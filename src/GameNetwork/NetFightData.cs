@@ -26,7 +26,7 @@ namespace GameNetwork
 			}
 
 			int[] attackerIdList = new int[10];
-			int[] defenderIdLit = new int[10];
+			int[] defenderIdList = new int[10];
 			bool[] attackerDeadList = new bool[10];
 			bool[] defenderDeadList = new bool[10];
 			int a = 0;
@@ -42,14 +42,14 @@ namespace GameNetwork
 				
 				if((defenderMask & (1 << i)) != 0)
 				{
-					defenderIdLit[i] = defenderIds[b];
+					defenderIdList[i] = defenderIds[b];
 					defenderDeadList[i] = (defenderMask & (1 << (10+b))) != 0;
 					b ++;
 				}
 			}
 
 			attackerIds = attackerIdList;
-			this.defenderIds = defenderIdLit;
+			this.defenderIds = defenderIdList;
 			attackerDeads = attackerDeadList;
 			this.defenderDeads = defenderDeadList;
 			isWin = reader.ReadByte() == 0 ? false : true;
@@ -64,28 +64,28 @@ namespace GameNetwork
 				for (int j = 0; j < numActions; j++) {
 	        int actionType = reader.ReadByte();
 	        int dataSize = reader.ReadUInt16();
-	        INetActionData obj = CreateActionData(actionType);
-	        if (obj == null) {
+	        INetActionData netAction = CreateActionData(actionType);
+	        if (netAction == null) {
 	          Log_QL.Error("CreateActionData fail. actiontype=" + actionType);
 	          reader.ReadBytes(dataSize);
 	        }
 	        else {
-						actionData[j] = obj as ActionData;
+						actionData[j] = netAction as ActionData;
 						int startPos = (int)reader.BaseStream.Position;
-	          obj.read(reader);
-						int aa = (int)reader.BaseStream.Position;
-						int size = aa - startPos;
-            str += i + " " + j + " " + obj.GetType() + " " + dataSize + " " + size + ", ";
+	          netAction.read(reader);
+						int endPos = (int)reader.BaseStream.Position;
+						int size = endPos - startPos;
+            str += i + " " + j + " " + netAction.GetType() + " " + dataSize + " " + size + ", ";
 						if (dataSize != size) {
 	            Log_QL.Error("Read action data is abnormal. actiontype=" + actionType + " " + dataSize + " " + size + " " + startPos + " " + i + " " + j + " " + numRounds + " " + numActions);
               Log_QL.Error(str);
               reader.BaseStream.Position = startPos;
               byte[] data = reader.ReadBytes(size);
-              string str2 = string.Empty;
+              string bytesText = string.Empty;
               for (int k=0; k<data.Length; k++) {
-                str2 += " " + data[k].ToString("X");
+                bytesText += " " + data[k].ToString("X");
               }
-              Log_QL.Error(str2);
+              Log_QL.Error(bytesText);
               reader.BaseStream.Seek(dataSize - size, SeekOrigin.Current);
               if (startPos+dataSize != reader.BaseStream.Position) {
                 Log_QL.Error("startPos+size != reader.BaseStream.Position " + (startPos+dataSize) + " " + reader.BaseStream.Position);

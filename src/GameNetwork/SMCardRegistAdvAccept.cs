@@ -39,9 +39,9 @@ namespace GameNetwork
 			
 			this.quality = br.ReadByte();
 
-			int regitCount = br.ReadByte();
-			regists = new RegistInfo[regitCount];
-			for(int i = 0; i < regitCount; i++)
+			int registCount = br.ReadByte();
+			regists = new RegistInfo[registCount];
+			for(int i = 0; i < registCount; i++)
 			{
 				regists[i] = new RegistInfo();
 				regists[i].row = br.ReadByte();

@@ -60,13 +60,13 @@ namespace GameNetwork
             _fightData = new NetFightData();
             _fightData.read(br);
 
-            int flag1 = br.ReadInt32();
-            int flag2 = br.ReadInt32();
+            int cardFlag = br.ReadInt32();
+            int fragmentFlag = br.ReadInt32();
             for (int i = 0; i < 5; i++ )
             {
                 int mask = 1 << i;
-                dropCardFlag[i] = (flag1 & mask) != 0;
-                dropFragmentFlag[i] = (flag2 & mask) != 0;
+                dropCardFlag[i] = (cardFlag & mask) != 0;
+                dropFragmentFlag[i] = (fragmentFlag & mask) != 0;
             }
 
             appendPackets = new SMSubPackets();

@@ -46,11 +46,11 @@ namespace GameNetwork
             levelId = br.ReadInt32();
             formation = br.ReadByte();
             int mask = br.ReadInt16();
-            int num2 = br.ReadByte();
-            int[] tmp2 = new int[num2];
-            for (int i = 0; i < num2; i++)
+            int cardCount = br.ReadByte();
+            int[] presentCardIds = new int[cardCount];
+            for (int i = 0; i < cardCount; i++)
             {
-                tmp2[i] = br.ReadInt32();
+                presentCardIds[i] = br.ReadInt32();
             }
 
 
@@ -61,7 +61,7 @@ namespace GameNetwork
             {
                 if ((mask & (1 << i)) != 0)
                 {
-                    cardIds[i] = tmp2[tmpCnt];
+                    cardIds[i] = presentCardIds[tmpCnt];
                     cardDeads[i] = (mask & (1 << (10 + tmpCnt))) != 0;
                     tmpCnt++;
                 }

@@ -38,17 +38,17 @@ public class SMRuneEquip : SMMessage{
 		}
 
 		for(int i = 0; i < 6; ++i){
-			int ruleUId = heroInfo.heroData.runes[i];
-			if (ruleUId != 0) {
+			int runeUid = heroInfo.heroData.runes[i];
+			if (runeUid != 0) {
 				heroInfo.heroData.runes [i] = 0;
-				global::Data.RuneData runeData = GameManager.instance.runeManager.GetRuneData (ruleUId);
+				global::Data.RuneData runeData = GameManager.instance.runeManager.GetRuneData (runeUid);
 				runeData.bagPostion = 0;
 			}
 		}
 
-		for(int kinx = 0; kinx < _count; ++ kinx){
-			global::Data.RuneData runeData = GameManager.instance.runeManager.GetRuneData(_runeUIds[kinx]);
-			heroInfo.heroData.runes[kinx] = runeData.uid;
+		for(int i = 0; i < _count; ++ i){
+			global::Data.RuneData runeData = GameManager.instance.runeManager.GetRuneData(_runeUIds[i]);
+			heroInfo.heroData.runes[i] = runeData.uid;
 			runeData.bagPostion = 1;
 		}
 
