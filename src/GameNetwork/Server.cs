@@ -321,7 +321,7 @@ namespace GameNetwork
             }
 
             _gameConnection.Connect(server.ip, server.port);
-            bool bEnterGame = _gameConnection.Send(new CMEnterGame());
+            _gameConnection.Send(new CMEnterGame());
         }
 
         // Game Server Message
