@@ -61,13 +61,13 @@ public class CreateCharAnimUtil : MonoBehaviour
 	static WaitForSeconds wfs = new WaitForSeconds(0.01f);
 	const string func_Show2 = "Show2";
 	const string func_Hide2 = "Hide2";
-	float labelAlpha2 = 1;
+	float _labelAlpha = 1;
 	float labelAlpha
 	{
-		get{return labelAlpha2;}
+		get{return _labelAlpha;}
 		set
 		{
-			labelAlpha2 = value;
+			_labelAlpha = value;
 			typeInfoLabel.alpha = value;
 			typeLabel.alpha = value;
 		}

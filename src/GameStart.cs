@@ -14,7 +14,7 @@ public class GameStart : MonoBehaviour
         , OTHER
     }
     static readonly string[] definedServerIp = new string[] { "192.168.1.109", "192.168.1.109", "203.0.113.10" };
-    static readonly int[] definedserverPort = new int[] { 2106, 7776, 2106 };
+    static readonly int[] definedServerPort = new int[] { 2106, 7776, 2106 };
     public SERVER server;
     string loginServerIp = "192.168.1.109";
     int loginServerPort = 2106;
@@ -46,7 +46,7 @@ public class GameStart : MonoBehaviour
         else
         {
             GameNetwork.Server.loginServerIp = definedServerIp[(int)server];
-            GameNetwork.Server.loginServerPort = definedserverPort[(int)server];
+            GameNetwork.Server.loginServerPort = definedServerPort[(int)server];
         }
         VersionControl.Instance.CheckHasNewResource(() =>
         {
