@@ -39,7 +39,7 @@ namespace GameNetwork {
 			var reader = new BinaryReader(stream);
 			errCode = reader.ReadSByte();
 			
-            if (errCode != 0) {
+            if (errCode != ERR_OK) {
 				return;
 			} 
 

@@ -52,7 +52,7 @@ namespace GameNetwork {
 	    public override void readFromStream(Stream stream) {
             var reader = new BinaryReader(stream);
 			errCode = reader.ReadSByte();
-            if (errCode != 0)
+            if (errCode != ERR_OK)
             {
 				return;
 			}

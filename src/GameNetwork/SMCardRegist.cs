@@ -51,7 +51,7 @@ namespace GameNetwork
 		}
 
 	    public override void run(EventReceiver eventReceiver) {
-	        if (errCode == 0) {
+	        if (errCode == ERR_OK) {
                 GameManager.instance.cardRegistManager.Init();
                 foreach (var data in datas)
                 {

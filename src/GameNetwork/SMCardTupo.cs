@@ -38,7 +38,7 @@ namespace GameNetwork
 		{
 			BinaryReader br = new BinaryReader(stream);		
 			errCode = br.ReadSByte();
-			if(errCode != 0)
+			if(errCode != ERR_OK)
 			{	
 				return;
 			}

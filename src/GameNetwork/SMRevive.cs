@@ -20,7 +20,7 @@ public class SMRevive : SMMessage{
 	public override void readFromStream(Stream stream){
 		BinaryReader br = new BinaryReader(stream);
 		errCode = br.ReadSByte();
-		if(errCode != 0)
+		if(errCode != ERR_OK)
 			return;
 		cardUid = br.ReadInt32();
 		money = br.ReadInt32();
