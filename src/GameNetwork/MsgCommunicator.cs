@@ -32,7 +32,7 @@ namespace GameNetwork
 		protected State _state;
 		private byte[] _receiveBuffer = new byte[bufferSize];
 		private byte[] _sendBuffer = new byte[bufferSize];
-		private byte[] _Buffer = new byte[bufferSize];
+		private byte[] _packBuffer = new byte[bufferSize];
 		
 		private int buffIndex = 0;
 		private int packSize = 0;
@@ -160,18 +160,18 @@ namespace GameNetwork
 						_stream.BeginRead(_receiveBuffer, 0, bufferSize, callBack, null);			
 					}
 										
-					byte[] _buffer;
+					byte[] body;
 					int size;
 					MemoryStream mem = new MemoryStream ();
 					msg.writeToStream(mem);
-					_buffer = mem.ToArray();
-					size = _buffer.Length + 4; //总包长
+					body = mem.ToArray();
+					size = body.Length + 4; //总包长
 					_sendBuffer[0] = (byte)size;
 					_sendBuffer[1] = (byte)((size >> 8) & 0xFF);
 	                _sendBuffer[2] = (byte)(msg.msgId);
 					_sendBuffer[3] = (byte)((msg.msgId >> 8) & 0xFF);
 					
-					Array.Copy(_buffer, 0, _sendBuffer, 4, _buffer.Length);
+					Array.Copy(body, 0, _sendBuffer, 4, body.Length);
 					
 					lock(_stream){	
 						_stream.Write (_sendBuffer, 0, size);
@@ -208,7 +208,7 @@ namespace GameNetwork
 				
 					Log_QL.Debug("ReadComplete reads = " + bytes + ", index = " + buffIndex + ", size = " + packSize);
 					if (buffIndex+bytes < packSize) {
-						Array.Copy(_receiveBuffer, 0, _Buffer, buffIndex, bytes);
+						Array.Copy(_receiveBuffer, 0, _packBuffer, buffIndex, bytes);
 						buffIndex += bytes;
 						Array.Clear(_receiveBuffer, 0, _receiveBuffer.Length);
 						AsyncCallback callBack = new AsyncCallback (ReadComplete);
@@ -219,9 +219,9 @@ namespace GameNetwork
 					}
 				
 					if(buffIndex > 0){
-						Array.Copy(_receiveBuffer, 0, _Buffer, buffIndex, bytes);
-						Array.Copy(_Buffer, _receiveBuffer, buffIndex+bytes);
-						Array.Clear(_Buffer, 0, _Buffer.Length);
+						Array.Copy(_receiveBuffer, 0, _packBuffer, buffIndex, bytes);
+						Array.Copy(_packBuffer, _receiveBuffer, buffIndex+bytes);
+						Array.Clear(_packBuffer, 0, _packBuffer.Length);
 					}
 				
 					ushort ptcl = BitConverter.ToUInt16(_receiveBuffer, index+2);
