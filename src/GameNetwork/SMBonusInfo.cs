@@ -33,7 +33,7 @@ namespace GameNetwork
                 mainCardQuality = (curStep >> 16) & 0xffff;
                 curStep = curStep & 0xffff;
             }
-			else if(itemKind == 10){
+			else if(itemKind == (int)ItemType.MainCard){
                 mainCardQuality = 1;
             }
         }
@@ -45,7 +45,7 @@ namespace GameNetwork
 
         public SMBonusList()
         {
-            msgId = 129;
+            msgId = (ushort)MSGID_GAMESVR.SM_BONUS_LIST;
         }
 
         public override void readFromStream(Stream stream)

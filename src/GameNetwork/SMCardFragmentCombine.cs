@@ -5,7 +5,7 @@ using PersistentData;
 namespace GameNetwork {
 	public class SMCardFragmentCombine: SMMessage {
 		public SMCardFragmentCombine() {
-			msgId = 51;
+			msgId = (ushort)MSGID_GAMESVR.SM_CARDFRAGMENTCOMBINE;
 		}
         /// <summary>
         /// card fragment combine rsp code
@@ -39,7 +39,7 @@ namespace GameNetwork {
 			var reader = new BinaryReader(stream);
 			errCode = reader.ReadSByte();
 			
-            if (errCode != 0) {
+            if (errCode != ERR_OK) {
 				return;
 			} 
 

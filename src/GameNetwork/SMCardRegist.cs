@@ -20,7 +20,7 @@ namespace GameNetwork
         private SMCardRegistList.Data[] datas;
 
 		public SMCardRegist() {
-			msgId = 52;
+			msgId = (ushort)MSGID_GAMESVR.SM_CARD_REGIST;
 		}
 
 		public override void readFromStream(Stream stream) {
@@ -51,7 +51,7 @@ namespace GameNetwork
 		}
 
 	    public override void run(EventReceiver eventReceiver) {
-	        if (errCode == 0) {
+	        if (errCode == ERR_OK) {
                 GameManager.instance.cardRegistManager.Init();
                 foreach (var data in datas)
                 {

@@ -24,7 +24,7 @@ namespace GameNetwork
 
 		public SMCardRegistAdvAccept()
 		{
-			this.msgId = 54;
+			this.msgId = (ushort)MSGID_GAMESVR.SM_CARD_REGIST_ADVACCEPT;
 		}
 		
 		override public void readFromStream(Stream stream)
@@ -39,9 +39,9 @@ namespace GameNetwork
 			
 			this.quality = br.ReadByte();
 
-			int regitCount = br.ReadByte();
-			regists = new RegistInfo[regitCount];
-			for(int i = 0; i < regitCount; i++)
+			int registCount = br.ReadByte();
+			regists = new RegistInfo[registCount];
+			for(int i = 0; i < registCount; i++)
 			{
 				regists[i] = new RegistInfo();
 				regists[i].row = br.ReadByte();

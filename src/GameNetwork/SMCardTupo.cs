@@ -31,14 +31,14 @@ namespace GameNetwork
 		
 		public SMCardTupo()
 		{
-			msgId = 61;
+			msgId = (ushort)MSGID_GAMESVR.SM_CARD_TUPO;
 		}
 		
 		override public void readFromStream(Stream stream)
 		{
 			BinaryReader br = new BinaryReader(stream);		
 			errCode = br.ReadSByte();
-			if(errCode != 0)
+			if(errCode != ERR_OK)
 			{	
 				return;
 			}

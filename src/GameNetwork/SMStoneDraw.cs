@@ -17,21 +17,21 @@ namespace GameNetwork
 
 		public SMStoneDraw()
 		{
-			msgId = 57;
+			msgId = (ushort)MSGID_GAMESVR.SM_STONE_DRAW;
 		}
 
 		public override void readFromStream(Stream stream)
 		{
 			var reader = new BinaryReader(stream);
 			
-			errCode = (int) reader.ReadSByte();
+			errCode = reader.ReadSByte();
 			if (errCode != ERR_OK) {
 				return;
 			}
 
-			drawTime = (int)reader.ReadByte();
-			index = (int)reader.ReadByte();
-			adjTime = (int)reader.ReadByte();
+			drawTime = reader.ReadByte();
+			index = reader.ReadByte();
+			adjTime = reader.ReadByte();
 		}
 
 		public override void run(EventReceiver eventReceiver)

@@ -13,18 +13,18 @@ namespace GameNetwork
 		public int adjTime;
 		
 		public SMStoneDrawState() {
-			msgId = 62;
+			msgId = (ushort)MSGID_GAMESVR.SM_STONE_DRAW_STATE;
 		}
 
 		public override void readFromStream(Stream stream) {
 			var reader = new BinaryReader(stream);
 
-			maxDrawTime = (int) reader.ReadByte();
-			maxAdjTime = (int)reader.ReadByte();
+			maxDrawTime = reader.ReadByte();
+			maxAdjTime = reader.ReadByte();
 			
-			drawTime = (int)reader.ReadByte();
-			index = (int)reader.ReadByte();
-			adjTime = (int)reader.ReadByte();
+			drawTime = reader.ReadByte();
+			index = reader.ReadByte();
+			adjTime = reader.ReadByte();
 		}
 
 		public override void run(EventReceiver eventReceiver) {

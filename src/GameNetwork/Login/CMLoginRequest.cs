@@ -19,16 +19,16 @@ namespace GameNetwork.Login
 
 		public CMLoginRequest(int sid, string devid)
 		{
-			msgId = 33;
-			type = 0;
+			msgId = (ushort)MSGID_LOGIN.CM_LOGIN_REQUEST;
+			type = (int)ACCOUNT_TYPE.DEVICE;
 			sessionId = sid;
 			deviceId = devid;
 		}
 		
 		public CMLoginRequest(int sid, string un, string pwd)
 		{
-			msgId = 33;
-			type = 1;
+			msgId = (ushort)MSGID_LOGIN.CM_LOGIN_REQUEST;
+			type = (int)ACCOUNT_TYPE.ACCOUNT;
 			sessionId = sid;
 			username = un;
 			password = pwd;
@@ -36,7 +36,7 @@ namespace GameNetwork.Login
 
 		public CMLoginRequest(int sid, long id, int type)
 		{
-			msgId = 33;
+			msgId = (ushort)MSGID_LOGIN.CM_LOGIN_REQUEST;
 			this.type = type;
 			sessionId = sid;
 			this.id = id;
@@ -47,7 +47,7 @@ namespace GameNetwork.Login
 			var writer = new BinaryWriter(stream);
 			writer.Write(sessionId);
 			writer.Write((byte)type);
-			if (type == 0) {
+			if (type == (int)ACCOUNT_TYPE.DEVICE) {
 				int len = deviceId.Length;
 				if (len > 127) { len = 127; }
 				writer.Write((byte)len);
@@ -57,7 +57,7 @@ namespace GameNetwork.Login
 				}
 				writer.Write(chars);
 			}
-			else if (type == 1) {
+			else if (type == (int)ACCOUNT_TYPE.ACCOUNT) {
 				writeFixed(writer, username, 16);
 				writeFixed(writer, password, 16);
 			}
