@@ -44,7 +44,7 @@ public partial class MainPage : Page
 	private Transform wujiangluBtnTrans;
 	private Transform innerRingTrans;
 	private Transform outerRingTrans;
-	private ButtonMode buttonMode2;
+	private ButtonMode _buttonMode;
 	private bool inCheckTime;
 	private UILabel zhandouliLabel;
 	private UILabel tongshualiLabel;
@@ -75,23 +75,23 @@ public partial class MainPage : Page
 	private bool girlRevealsLater;
 	private HeroInfo[] myTroops;
 	private Vector2 _fingerOffset;
-	private float btnsAngle2;
+	private float _btnsAngle;
 	private float _ringAngle;
 	private float _steadyAngle;
 	private float lastBtnsAngle;
 	private RotationDir easeRDir;
 	private float _angleInter;
 	private float _rolledAngle;
-	private float btnPressedTime2;
-	private Transform touchedBtnTrans2;
+	private float _btnPressedTime;
+	private Transform _touchedBtnTrans;
 	private bool steady;
 	private float autoRotatingSpd;
 	private Vector2 lastFingerPos;
 	private bool fingerDown;
 	private Vector2 headUpDelta;
-	private float lastBtnsAngle2;
+	private float lastFrameBtnsAngle;
 	private float releasedAngle;
-	private float lastBtnsAngle3;
+	private float lastRoundBtnsAngle;
 	private int rotatingRound;
 	private bool inArrowClickInstru;
 	private UILabel roundLabel;
@@ -134,12 +134,12 @@ public partial class MainPage : Page
 
 	private ButtonMode buttonMode
 	{
-		get { return buttonMode2; }
+		get { return _buttonMode; }
 		set
 		{
-			buttonMode2 = value;
+			_buttonMode = value;
 			string shakeClip = "mainPageBtnShake";
-			if (buttonMode2 == ButtonMode.Sub)
+			if (_buttonMode == ButtonMode.Sub)
 			{
 				foreach (Transform btn in _visibleBtns)
 				{
@@ -350,7 +350,7 @@ public partial class MainPage : Page
 		AddDisplayBtn(wujiangluBtnTrans);
 		AddDisplayBtn(fragsBtnTrans);
 		AddDisplayBtn(runeBtnTrans);
-		btnsAngle2 = 150f;
+		_btnsAngle = 150f;
 		btnsAngle = 150f;
 		_steadyAngle = 150f;
 
@@ -791,8 +791,8 @@ public partial class MainPage : Page
 
 	private float btnsAngle
 	{
-		get { return btnsAngle2; }
-		set { btnsAngle2 = GetRegularAngle(value); }
+		get { return _btnsAngle; }
+		set { _btnsAngle = GetRegularAngle(value); }
 	}
 
 	private float ringAngle
@@ -850,10 +850,10 @@ public partial class MainPage : Page
 
 	private float btnPressedTime
 	{
-		get { return btnPressedTime2; }
+		get { return _btnPressedTime; }
 		set
 		{
-			btnPressedTime2 = value;
+			_btnPressedTime = value;
 			inCheckTime = true;
 			StopCoroutine(func_InCheck);
 			StartCoroutine(func_InCheck);
@@ -868,14 +868,14 @@ public partial class MainPage : Page
 
 	private Transform touchedBtnTrans
 	{
-		get { return touchedBtnTrans2; }
-		set { touchedBtnTrans2 = value; }
+		get { return _touchedBtnTrans; }
+		set { _touchedBtnTrans = value; }
 	}
 
 	private void MainPageBtnPressed(GameObject go)
 	{
 		lastBtnsAngle = btnsAngle;
-		lastBtnsAngle2 = btnsAngle;
+		lastFrameBtnsAngle = btnsAngle;
 		fingerDown = true;
 		StopCoroutine("AutoRotate");
 		StopCoroutine("AutoStablize");
@@ -908,7 +908,7 @@ public partial class MainPage : Page
 	private void MainPageBtnReleased(GameObject go)
 	{
 		releasedAngle = btnsAngle;
-		lastBtnsAngle3 = btnsAngle;
+		lastRoundBtnsAngle = btnsAngle;
 		rotatingRound = -1;
 		easeRDir = autoRotatingSpd > 0f ? RotationDir.ClockWise : RotationDir.CounterClockWise;
 		inCheckTime = false;
@@ -1002,19 +1002,19 @@ public partial class MainPage : Page
 		}
 		if (fingerDown)
 		{
-			if (btnsAngle > 340f && lastBtnsAngle2 < 100f)
+			if (btnsAngle > 340f && lastFrameBtnsAngle < 100f)
 			{
-				autoRotatingSpd = -100f * (360f - btnsAngle + lastBtnsAngle2);
+				autoRotatingSpd = -100f * (360f - btnsAngle + lastFrameBtnsAngle);
 			}
-			else if (btnsAngle < 100f && lastBtnsAngle2 > 340f)
+			else if (btnsAngle < 100f && lastFrameBtnsAngle > 340f)
 			{
-				autoRotatingSpd = 100f * (btnsAngle + 360f - lastBtnsAngle2);
+				autoRotatingSpd = 100f * (btnsAngle + 360f - lastFrameBtnsAngle);
 			}
 			else
 			{
-				autoRotatingSpd = (btnsAngle - lastBtnsAngle2) * 100f;
+				autoRotatingSpd = (btnsAngle - lastFrameBtnsAngle) * 100f;
 			}
-			lastBtnsAngle2 = btnsAngle;
+			lastFrameBtnsAngle = btnsAngle;
 		}
 		float step = _rotationSpd * Time.deltaTime;
 		if (!fingerDown && steady)
@@ -1039,14 +1039,14 @@ public partial class MainPage : Page
 			btnsAngle += autoRotatingDelta;
 			ringAngle += autoRotatingDelta;
 			autoRotatingSpd *= 0.99f;
-			if ((lastBtnsAngle3 - releasedAngle) * (btnsAngle - releasedAngle) <= 0f && !steady)
+			if ((lastRoundBtnsAngle - releasedAngle) * (btnsAngle - releasedAngle) <= 0f && !steady)
 			{
 				rotatingRound++;
 				if (rotatingRound > 0)
 				{
 					UpdateRoundLabel();
 				}
-				lastBtnsAngle3 = btnsAngle;
+				lastRoundBtnsAngle = btnsAngle;
 			}
 			foreach (float attachAngle in attachAngles)
 			{
