@@ -29,7 +29,7 @@ public class EventLevelPage : ScrollPage
 		base.GetData();
 		
 		ScrollPage.itemsInterval = itemHeight;
-		noOfItemsPerScreen2 = panelHeight / ScrollPage.itemsInterval;
+		_noOfItemsPerScreen = panelHeight / ScrollPage.itemsInterval;
 		
 		//获取事件和章的Id参数
 		PageInfo pageInfo = GetComponent<PageInfo>();

@@ -65,7 +65,7 @@ public class EventListPage : ScrollPage
 		base.GetData();
 		
 		ScrollPage.itemsInterval = itemHeight;
-		noOfItemsPerScreen2 = panelHeight / ScrollPage.itemsInterval;
+		_noOfItemsPerScreen = panelHeight / ScrollPage.itemsInterval;
 		
 		UpdateList();
 		

@@ -21,7 +21,7 @@ public class FriendAddPage : ScrollPage
         totalItemsCount = GameManager.instance.friendManager.GetAddFriendCount();
 
         itemsInterval = 128;
-        noOfItemsPerScreen2 = panelHeight * 0.8f / itemsInterval;
+        _noOfItemsPerScreen = panelHeight * 0.8f / itemsInterval;
         firstItemOffset = 60f;
     }
 
@@ -235,7 +235,7 @@ public class FriendListPage : ScrollPage
         countLabel.text = string.Format("{0}/{1}", totalItemsCount, GameManager.instance.playerManager.playerData.friendCount);
 
         itemsInterval = 128;
-        noOfItemsPerScreen2 = panelHeight * 0.8f / itemsInterval;
+        _noOfItemsPerScreen = panelHeight * 0.8f / itemsInterval;
     }
 
     protected override void InitializeVariables()

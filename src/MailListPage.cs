@@ -39,7 +39,7 @@ public class MailListPage : ScrollPage
 	{
 		base.GetData ();
 		itemsInterval = 128f;
-		noOfItemsPerScreen2 = panelHeight / itemsInterval;
+		_noOfItemsPerScreen = panelHeight / itemsInterval;
 		if (mails == null)
 		{
 			totalItemsCount = 0;

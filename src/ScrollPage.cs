@@ -46,7 +46,7 @@ public class ScrollPage : Page {
 	
 	protected const string itemsPath = "PageItems/";
 
-	private static int pagesCount2;
+	private static int _pagesCount;
 	
 	#region shuffle
 	private const string str_FadeArrowSprite = "FadeArrowSprite";
@@ -68,12 +68,12 @@ public class ScrollPage : Page {
 	#endregion		
 	
 	protected static int currPageItemsCount;
-	protected int totalItemsCount2;
+	protected int _totalItemsCount;
 
 	protected static float panelHeight;				///panel height.
 	
-	protected static bool showHeroCount2 = false;//display how many heros hold/how many heros are of the avl professions
-	private static bool showRuneCount2 = false;
+	protected static bool _showHeroCount = false;//display how many heros hold/how many heros are of the avl professions
+	private static bool _showRuneCount = false;
 	
 	///itemObjs stores the ITEMs currently on the items panel.
 	protected List<GameObject> itemObjs;	
@@ -91,7 +91,7 @@ public class ScrollPage : Page {
 	#endregion
 	
 	#region finger slide info
-	public static bool itemFuncNotResponsable2 = false;
+	public static bool _itemFuncNotResponsable = false;
 	public static Vector2 shuffSpd;
 	protected float fingerDownMousePosX, fingerDownMousePosY, fingerDownMountPosY;
 	private bool dirCalculated = false;
@@ -134,14 +134,14 @@ public class ScrollPage : Page {
 	
 	protected static float firstItemOffset = 144f;
 	
-    protected static float itemsOffsetY2 = 0f;
-    protected static float itemsOffsetX2 = 0f;
+    protected static float _itemsOffsetY = 0f;
+    protected static float _itemsOffsetX = 0f;
 	
 	protected static bool shifting = false;
 		
 	protected static int noOfItemsPerPage = 20;
 	
-	protected static float noOfItemsPerScreen2 = 5.0f;
+	protected static float _noOfItemsPerScreen = 5.0f;
 
     #endregion
 	#region General Methods
@@ -149,7 +149,7 @@ public class ScrollPage : Page {
 	{
 		set
 		{
-			itemFuncNotResponsable2 = value;
+			_itemFuncNotResponsable = value;
 		}
         get
 		{
@@ -157,7 +157,7 @@ public class ScrollPage : Page {
 			{
 				return true;
 			}
-			return itemFuncNotResponsable2;
+			return _itemFuncNotResponsable;
 		}
     }
 	
@@ -165,11 +165,11 @@ public class ScrollPage : Page {
 	{
 		get
 		{
-			return showHeroCount2;
+			return _showHeroCount;
 		}
 		set
 		{
-			showHeroCount2 = value;
+			_showHeroCount = value;
 			if(value)
 			{
 				showRuneCount = false;
@@ -181,11 +181,11 @@ public class ScrollPage : Page {
 	{
 		get
 		{
-			return showRuneCount2;
+			return _showRuneCount;
 		}
 		set
 		{
-			showRuneCount2 = value;
+			_showRuneCount = value;
 			if(value)
 			{
 				showHeroCount = false;
@@ -265,11 +265,11 @@ public class ScrollPage : Page {
     {
         get
         {
-            return pagesCount2;
+            return _pagesCount;
         }
         set
         {
-            pagesCount2 = value;
+            _pagesCount = value;
         }
     }
 	
@@ -277,11 +277,11 @@ public class ScrollPage : Page {
 	{
 		get
 		{
-			return totalItemsCount2;
+			return _totalItemsCount;
 		}
 		set
 		{
-			totalItemsCount2 = value;
+			_totalItemsCount = value;
 			if(totalItemsCount == 0)
 			{
 				NGUITools.SetActive(noItemInstruLabel.gameObject, true);
@@ -321,11 +321,11 @@ public class ScrollPage : Page {
     {
         get
         {
-            return itemsOffsetY2;
+            return _itemsOffsetY;
         }
         set
         {
-            itemsOffsetY2 = value;
+            _itemsOffsetY = value;
             int itemsNum = itemObjs.Count;
 
             for (int i = 0; i < itemsNum; i++)
@@ -344,7 +344,7 @@ public class ScrollPage : Page {
 				}
 				else
 				{
-					scrollBar.scrollValue = (itemsOffsetY2 - firstItemOffset)/mount;
+					scrollBar.scrollValue = (_itemsOffsetY - firstItemOffset)/mount;
 				}
 			}
         }
@@ -354,11 +354,11 @@ public class ScrollPage : Page {
 	{
 		get
         {
-            return itemsOffsetX2;
+            return _itemsOffsetX;
         }
         set
         {
-            itemsOffsetX2 = value;
+            _itemsOffsetX = value;
             int itemsNum = itemObjs.Count;
 
             for (int i = 0; i < itemsNum; i++)
@@ -373,11 +373,11 @@ public class ScrollPage : Page {
     {
         get
         {
-            return noOfItemsPerScreen2;
+            return _noOfItemsPerScreen;
         }
         set
         {
-            noOfItemsPerScreen2 = value;
+            _noOfItemsPerScreen = value;
 			itemsInterval = panelHeight/noOfItemsPerScreen;                    
         }
     }
@@ -866,7 +866,7 @@ public class ScrollPage : Page {
 	/// </param>
 	public void CheckFlipPage(FlipType flip)
 	{
-		StartCoroutine(FlipPage2(flip));
+		StartCoroutine(FlipPage(flip));
 	}
 	
 	/// <summary>
@@ -878,7 +878,7 @@ public class ScrollPage : Page {
 	/// <param name='flip'>
 	/// Next or Previous.
 	/// </param>
-	private IEnumerator FlipPage2(FlipType flip)
+	private IEnumerator FlipPage(FlipType flip)
 	{
 		if(flip == FlipType.Next)
 		{
