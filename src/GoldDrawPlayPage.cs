@@ -70,7 +70,7 @@ public class GoldDrawPlayPage : Page
     public static GameObject crystalDropDown;
     public static GameObject crystalDrop2;
 
-    int drawTime2;
+    int _drawTime;
 
     void Awake()
     {
@@ -583,13 +583,13 @@ public class GoldDrawPlayPage : Page
     {
         get
         {
-            return drawTime2;
+            return _drawTime;
         }
         set
         {
-            drawTime2 = value;
+            _drawTime = value;
 
-            if (drawTime2 < 11 || drawTime2 >= 60)
+            if (_drawTime < 11 || _drawTime >= 60)
             {
                 NGUITools.SetActive(instruLabel.gameObject, false);
             }
@@ -599,24 +599,24 @@ public class GoldDrawPlayPage : Page
                 instruLabel.SendMessage(LSString.StartEffect);
             }
 
-            if (drawTime2 >= 11 && drawTime2 < 20)
-                instruLabel.text = string.Format(StringResource.MUST_COME_OVER_QUALITY, 21 - drawTime2, "A");
-            else if (drawTime2 == 20)
+            if (_drawTime >= 11 && _drawTime < 20)
+                instruLabel.text = string.Format(StringResource.MUST_COME_OVER_QUALITY, 21 - _drawTime, "A");
+            else if (_drawTime == 20)
                 instruLabel.text = string.Format(StringResource.MUST_COME_OVER_QUALITY_THIS_TIME, "A");
-            else if (drawTime2 > 20 && drawTime2 < 30)
-                instruLabel.text = string.Format(StringResource.MUST_COME_AT_QUALITY, 31 - drawTime2, "S");
-            else if (drawTime2 == 30)
+            else if (_drawTime > 20 && _drawTime < 30)
+                instruLabel.text = string.Format(StringResource.MUST_COME_AT_QUALITY, 31 - _drawTime, "S");
+            else if (_drawTime == 30)
                 instruLabel.text = string.Format(StringResource.MUST_COME_AT_QUALITY_THIS_TIME, "S");
-            else if (drawTime2 >= 30 && drawTime2 < 40)
-                instruLabel.text = string.Format(StringResource.MUST_COME_OVER_QUALITY, 41 - drawTime2, "S");
-            else if (drawTime2 == 40)
+            else if (_drawTime >= 30 && _drawTime < 40)
+                instruLabel.text = string.Format(StringResource.MUST_COME_OVER_QUALITY, 41 - _drawTime, "S");
+            else if (_drawTime == 40)
                 instruLabel.text = string.Format(StringResource.MUST_COME_OVER_QUALITY_THIS_TIME, "S");
-            else if (drawTime2 > 40 && drawTime2 < 50)
-                instruLabel.text = string.Format(StringResource.MUST_COME_AT_QUALITY, 51 - drawTime2, "S");
-            else if (drawTime2 == 50)
+            else if (_drawTime > 40 && _drawTime < 50)
+                instruLabel.text = string.Format(StringResource.MUST_COME_AT_QUALITY, 51 - _drawTime, "S");
+            else if (_drawTime == 50)
                 instruLabel.text = string.Format(StringResource.MUST_COME_AT_QUALITY_THIS_TIME, "S+");
-            else if (drawTime2 > 50 && drawTime2 < 60)
-                instruLabel.text = string.Format(StringResource.MUST_COME_AT_QUALITY, 61 - drawTime2, "S+");
+            else if (_drawTime > 50 && _drawTime < 60)
+                instruLabel.text = string.Format(StringResource.MUST_COME_AT_QUALITY, 61 - _drawTime, "S+");
         }
     }
 }

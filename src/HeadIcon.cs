@@ -87,7 +87,7 @@ public class HeadIcon : MonoBehaviour {
 		}else{
 			HeroInfoPage.instance.hero2Show = heroInfo;
 		}
-		HeroInfoPage.instance.isFragment = isFrag2;
+		HeroInfoPage.instance.isFragment = _isFrag;
 		GameGUI.instance.SendMessage("ToSingleHeroPage");
 	}
 	
@@ -128,7 +128,7 @@ public class HeadIcon : MonoBehaviour {
 		}
 	}
 
-	private bool isMono2;
+	private bool _isMono;
 
 	private void Awake(){
 		isFrag = false;
@@ -140,7 +140,7 @@ public class HeadIcon : MonoBehaviour {
 		}else{
 			HeroInfoPage.instance.hero2Show = _heroInfo;
 		}
-		HeroInfoPage.instance.isFragment = isFrag2;
+		HeroInfoPage.instance.isFragment = _isFrag;
 		GameGUI.instance.SendMessage("ToSingleHeroPage");
 	}
 	
@@ -152,19 +152,19 @@ public class HeadIcon : MonoBehaviour {
 			}else{
 				uvIcon.material.SetFloat("_Mono", 1);
 			}
-			isMono2 = value;
+			_isMono = value;
 		}
-		get{return isMono2;}
+		get{return _isMono;}
 	}
 
-	private bool isFrag2;
+	private bool _isFrag;
 	public bool isFrag
 	{
 		set{
-			isFrag2 = value;
+			_isFrag = value;
 			NGUITools.SetActive(fragIcon, value);
 		}
-		get{return isFrag2;}
+		get{return _isFrag;}
 	}
 
 }

@@ -8,7 +8,7 @@ public class Item : MonoBehaviour
     public static string itemFunction = null;
     public static GameObject highLight = null;
     protected static Vector3 localPosition = new Vector3(-218f, 2f, -24f);
-    private ItemBtnMode btnMode2;
+    private ItemBtnMode _btnMode;
     public UISprite bkGnd;
     protected GameObject itemHighLight;
 
@@ -17,10 +17,10 @@ public class Item : MonoBehaviour
         this.itemHighLight = NGUITools.AddChild(base.gameObject, highLight);
         if (this.bkGnd != null)
         {
-            Transform component = this.bkGnd.GetComponent<Transform>();
+            Transform bkGndTransform = this.bkGnd.GetComponent<Transform>();
             Transform highLightTransform = this.itemHighLight.GetComponent<Transform>();
-            highLightTransform.localPosition = new Vector3(0f, 0f, -14f) + component.localPosition;
-            this.itemHighLight.GetComponent<UITexture>().SetDimensions((int) component.localScale.x, (int) component.localScale.y);
+            highLightTransform.localPosition = new Vector3(0f, 0f, -14f) + bkGndTransform.localPosition;
+            this.itemHighLight.GetComponent<UITexture>().SetDimensions((int) bkGndTransform.localScale.x, (int) bkGndTransform.localScale.y);
         }
         NGUITools.SetActive(this.itemHighLight, false);
         if (base.gameObject.GetComponent<LSDraggableItem>() == null)
@@ -66,7 +66,7 @@ public class Item : MonoBehaviour
     {
         get
         {
-            return this.btnMode2;
+            return this._btnMode;
         }
         set
         {
@@ -78,7 +78,7 @@ public class Item : MonoBehaviour
             {
                 this.bkGnd.spriteName = itemGray;
             }
-            this.btnMode2 = value;
+            this._btnMode = value;
         }
     }
 }

@@ -15,8 +15,8 @@ public class MainPlayerInfoUI : Page {
 
     public static MainPlayerInfoUI instance;
 
-    private int purpleCoin2 = 0;
-    private int goldenCoin2 = 0;
+    private int _purpleCoin = 0;
+    private int _goldenCoin = 0;
     private AudioSource myAS = null;
     private AudioClip getMoneyClip = null;
 
@@ -154,7 +154,7 @@ public class MainPlayerInfoUI : Page {
     private int purpleCoin {
 
         set {
-            if (purpleCoin2 != value) {
+            if (_purpleCoin != value) {
                 if (gameGUI == null) {  // demo的时候会出现空指针
                     return;
                 }
@@ -162,14 +162,14 @@ public class MainPlayerInfoUI : Page {
                 // 紫币有变化
                 gameGUI.FlashLabel(goldLabel);
             }
-            purpleCoin2 = value;
+            _purpleCoin = value;
         }
     }
 
     private int goldenCoin {
 
         set {
-            if (goldenCoin2 != value) {
+            if (_goldenCoin != value) {
                 if (gameGUI == null) {  // demo的时候会出现空指针
                     return;
                 }
@@ -178,12 +178,12 @@ public class MainPlayerInfoUI : Page {
                     gameGUI.FlashLabel(moneyLabel);
                     //金币有变化
                     moneyLabel.SendMessage("PlaySound", SendMessageOptions.DontRequireReceiver);
-                    if (value != goldenCoin2 && GameGUI.goldenSoundEnabled && value > goldenCoin2) {
+                    if (value != _goldenCoin && GameGUI.goldenSoundEnabled && value > _goldenCoin) {
                         myAS.Play();
                     }
                 }
             }
-            goldenCoin2 = value;
+            _goldenCoin = value;
         }
     }
 }

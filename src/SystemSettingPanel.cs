@@ -3,7 +3,7 @@ using UnityEngine;
 public class SystemSettingPanel : MonoBehaviour {
 	private UISlider soundSlider;
 	private UIToggle animOffChecker;
-	private float volume2 = 1f;
+	private float _volume = 1f;
 	private bool inited = false;
 	
 	void Awake () {
@@ -31,13 +31,13 @@ public class SystemSettingPanel : MonoBehaviour {
 			
 			writer.Close ();
 			stream.Close ();
-			volume2 = 1f;
+			_volume = 1f;
 		} else {
 			System.IO.Stream stream = System.IO.File.OpenRead (LSString.setPath);
 			System.IO.BinaryReader reader = new System.IO.BinaryReader (stream);
-            volume2 = reader.ReadSingle ();
+            _volume = reader.ReadSingle ();
 			
-			soundSlider.sliderValue = volume2;
+			soundSlider.sliderValue = _volume;
 			
 			animOffChecker.isChecked = reader.ReadBoolean ();
 			FightingPage.animShutDown = animOffChecker.isChecked;
@@ -52,9 +52,9 @@ public class SystemSettingPanel : MonoBehaviour {
 	}
 	
 	float volume {
-		get {return volume2;}
+		get {return _volume;}
 		set {
-			volume2 = value;
+			_volume = value;
 		}
 	}
 	
