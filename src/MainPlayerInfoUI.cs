@@ -54,7 +54,7 @@ public class MainPlayerInfoUI : Page {
 
     private int zhandouli {
         set {
-            if ((bool)zhandouliLabel) {
+            if (zhandouliLabel) {
                 zhandouliLabel.text = value.ToString();
             }
         }
@@ -62,7 +62,7 @@ public class MainPlayerInfoUI : Page {
 
     private int tongshuali {
         set {
-            if ((bool)tongshualiLabel) {
+            if (tongshualiLabel) {
                 tongshualiLabel.text = value.ToString();
             }
         }

@@ -63,23 +63,23 @@ public class MallPage : ScrollPage
 
 	protected override void ShowItemsInfo(int itemIndex, int infoIndex)
 	{
-		MallItem component = itemObjs[itemIndex].GetComponent<MallItem>();
+		MallItem item = itemObjs[itemIndex].GetComponent<MallItem>();
 		itemObjs[itemIndex].SendMessage("SetHalfSize");
-		UIButtonMessage uIButtonMessage = itemObjs[itemIndex].AddComponent<UIButtonMessage>();
-		uIButtonMessage.target = base.gameObject;
-		uIButtonMessage.functionName = visibleItemInfoes[infoIndex].functionName;
-		component.bkGnd.spriteName = itemBkSprites[itemIndex];
+		UIButtonMessage buttonMessage = itemObjs[itemIndex].AddComponent<UIButtonMessage>();
+		buttonMessage.target = base.gameObject;
+		buttonMessage.functionName = visibleItemInfoes[infoIndex].functionName;
+		item.bkGnd.spriteName = itemBkSprites[itemIndex];
 	}
 
 	private void Start()
 	{
-		if ((bool)buyBagPagePrefab)
+		if (buyBagPagePrefab)
 		{
 			buyBagPage = NGUITools.AddChild(base.gameObject, buyBagPagePrefab);
 			buyBagPage.SetActive(false);
 			buyBagPage.transform.localPosition = new Vector3(0f, 0f, -10f);
 		}
-		if ((bool)buyRuneBagPagePrefab)
+		if (buyRuneBagPagePrefab)
 		{
 			buyRuneBagPage = NGUITools.AddChild(base.gameObject, buyRuneBagPagePrefab);
 			buyRuneBagPage.SetActive(false);
@@ -99,11 +99,11 @@ public class MallPage : ScrollPage
 
 	public override float ShowPageInfo()
 	{
-		if ((bool)buyBagPage)
+		if (buyBagPage)
 		{
 			buyBagPage.SetActive(false);
 		}
-		if ((bool)buyRuneBagPage)
+		if (buyRuneBagPage)
 		{
 			buyRuneBagPage.SetActive(false);
 		}
@@ -144,7 +144,7 @@ public class MallPage : ScrollPage
 	private void OnBackClick()
 	{
 		GameGUI gameGUI = NGUITools.FindInParents<GameGUI>(base.gameObject);
-		if ((bool)gameGUI)
+		if (gameGUI)
 		{
 			gameGUI.SendMessage("ToMainPage");
 		}
@@ -153,7 +153,7 @@ public class MallPage : ScrollPage
 	private void OnRechargeClick()
 	{
 		GameGUI gameGUI = NGUITools.FindInParents<GameGUI>(base.gameObject);
-		if ((bool)gameGUI)
+		if (gameGUI)
 		{
 			gameGUI.SendMessage("ToRechargePage");
 		}
@@ -168,7 +168,7 @@ public class MallPage : ScrollPage
 			{
 				FeedBack(StringResource.MSG_CARDBAG_IS_MAX);
 			}
-			else if ((bool)buyBagPage)
+			else if (buyBagPage)
 			{
 				buyBagPage.SetActive(true);
 			}
@@ -203,7 +203,7 @@ public class MallPage : ScrollPage
 		if (!ScrollPage.itemFuncNotResponsable)
 		{
 			GameGUI gameGUI = NGUITools.FindInParents<GameGUI>(base.gameObject);
-			if ((bool)gameGUI)
+			if (gameGUI)
 			{
 				gameGUI.SendMessage("ToFriendDrawPlayPage");
 			}
@@ -215,7 +215,7 @@ public class MallPage : ScrollPage
 		if (!ScrollPage.itemFuncNotResponsable)
 		{
 			GameGUI gameGUI = NGUITools.FindInParents<GameGUI>(base.gameObject);
-			if ((bool)gameGUI)
+			if (gameGUI)
 			{
 				gameGUI.SendMessage("ToGoldDrawPage");
 			}
@@ -226,28 +226,28 @@ public class MallPage : ScrollPage
 	{
 		if (r.message is SMBuyMoneyState)
 		{
-			SMBuyMoneyState sMBuyMoneyState = r.message as SMBuyMoneyState;
-			if (sMBuyMoneyState.errCode == 0)
+			SMBuyMoneyState msg = r.message as SMBuyMoneyState;
+			if (msg.errCode == SMBuyMoneyState.ERR_OK)
 			{
-				goldAmount = sMBuyMoneyState.goldAmount;
-				if ((bool)buyMoneyPagePrefab)
+				goldAmount = msg.goldAmount;
+				if (buyMoneyPagePrefab)
 				{
 					buyMoneyPage = NGUITools.AddChild(base.gameObject, buyMoneyPagePrefab);
 					buyMoneyPage.SetActive(false);
 					buyMoneyPage.transform.localPosition = new Vector3(0f, 0f, -10f);
-					QuestionDialog2 component = buyMoneyPage.GetComponent<QuestionDialog2>();
-					if ((bool)component)
+					QuestionDialog2 dialog = buyMoneyPage.GetComponent<QuestionDialog2>();
+					if (dialog)
 					{
-						component.target = base.gameObject;
-						component.continueFuncionName = "OnBuyMoneyDialogContinue";
-						component.closeFuncionName = "OnBuyMoneyDialogClose";
-						component.text1 = string.Format(StringResource.TEXT_BUY_MONEY_TEXT, sMBuyMoneyState.goldAmount, sMBuyMoneyState.money);
-						component.text2 = string.Format(StringResource.TEXT_BUY_MONEY_REMAIN_TIME, sMBuyMoneyState.remainTime);
+						dialog.target = base.gameObject;
+						dialog.continueFuncionName = "OnBuyMoneyDialogContinue";
+						dialog.closeFuncionName = "OnBuyMoneyDialogClose";
+						dialog.text1 = string.Format(StringResource.TEXT_BUY_MONEY_TEXT, msg.goldAmount, msg.money);
+						dialog.text2 = string.Format(StringResource.TEXT_BUY_MONEY_REMAIN_TIME, msg.remainTime);
 					}
 					buyMoneyPage.SetActive(true);
 				}
 			}
-			else if (sMBuyMoneyState.errCode == 1)
+			else if (msg.errCode == SMBuyMoneyState.ERR_CANNOT_BUY_MORE_TIME)
 			{
 				FeedBack(StringResource.MSG_BUY_MONEY_CANNOT_BUY_MORE);
 			}
@@ -258,16 +258,16 @@ public class MallPage : ScrollPage
 	{
 		if (r.message is SMBuyMoney)
 		{
-			SMBuyMoney sMBuyMoney = r.message as SMBuyMoney;
-			if (sMBuyMoney.errCode == 0)
+			SMBuyMoney msg = r.message as SMBuyMoney;
+			if (msg.errCode == SMBuyMoney.ERR_OK)
 			{
 				Log_QL.Debug("BuyMoney Ok.");
 			}
-			else if (sMBuyMoney.errCode == 1)
+			else if (msg.errCode == SMBuyMoney.ERR_GOLD_NOT_ENOUGH)
 			{
 				GameGUI.ShowQuestionDialog(StringResource.MSG_MALL_GOLD_NOT_ENOUGH, base.gameObject, "OnRechargeClick", null);
 			}
-			else if (sMBuyMoney.errCode == 2)
+			else if (msg.errCode == SMBuyMoney.ERR_CANNOT_BUY_MORE_TIME)
 			{
 				FeedBack(StringResource.MSG_BUY_MONEY_CANNOT_BUY_MORE);
 			}
@@ -276,7 +276,7 @@ public class MallPage : ScrollPage
 
 	private void OnBuyMoneyDialogContinue()
 	{
-		if (GameManager.instance.playerManager.money >= 999999999)
+		if (GameManager.instance.playerManager.money >= GameConfig.MAX_MONEY)
 		{
 			FeedBack(StringResource.GOLDMAX_CANNOT_EARNMORE);
 		}
