@@ -104,14 +104,14 @@ public class EventLevelPage : ScrollPage
 		
 		SMBuyEnergyState sm = r.message as SMBuyEnergyState;
 		
-		if(sm.errCode!=0)
+		if(sm.errCode!=SMBuyEnergyState.ERR_OK)
 		{
 			Log_QL.Warn("Buy energy state fail. " + sm.errCode);
-			if(sm.errCode==1)
+			if(sm.errCode==SMBuyEnergyState.ERR_CANNOT_BUY_MORE_TIME)
 			{
 				FeedBack(string.Format(StringResource.MSG_CANNOT_BUY_ENERGY_MORE, sm.nextLevelNeedGold, sm.nextLevelAddTime));
 			}
-			else if(sm.errCode==2)
+			else if(sm.errCode==SMBuyEnergyState.ERR_CANNOT_BUY_MORE_TIME_AND_NEXT)
 			{
 				FeedBack(StringResource.MSG_ENERGY_NOT_ENOUGH);
 			}
@@ -182,7 +182,7 @@ public class EventLevelPage : ScrollPage
 	private void OnBuyEnergyResponse(EventReceiver r)
 	{
 		SMBuyEnergy sm = r.message as SMBuyEnergy;
-		if(sm != null && sm.errCode != 0)
+		if(sm != null && sm.errCode != SMBuyEnergy.ERR_OK)
 		{
 			Log_QL.Warn("Buy energy fail. " + sm.errCode);
 		}

@@ -127,29 +127,29 @@ public class FriendAddPage : ScrollPage
         }
 
         SMFriendAdd message = r.message as SMFriendAdd;
-        if (message.errCode != 0)
+        if (message.errCode != SMFriendAdd.ERR_OK)
         {
             switch (message.errCode)
             {
-                case 2:
+                case SMFriendAdd.ERR_PLAYER_NOT_FOUND:
                     FeedBack(StringResource.MSG_FRIEND_INPUT_FRIEND_ID);
                     break;
-                case 1:
+                case SMFriendAdd.ERR_FRIEND_ALREADY_ADDED:
                     FeedBack(StringResource.MSG_FRIEND_ALREADY_ADDED);
                     break;
-                case 3:
+                case SMFriendAdd.ERR_CANNOT_ADD_FRIEND_MORE:
                     FeedBack(StringResource.MSG_FRIEND_CANNOT_ADD_FRIEND_MORE);
                     break;
-                case 4:
+                case SMFriendAdd.ERR_TARGET_CANNOT_ADD_FRIEND_MORE:
                     FeedBack(StringResource.MSG_FRIEND_TARGET_CANNOT_ADD_FRIEND_MORE);
                     break;
-                case 5:
+                case SMFriendAdd.ERR_TARGET_NOT_ONLINE:
                     FeedBack(StringResource.MSG_FRIEND_INPUT_FRIEND_ID);
                     break;
-                case 6:
+                case SMFriendAdd.ERR_FRIEND_ID_IS_INVALID:
                     FeedBack(StringResource.MSG_FRIEND_INPUT_FRIEND_ID);
                     break;
-                case 7:
+                case SMFriendAdd.ERR_CANNOT_ADD_SELF:
                     FeedBack(StringResource.MSG_FRIEND_CANNOT_ADD_SELF);
                     break;
                 default:
@@ -172,7 +172,7 @@ public class FriendAddPage : ScrollPage
         }
 
         SMFriendAddAgree message = r.message as SMFriendAddAgree;
-        if (message.errCode != 0)
+        if (message.errCode != SMFriendAddAgree.ERR_OK)
         {
             // 添加失败
             return;
@@ -196,7 +196,7 @@ public class FriendAddPage : ScrollPage
         }
 
         SMFriendAddRefuse message = r.message as SMFriendAddRefuse;
-        if (message.errCode != 0)
+        if (message.errCode != SMFriendAddRefuse.ERR_OK)
         {
             return;
         }
@@ -282,7 +282,7 @@ public class FriendListPage : ScrollPage
         }
 
         SMFriendDel message = r.message as SMFriendDel;
-        if (message.errCode != 0)
+        if (message.errCode != SMFriendDel.ERR_OK)
         {
             return;
         }
@@ -383,7 +383,7 @@ public class FriendsPage : ScrollPage
         }
 
         SMFightFriends message = eventReceiver.message as SMFightFriends;
-        if (message.errCode != 0)
+        if (message.errCode != SMFightFriends.ERR_OK)
         {
             return;
         }

@@ -342,7 +342,7 @@ public class GoldDrawPlayPage : Page
 
         SMNewerGuideDrawCard msg = r.message as SMNewerGuideDrawCard;
 
-        if (msg.errCode != 0)
+        if (msg.errCode != SMNewerGuideDrawCard.ERR_OK)
         {
             drawBtn.SendMessage(LSString.EnableBtn);
             closeBtn.SendMessage(LSString.EnableBtn);
@@ -393,7 +393,7 @@ public class GoldDrawPlayPage : Page
 
         SMGoldCardDrawState msg = r.message as SMGoldCardDrawState;
 
-        if (msg.errCode != 0)
+        if (msg.errCode != SMGoldCardDrawState.ERR_OK)
         {
             Log_QL.Debug("SMGoldCardDrawState.errCode : " + msg.errCode);
             return;
@@ -492,7 +492,7 @@ public class GoldDrawPlayPage : Page
 
         SMGoldCardDraw msg = r.message as SMGoldCardDraw;
 
-        if (msg.errCode != 0)
+        if (msg.errCode != SMGoldCardDraw.ERR_OK)
         {
             drawBtn.SendMessage(LSString.EnableBtn);
             closeBtn.SendMessage(LSString.EnableBtn);

@@ -133,7 +133,7 @@ public class LevelPage : ScrollPage {
 		}
 
 		SMFightFriends msg = eventReceiver.message as SMFightFriends;
-		if (msg.errCode != 0)
+		if (msg.errCode != SMFightFriends.ERR_OK)
 		{
 			return;
 		}
@@ -282,13 +282,13 @@ public class LevelPage : ScrollPage {
 		
 		SMBuyEnergyState msg = r.message as SMBuyEnergyState;
 		
-		if (msg.errCode != 0) {
+		if (msg.errCode != SMBuyEnergyState.ERR_OK) {
 			Log_QL.Warn ("Buy energy state fail. " + msg.errCode);
 			
-			if (msg.errCode == 1) {
+			if (msg.errCode == SMBuyEnergyState.ERR_CANNOT_BUY_MORE_TIME) {
 				ModelDialog (string.Format (StringResource.MSG_CANNOT_BUY_ENERGY_MORE, msg.nextLevelNeedGold, msg.nextLevelAddTime));
 				okFunc = "ToChargePage";
-			} else if (msg.errCode == 2) {
+			} else if (msg.errCode == SMBuyEnergyState.ERR_CANNOT_BUY_MORE_TIME_AND_NEXT) {
 				FeedBack (StringResource.MSG_ENERGY_NOT_ENOUGH);
 			}
 			
@@ -365,7 +365,7 @@ public class LevelPage : ScrollPage {
 		
 		SMBuyEnergy msg = r.message as SMBuyEnergy;
 		
-		if (msg.errCode != 0) {
+		if (msg.errCode != SMBuyEnergy.ERR_OK) {
 			Log_QL.Warn ("Buy energy fail. " + msg.errCode);
 			
 			return;
