@@ -69,12 +69,12 @@ public class BonusItem : Item {
             explanLabel.text = _bonusInfo.bonusExplan;
 
             // 播放道具增加动画效果
-            if (_bonusInfo.itemKind == 0)
+            if (_bonusInfo.itemKind == (int)ItemType.Money)
             {
                 GameObject go = NGUITools.AddChild(this.gameObject, starOnMoney);
                 go.transform.localPosition = itemEffectPos;
             }
-            if (_bonusInfo.itemKind == 1)
+            if (_bonusInfo.itemKind == (int)ItemType.Gold)
             {
                 GameObject go = NGUITools.AddChild(this.gameObject, starOnGold);
                 go.transform.localPosition = itemEffectPos;

@@ -547,7 +547,7 @@ public class GoldDrawPlayPage : Page
 
         ItemInfo itemInfo = items[0];
 
-        if (itemInfo.itemType == 3)
+        if (itemInfo.itemType == (int)ITEM_TYPE.IT_CARD)
         {
             CardInfo cardInfo = itemInfo.GetItem<CardInfo>();
             CardData cardData = CardTable.GetCardData(cardInfo.cardId);

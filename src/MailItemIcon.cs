@@ -8,51 +8,51 @@ public class MailItemIcon : MonoBehaviour
 
     public void SetMailInfo(GameNetwork.MailInfo mail)
     {
-        switch (mail.itemKind)
+        switch ((GameNetwork.ItemType)mail.itemKind)
         {
-            case 0:
+            case GameNetwork.ItemType.Money:
                 this.SetItemIcon("Icon_money");
                 break;
 
-            case 1:
+            case GameNetwork.ItemType.Gold:
                 this.SetItemIcon("Icon_gold");
                 break;
 
-            case 3:
+            case GameNetwork.ItemType.Card:
                 this.headIcon.gameObject.SetActive(true);
                 this.headIcon.cardData = DAO.CardTable.GetCardData(mail.itemId);
                 this.itemIcon.gameObject.SetActive(false);
                 break;
 
-            case 4:
+            case GameNetwork.ItemType.SoulStone:
                 this.SetItemIcon("Icon_Soul");
                 break;
 
-            case 5:
+            case GameNetwork.ItemType.RuneFragment:
                 this.SetItemIcon("Icon_Runefrag");
                 break;
 
-            case 6:
+            case GameNetwork.ItemType.CardFragment:
                 this.headIcon.gameObject.SetActive(true);
                 this.headIcon.cardData = DAO.CardTable.GetCardData(DAO.CardFragmentListTable.GetCardData(mail.itemId).cardId);
                 this.headIcon.isFrag = true;
                 this.itemIcon.gameObject.SetActive(false);
                 break;
 
-            case 7:
+            case GameNetwork.ItemType.Rune:
                 this.headIcon.gameObject.SetActive(false);
                 this.itemIcon.gameObject.SetActive(false);
                 break;
 
-            case 8:
+            case GameNetwork.ItemType.SpiritStone:
                 this.SetItemIcon("Icon_RefinedSoul");
                 break;
 
-            case 9:
+            case GameNetwork.ItemType.StrStone:
                 this.SetItemIcon("Icon_StrengthenStone");
                 break;
 
-            case 2:
+            case GameNetwork.ItemType.Energy:
                 this.SetItemIcon("Icon_energy");
                 break;
         }

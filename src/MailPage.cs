@@ -119,12 +119,12 @@ public class MailPage : Page {
 		NGUITools.SetActive(_strStoneIcon, false);
 		NGUITools.SetActive(_energyIcon, false);
 
-		if(_mail.itemKind==3) {
+		if(_mail.itemKind==(int)ItemType.Card) {
 			CheckItemIcon(_headIcon.gameObject);
 			Data.CardData cardData = DAO.CardTable.GetCardData(_mail.itemId);
 			_headIcon.cardData = cardData;
 			_itemKindLabel.text = cardData.name;
-		}else if(_mail.itemKind==6) {
+		}else if(_mail.itemKind==(int)ItemType.CardFragment) {
 			CheckItemIcon(_headIcon.gameObject);
 			CardFragmentData cfData = DAO.CardFragmentListTable.GetCardData(_mail.itemId);
 			Data.CardData cardData = DAO.CardTable.GetCardData(cfData.cardId);
@@ -133,36 +133,36 @@ public class MailPage : Page {
 			_itemKindLabel.text = cardData.name 
 				+ StringResource.FRAGMENT
 				+ "X"+_mail.itemCount;
-		}else if(_mail.itemKind==7) {
+		}else if(_mail.itemKind==(int)ItemType.Rune) {
 			Data.RuneTmp runeData =DAO.RuneTable.GetRuneTmp(_mail.itemId);
 			_runeIcon.rune = runeData;
 			CheckItemIcon(_runeIcon.gameObject);
 			_itemKindLabel.text = runeData.name;
-		}else if(_mail.itemKind==5) {
+		}else if(_mail.itemKind==(int)ItemType.RuneFragment) {
 			CheckItemIcon(_runeFragIcon);
 			_itemKindLabel.text = StringResource.RUNEFRAG
 				+"X"+_mail.itemCount;
-		}else if(_mail.itemKind==1) {
+		}else if(_mail.itemKind==(int)ItemType.Gold) {
 			CheckItemIcon(_goldIcon);
 			_itemKindLabel.text = StringResource.GOLD
 				+"X"+_mail.itemCount;
-		}else if(_mail.itemKind==0) {
+		}else if(_mail.itemKind==(int)ItemType.Money) {
 			CheckItemIcon(_moneyIcon);
 			_itemKindLabel.text = StringResource.MONEY
 				+"X"+_mail.itemCount;
-		}else if(_mail.itemKind==4) {
+		}else if(_mail.itemKind==(int)ItemType.SoulStone) {
 			CheckItemIcon(_soulIcon);
 			_itemKindLabel.text = StringResource.SOUL
 				+"X"+_mail.itemCount;
-		}else if(_mail.itemKind==9) {
+		}else if(_mail.itemKind==(int)ItemType.StrStone) {
 			CheckItemIcon(_strStoneIcon);
 			_itemKindLabel.text = StringResource.STRENGTHEN_STONE
 				+"X"+_mail.itemCount;
-		}else if(_mail.itemKind==8) {
+		}else if(_mail.itemKind==(int)ItemType.SpiritStone) {
 			CheckItemIcon(_spiritIcon);
 			_itemKindLabel.text = StringResource.SPIRIT
 				+"X"+_mail.itemCount;
-		}else if(_mail.itemKind==2) {
+		}else if(_mail.itemKind==(int)ItemType.Energy) {
 			CheckItemIcon(_energyIcon);
 			_itemKindLabel.text = StringResource.ENERGY
 				+"X"+_mail.itemCount;

@@ -1441,27 +1441,27 @@ public partial class MainPage : Page
 		NGUITools.SetActive(bonusHeadIcon.gameObject, false);
 		NGUITools.SetActive(bonusRuneIcon.gameObject, false);
 		NGUITools.SetActive(bonusSprite.gameObject, false);
-		switch (bonus.item.itemType)
+		switch ((GameNetwork.ItemType)bonus.item.itemType)
 		{
-			case 2:
+			case GameNetwork.ItemType.Energy:
 				ShowBonusSprite("Icon_energy", bonus.item.GetItem<GameNetwork.IntValueItem>().itemValue.ToString() + StringResource.ENERGY);
 				break;
-			case 0:
+			case GameNetwork.ItemType.Money:
 				ShowBonusSprite("Icon_money", bonus.item.GetItem<GameNetwork.IntValueItem>().itemValue.ToString() + StringResource.MONEY);
 				break;
-			case 1:
+			case GameNetwork.ItemType.Gold:
 				ShowBonusSprite("Icon_gold", bonus.item.GetItem<GameNetwork.IntValueItem>().itemValue.ToString() + StringResource.GOLD);
 				break;
-			case 4:
+			case GameNetwork.ItemType.SoulStone:
 				ShowBonusSprite("Icon_soul", StringResource.SOUL + bonus.item.GetItem<GameNetwork.IntValueItem>().itemValue.ToString() + StringResource.NUMBER);
 				break;
-			case 8:
+			case GameNetwork.ItemType.SpiritStone:
 				ShowBonusSprite("Icon_RefinedSoul", StringResource.SPIRIT + bonus.item.GetItem<GameNetwork.IntValueItem>().itemValue.ToString() + StringResource.NUMBER);
 				break;
-			case 9:
+			case GameNetwork.ItemType.StrStone:
 				ShowBonusSprite("Icon_StrengthenStone", StringResource.STRENGTHEN_STONE + bonus.item.GetItem<GameNetwork.IntValueItem>().itemValue.ToString() + StringResource.NUMBER);
 				break;
-			case 5:
+			case GameNetwork.ItemType.RuneFragment:
 				ShowBonusSprite("Icon_RuneFrag", StringResource.RUNEFRAG + bonus.item.GetItem<GameNetwork.IntValueItem>().itemValue.ToString() + StringResource.NUMBER);
 				break;
 			default:
