@@ -137,9 +137,9 @@ public class AddPage : ScrollPage
 		}
 		CardExpData data = CardExpTable.GetCardData(item.heroInfo.quality, item.heroInfo.level);
 		item.nameLabel.text = item.heroInfo.name;
-		CardExpSpData data2 = CardExpSpTable.GetCardData(item.heroInfo.rootHeroDataId);
-		if (data2 != null) {
-			item.expLabel.text = data2.outputExp.ToString();
+		CardExpSpData spData = CardExpSpTable.GetCardData(item.heroInfo.rootHeroDataId);
+		if (spData != null) {
+			item.expLabel.text = spData.outputExp.ToString();
 		}
 		else {
 			item.expLabel.text = data.outputExp.ToString();
@@ -161,8 +161,8 @@ public class AddPage : ScrollPage
 		if (itemFuncNotResponsable) {
 			return;
 		}
-		HeadIcon item2 = go.GetComponent<HeadIcon>();
-		HeroInfoPage.instance.hero2Show = item2.heroInfo;
+		HeadIcon icon = go.GetComponent<HeadIcon>();
+		HeroInfoPage.instance.hero2Show = icon.heroInfo;
 		HeroInfoPage.instance.returnMessage = "ToAddPage";
 		GameGUI.instance.SendMessage("ToSingleHeroPage");
 	}
@@ -179,8 +179,8 @@ public class AddPage : ScrollPage
 			item.check.isChecked = false;
 			if (heroesCopy.Count == 5) {
 				for (int i = 0; i < currPageItemsCount; i++) {
-					AddUpgradeItem item2 = itemObjs[i].GetComponent<AddUpgradeItem>();
-					item2.btnMode = ItemBtnMode.HighLight;
+					AddUpgradeItem pageItem = itemObjs[i].GetComponent<AddUpgradeItem>();
+					pageItem.btnMode = ItemBtnMode.HighLight;
 				}
 			}
 			NGUITools.SetActive(GameGUI.rightBtn.gameObject, true);
@@ -195,12 +195,12 @@ public class AddPage : ScrollPage
 			item.check.isChecked = true;
 			if (heroesCopy.Count == 5) {
 				for (int i = 0; i < currPageItemsCount; i++) {
-					AddUpgradeItem item2 = itemObjs[i].GetComponent<AddUpgradeItem>();
-					if (heroesCopy.Contains(item2.heroInfo)) {
-						item2.btnMode = ItemBtnMode.HighLight;
+					AddUpgradeItem pageItem = itemObjs[i].GetComponent<AddUpgradeItem>();
+					if (heroesCopy.Contains(pageItem.heroInfo)) {
+						pageItem.btnMode = ItemBtnMode.HighLight;
 					}
 					else {
-						item2.btnMode = ItemBtnMode.DarkLight;
+						pageItem.btnMode = ItemBtnMode.DarkLight;
 					}
 				}
 			}

@@ -127,13 +127,13 @@ public class EventLevelPage : ScrollPage
 		QuestionDialog2 dialog;
 		if(!buyEnergyDialog)
 		{
-			GameObject original = Resources.Load("Prefabs/UI/questionDialog2") as GameObject;
-			if (!original)
+			GameObject prefab = Resources.Load("Prefabs/UI/questionDialog2") as GameObject;
+			if (!prefab)
         	{
         	    Log_QL.Error("Resource not found. Prefabs/UI/questionDialog2");
 				return;
     	    }
-			buyEnergyDialog = NGUITools.AddChild(gameObject,original);
+			buyEnergyDialog = NGUITools.AddChild(gameObject,prefab);
 			buyEnergyDialog.SetActive(false);
 			
 			buyEnergyDialog.transform.localPosition = new Vector3(0,0,-30);
@@ -142,7 +142,7 @@ public class EventLevelPage : ScrollPage
 		}
 		else
 		{
-			dialog = buyEnergyDialog.GetComponent<QuestionDialog2>() as QuestionDialog2;
+			dialog = buyEnergyDialog.GetComponent<QuestionDialog2>();
 		}
 		
 		if(dialog)

@@ -17,8 +17,8 @@ public class LevelItem : Item
 
     protected override void Init()
     {
-        Transform component = this.bossHeadImg.GetComponent<Transform>();
-        component.localPosition += new Vector3(0f, 0f, -1f);
+        Transform bossHeadTransform = this.bossHeadImg.GetComponent<Transform>();
+        bossHeadTransform.localPosition += new Vector3(0f, 0f, -1f);
         if (isAdvancedLevel)
         {
             this.bkGnd.spriteName = "advancedFuben_normal";

@@ -87,28 +87,28 @@ public class SectionPage : ScrollPage
 
     protected override void ShowItemsInfo(int itemIndex, int infoIndex)
     {
-        SectionItem component = this.itemObjs[itemIndex].GetComponent<SectionItem>();
-        component.itemInfo.label.text = sectionDatas[infoIndex].sectionName;
-        component.itemInfo.sectionId = sectionDatas[infoIndex].sectionId;
+        SectionItem item = this.itemObjs[itemIndex].GetComponent<SectionItem>();
+        item.itemInfo.label.text = sectionDatas[infoIndex].sectionName;
+        item.itemInfo.sectionId = sectionDatas[infoIndex].sectionId;
         if (GameManager.instance.IsNewSection(sectionDatas[infoIndex]))
         {
-            component.itemInfo.newClearSprite.spriteName = "new2";
-            Animation animation = component.itemInfo.newClearSprite.transform.parent.GetComponent<Animation>();
+            item.itemInfo.newClearSprite.spriteName = "new2";
+            Animation animation = item.itemInfo.newClearSprite.transform.parent.GetComponent<Animation>();
             animation.Play("newLabelScale");
         }
         else
         {
-            component.itemInfo.newClearSprite.spriteName = "clear";
-            component.itemInfo.newClearSprite.color = Color.green;
+            item.itemInfo.newClearSprite.spriteName = "clear";
+            item.itemInfo.newClearSprite.color = Color.green;
         }
         if (sectionDatas[infoIndex].levelLimit <= GameManager.instance.playerManager.playerData.level)
         {
-            component.HideLevelRInfo();
+            item.HideLevelRInfo();
         }
-        component.levelR = sectionDatas[infoIndex].levelLimit;
-        UIButtonMessage uIButtonMessage = this.itemObjs[itemIndex].AddComponent<UIButtonMessage>();
-        uIButtonMessage.target = base.gameObject;
-        uIButtonMessage.functionName = "OnItemClicked";
+        item.levelR = sectionDatas[infoIndex].levelLimit;
+        UIButtonMessage btn = this.itemObjs[itemIndex].AddComponent<UIButtonMessage>();
+        btn.target = base.gameObject;
+        btn.functionName = "OnItemClicked";
     }
 
     void OnItemClicked(GameObject go)
@@ -117,14 +117,14 @@ public class SectionPage : ScrollPage
         {
             return;
         }
-        SectionItem component = go.GetComponent<SectionItem>();
-        if (component.levelR > GameManager.instance.playerManager.playerData.level)
+        SectionItem item = go.GetComponent<SectionItem>();
+        if (item.levelR > GameManager.instance.playerManager.playerData.level)
         {
-            FeedBack(string.Format(StringResource.SECTION_RESTRICTED_AT_LEVEL, component.levelR));
+            FeedBack(string.Format(StringResource.SECTION_RESTRICTED_AT_LEVEL, item.levelR));
         }
         else
         {
-            SectionPage.selectedSectionId = component.itemInfo.sectionId;
+            SectionPage.selectedSectionId = item.itemInfo.sectionId;
             GameGUI.instance.SendMessage("ToLevelPage");
         }
     }
