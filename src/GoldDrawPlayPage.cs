@@ -360,8 +360,7 @@ public class GoldDrawPlayPage : Page
         scalerLabelAnim.Play(scalerLabelAnimName);
         crystalCostLabel.text = needGold.ToString();
 
-        var msg2 = r.message as GameNetwork.SMNewerGuideDrawCard;
-        HeroSelectPage.newer_newUid = msg2.item.GetItem<CardInfo>().uid;
+        HeroSelectPage.newer_newUid = msg.item.GetItem<CardInfo>().uid;
 
         NEWER.guideStep = NEWER.LEVEL2_EQUIPNEWCARD;
 

@@ -105,9 +105,8 @@ public class IncSliderBar : MonoBehaviour
                 extent = (this.barEnd + (1 - this.barStart) + this.times - 1);
             }
             //首先根据滑动进度 和 滑动完成时间，算出滑动距离插值时间
-            var tmp = (0.01f / (extent / this.slidingTime));
             //让进度条匀速滑动
-            wfs = new WaitForSeconds(tmp);
+            wfs = new WaitForSeconds(0.01f / (extent / this.slidingTime));
         }
 
         //判断 单次滑动还是 多次滑动 times=0-进度条单次滑动至指定位置，不拉满；times=1-进度条单次滑动至指定位置，并拉满；times>1-拉满并滑动指定次数
