@@ -31,23 +31,23 @@ public class FormatIcons : MonoBehaviour
 			}
 			
 			for(int i = 1; i < 5; i++){
-				int j1 = _formatPos[i];
-				int j2 = _formatPos[i-1];
-				if(j2 == j1){
+				int pos = _formatPos[i];
+				int prevPos = _formatPos[i-1];
+				if(prevPos == pos){
 					///平行界线
 					lineIcons[i-1].spriteName = "Formation_1";
 					lineIcons[i-1].MakePixelPerfect();
-					if(j2 == 0){
+					if(prevPos == 0){
 						lineIcons[i-1].transform.localPosition += new Vector3(0, 22, 0);
 					}else{
 						lineIcons[i-1].transform.localPosition += new Vector3(0, -22, 0);
 					}
 				}
-				if(j2 > j1){
+				if(prevPos > pos){
 					lineIcons[i-1].spriteName = "Formation_2";
 					lineIcons[i-1].MakePixelPerfect();
 				}
-				if(j2 < j1){
+				if(prevPos < pos){
 					lineIcons[i-1].spriteName = "Formation_3";
 					lineIcons[i-1].MakePixelPerfect();
 				}
