@@ -140,8 +140,6 @@ public class EventListPage : ScrollPage
 	{
 		if(!CheckMessage<SMEventList>(r))return;
 
-		SMEventList sm = r.message as SMEventList;
-		
 		UpdateList();
 		
 		if (_eventList == null)
