@@ -29,7 +29,7 @@ public class EventLevelPage : ScrollPage
 		base.GetData();
 		
 		ScrollPage.itemsInterval = itemHeight;
-		noOfItemsPerScreen2 = panelHeight / ScrollPage.itemsInterval;
+		_noOfItemsPerScreen = panelHeight / ScrollPage.itemsInterval;
 		
 		//获取事件和章的Id参数
 		PageInfo pageInfo = GetComponent<PageInfo>();
@@ -104,14 +104,14 @@ public class EventLevelPage : ScrollPage
 		
 		SMBuyEnergyState sm = r.message as SMBuyEnergyState;
 		
-		if(sm.errCode!=0)
+		if(sm.errCode!=SMBuyEnergyState.ERR_OK)
 		{
 			Log_QL.Warn("Buy energy state fail. " + sm.errCode);
-			if(sm.errCode==1)
+			if(sm.errCode==SMBuyEnergyState.ERR_CANNOT_BUY_MORE_TIME)
 			{
 				FeedBack(string.Format(StringResource.MSG_CANNOT_BUY_ENERGY_MORE, sm.nextLevelNeedGold, sm.nextLevelAddTime));
 			}
-			else if(sm.errCode==2)
+			else if(sm.errCode==SMBuyEnergyState.ERR_CANNOT_BUY_MORE_TIME_AND_NEXT)
 			{
 				FeedBack(StringResource.MSG_ENERGY_NOT_ENOUGH);
 			}
@@ -127,13 +127,13 @@ public class EventLevelPage : ScrollPage
 		QuestionDialog2 dialog;
 		if(!buyEnergyDialog)
 		{
-			GameObject original = Resources.Load("Prefabs/UI/questionDialog2") as GameObject;
-			if (!original)
+			GameObject prefab = Resources.Load("Prefabs/UI/questionDialog2") as GameObject;
+			if (!prefab)
         	{
         	    Log_QL.Error("Resource not found. Prefabs/UI/questionDialog2");
 				return;
     	    }
-			buyEnergyDialog = NGUITools.AddChild(gameObject,original);
+			buyEnergyDialog = NGUITools.AddChild(gameObject,prefab);
 			buyEnergyDialog.SetActive(false);
 			
 			buyEnergyDialog.transform.localPosition = new Vector3(0,0,-30);
@@ -142,7 +142,7 @@ public class EventLevelPage : ScrollPage
 		}
 		else
 		{
-			dialog = buyEnergyDialog.GetComponent<QuestionDialog2>() as QuestionDialog2;
+			dialog = buyEnergyDialog.GetComponent<QuestionDialog2>();
 		}
 		
 		if(dialog)
@@ -182,7 +182,7 @@ public class EventLevelPage : ScrollPage
 	private void OnBuyEnergyResponse(EventReceiver r)
 	{
 		SMBuyEnergy sm = r.message as SMBuyEnergy;
-		if(sm != null && sm.errCode != 0)
+		if(sm != null && sm.errCode != SMBuyEnergy.ERR_OK)
 		{
 			Log_QL.Warn("Buy energy fail. " + sm.errCode);
 		}

@@ -65,7 +65,7 @@ public class EventListPage : ScrollPage
 		base.GetData();
 		
 		ScrollPage.itemsInterval = itemHeight;
-		noOfItemsPerScreen2 = panelHeight / ScrollPage.itemsInterval;
+		_noOfItemsPerScreen = panelHeight / ScrollPage.itemsInterval;
 		
 		UpdateList();
 		
@@ -140,8 +140,6 @@ public class EventListPage : ScrollPage
 	{
 		if(!CheckMessage<SMEventList>(r))return;
 
-		SMEventList sm = r.message as SMEventList;
-		
 		UpdateList();
 		
 		if (_eventList == null)
